@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyOnWake : MonoBehaviour {
+
+	void Awake ()
+    {
+        Destroy(gameObject);
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace GalvaVik
+{
+  public class EnableObjectOnAwake : MonoBehaviour
+  {
+    [SerializeField]
+    private GameObject objectToEnable;
+
+    protected void Awake()
+    {
+      objectToEnable.SetActive( true );
+    }
+  }
+}

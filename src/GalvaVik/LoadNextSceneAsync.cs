@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace GalvaVik
+{
+    public class LoadNextSceneAsync : MonoBehaviour
+    {
+        private void Start()
+        {
+            Application.LoadLevelAsync(Application.loadedLevel + 1);
+        }
+    }
+}

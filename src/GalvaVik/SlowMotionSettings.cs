@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace GalvaVik
+{
+	public class SlowMotionSettings : ScriptableObject
+	{ 
+		[SerializeField]
+		private AnimationCurve effectStrengthCurve;
+		public AnimationCurve EffectStrengthCurve { get { return effectStrengthCurve; } }
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace MazeEngine
+{
+    public class ObstacleInspectorObject : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * Kinds of daily event: none, a gift or a quest.
+ */
+namespace MazeRunner 
+{
+	public enum DailyEvents
+	{
+		NONE,
+
+		GIFT,
+		QUEST
+	}
+}

@@ -1,0 +1,9 @@
+namespace MazeRunner
+{
+	public class DebugMenuServerGUIAction
+	{
+		public DebugMenuServerGUIAction()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace MazeRunner
+{
+	public class ErrorGenericScreen : ErrorScreen
+	{
+		public ErrorGenericScreen() {}
+	}
+}

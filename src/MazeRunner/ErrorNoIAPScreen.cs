@@ -1,0 +1,7 @@
+namespace MazeRunner
+{
+	public class ErrorNoIAPScreen : ErrorScreen
+	{
+		public ErrorNoIAPScreen() {}
+	}
+}

@@ -1,0 +1,7 @@
+namespace MazeRunner
+{
+	public class ErrorNoInternetScreen : ErrorScreen
+	{
+		public ErrorNoInternetScreen() {}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace MazeRunner
+{
+    public class OutfitStats
+    {
+    }
+}

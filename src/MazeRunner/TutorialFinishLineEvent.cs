@@ -1,0 +1,9 @@
+using UnityEngine;
+using Sticky.Utils;
+
+namespace MazeRunner
+{
+    public class TutorialFinishLineEvent : IEvent
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace MazeRunner2
+{
+	public class LoadSceneOnStart : MonoBehaviour
+	{
+		public LoadSceneOnStart()
+		{
+
+		}
+	}
+}

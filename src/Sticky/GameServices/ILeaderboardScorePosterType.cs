@@ -1,0 +1,10 @@
+using System;
+using Sticky.Utils;
+
+namespace Sticky.GameServices
+{
+	[Serializable]
+	public class ILeaderboardScorePosterType : SerializedType
+	{
+	}
+}

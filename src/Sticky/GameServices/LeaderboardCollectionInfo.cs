@@ -1,0 +1,10 @@
+using Sticky.Utils.JSON;
+
+namespace Sticky.GameServices
+{
+	public class LeaderboardCollectionInfo
+	{
+		[JsonName("total")]
+		public int Total = 0;
+	}
+}

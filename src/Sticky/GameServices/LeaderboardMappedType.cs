@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+namespace Sticky.GameServices
+{
+	[Serializable]
+	public class LeaderboardMappedType
+	{
+		public System.Type ScorePosterType { get { return poster.GetType(); } }
+		public string Id { get { return id; } }
+		
+		[SerializeField] private ILeaderboardScorePosterType poster;
+		[SerializeField] private string id;
+	}
+}

@@ -1,0 +1,11 @@
+using Sticky.Utils.JSON;
+
+namespace Sticky.GameServices
+{
+	public class LeaderboardRank
+	{
+		[JsonName("data")]
+		public int Rank = 0;
+
+	}
+}

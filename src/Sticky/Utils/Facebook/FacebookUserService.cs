@@ -1,0 +1,16 @@
+using Facebook.Unity;
+using Sticky.Utils.JSON;
+using Sticky.Utils.Services;
+using Sticky.Utils.Users;
+using Logger = Sticky.Utils.Logger;
+
+
+namespace Sticky.Utils.Facebook
+{
+	public class FacebookUserService
+	{
+        public FacebookUserService()
+        {
+        }
+	}
+}

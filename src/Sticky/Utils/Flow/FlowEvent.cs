@@ -1,0 +1,6 @@
+namespace Sticky.Utils.Flow
+{
+    public abstract class FlowEvent : IEvent
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Sticky.Utils.JSON;
+
+namespace Sticky.Utils.PELSARA
+{
+    public class PELSARACollectionInfo
+    {
+        [JsonName("total")]
+        public int Total;
+    }
+}

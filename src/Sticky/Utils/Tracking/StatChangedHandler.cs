@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Sticky.Utils.Tracking
+{
+	public delegate void StatChangedHandler(string id, string type, float oldAmount, float newAmount);
+
+}

@@ -1,0 +1,4 @@
+namespace Sticky.Utils.Users
+{
+	public delegate void GetUserHandler(bool success, IUser user);
+}

@@ -1,0 +1,4 @@
+namespace Store
+{
+    public delegate void ErrorHandler(TransactionResult errorData);
+}

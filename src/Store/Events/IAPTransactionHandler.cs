@@ -1,0 +1,4 @@
+namespace Store.Events
+{
+	public delegate void IAPTransactionHandler(string storeIdentifier, TransactionResult errorData);
+}

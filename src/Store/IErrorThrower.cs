@@ -1,0 +1,7 @@
+namespace Store
+{
+    public interface IErrorThrower
+    {
+		event ErrorHandler ErrorEvent;
+    }
+}

@@ -1,0 +1,3 @@
+namespace ThirdParty.Json.LitJson {
+	public delegate IJsonWrapper WrapperFactory ();
+}
