@@ -1,0 +1,100 @@
+// Stand-in for Unity's Matrix4x4: a 4x4 float matrix (mRowColumn fields) with product, TRS and inverse.
+namespace UnityEngine
+{
+    public struct Matrix4x4
+    {
+        public float m00, m01, m02, m03;
+        public float m10, m11, m12, m13;
+        public float m20, m21, m22, m23;
+        public float m30, m31, m32, m33;
+
+        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
+
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+        {
+            float x = q.x, y = q.y, z = q.z, w = q.w;
+            return new Matrix4x4
+            {
+                m00 = (1f - 2f * (y * y + z * z)) * s.x,
+                m01 = 2f * (x * y - w * z) * s.y,
+                m02 = 2f * (x * z + w * y) * s.z,
+                m03 = pos.x,
+                m10 = 2f * (x * y + w * z) * s.x,
+                m11 = (1f - 2f * (x * x + z * z)) * s.y,
+                m12 = 2f * (y * z - w * x) * s.z,
+                m13 = pos.y,
+                m20 = 2f * (x * z - w * y) * s.x,
+                m21 = 2f * (y * z + w * x) * s.y,
+                m22 = (1f - 2f * (x * x + y * y)) * s.z,
+                m23 = pos.z,
+                m33 = 1f
+            };
+        }
+
+        public Matrix4x4 inverse
+        {
+            get
+            {
+                float[] a = { m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33 };
+                float[] r = { 1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f };
+                for (int c = 0; c < 4; c++)
+                {
+                    int p = c;
+                    for (int i = c + 1; i < 4; i++)
+                    {
+                        if (System.Math.Abs(a[i * 4 + c]) > System.Math.Abs(a[p * 4 + c]))
+                        {
+                            p = i;
+                        }
+                    }
+                    if (a[p * 4 + c] == 0f)
+                    {
+                        return new Matrix4x4();
+                    }
+                    float pivot = a[p * 4 + c];
+                    for (int j = 0; j < 4; j++)
+                    {
+                        (a[p * 4 + j], a[c * 4 + j]) = (a[c * 4 + j], a[p * 4 + j] / pivot);
+                        (r[p * 4 + j], r[c * 4 + j]) = (r[c * 4 + j], r[p * 4 + j] / pivot);
+                    }
+                    for (int i = 0; i < 4; i++)
+                    {
+                        float f = i == c ? 0f : a[i * 4 + c];
+                        for (int j = 0; j < 4; j++)
+                        {
+                            a[i * 4 + j] -= f * a[c * 4 + j];
+                            r[i * 4 + j] -= f * r[c * 4 + j];
+                        }
+                    }
+                }
+                return new Matrix4x4
+                {
+                    m00 = r[0], m01 = r[1], m02 = r[2], m03 = r[3],
+                    m10 = r[4], m11 = r[5], m12 = r[6], m13 = r[7],
+                    m20 = r[8], m21 = r[9], m22 = r[10], m23 = r[11],
+                    m30 = r[12], m31 = r[13], m32 = r[14], m33 = r[15]
+                };
+            }
+        }
+
+        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => new Matrix4x4
+        {
+            m00 = a.m00 * b.m00 + a.m01 * b.m10 + a.m02 * b.m20 + a.m03 * b.m30,
+            m01 = a.m00 * b.m01 + a.m01 * b.m11 + a.m02 * b.m21 + a.m03 * b.m31,
+            m02 = a.m00 * b.m02 + a.m01 * b.m12 + a.m02 * b.m22 + a.m03 * b.m32,
+            m03 = a.m00 * b.m03 + a.m01 * b.m13 + a.m02 * b.m23 + a.m03 * b.m33,
+            m10 = a.m10 * b.m00 + a.m11 * b.m10 + a.m12 * b.m20 + a.m13 * b.m30,
+            m11 = a.m10 * b.m01 + a.m11 * b.m11 + a.m12 * b.m21 + a.m13 * b.m31,
+            m12 = a.m10 * b.m02 + a.m11 * b.m12 + a.m12 * b.m22 + a.m13 * b.m32,
+            m13 = a.m10 * b.m03 + a.m11 * b.m13 + a.m12 * b.m23 + a.m13 * b.m33,
+            m20 = a.m20 * b.m00 + a.m21 * b.m10 + a.m22 * b.m20 + a.m23 * b.m30,
+            m21 = a.m20 * b.m01 + a.m21 * b.m11 + a.m22 * b.m21 + a.m23 * b.m31,
+            m22 = a.m20 * b.m02 + a.m21 * b.m12 + a.m22 * b.m22 + a.m23 * b.m32,
+            m23 = a.m20 * b.m03 + a.m21 * b.m13 + a.m22 * b.m23 + a.m23 * b.m33,
+            m30 = a.m30 * b.m00 + a.m31 * b.m10 + a.m32 * b.m20 + a.m33 * b.m30,
+            m31 = a.m30 * b.m01 + a.m31 * b.m11 + a.m32 * b.m21 + a.m33 * b.m31,
+            m32 = a.m30 * b.m02 + a.m31 * b.m12 + a.m32 * b.m22 + a.m33 * b.m32,
+            m33 = a.m30 * b.m03 + a.m31 * b.m13 + a.m32 * b.m23 + a.m33 * b.m33
+        };
+    }
+}

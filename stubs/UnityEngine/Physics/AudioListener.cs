@@ -1,0 +1,7 @@
+// Stand-in for Unity's AudioListener: marks the hearing point; no audio is mixed.
+namespace UnityEngine
+{
+    public class AudioListener : Behaviour
+    {
+    }
+}
