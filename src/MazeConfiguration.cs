@@ -1,3 +1,4 @@
+using Sticky.Utils;
 public class MazeConfiguration
 {
 	private SecureInt highEndDepth = new SecureInt(7);

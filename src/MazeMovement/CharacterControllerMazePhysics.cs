@@ -5,6 +5,7 @@ using Sticky.Utils.Services;
 using UnityEngine;
 using MazeMovement;
 using MazeRuntime;
+using MazeRunner;
 using MazeView = MazeMovement.MazeView;
 using Timer = Sticky.Utils.Timer;
 using Math = Sticky.Utils.Math;
@@ -110,6 +111,7 @@ namespace MazeMovement
             JumpPhysics = new JumpPhysics(view, verticalInput, Controller, configuration, this);
             SlidePhysics = new SlidePhysics(view, verticalInput, Controller, configuration, this);
             WallrunPhysics = new WallrunPhysics(Controller, configuration, view, horInput);
+            ServiceLocator.Instance.Get<GlobalEvents>().Subscribe<RunnerEndEvent>(OnRunnerEnd);
         }
 
         private void Start()
@@ -223,8 +225,8 @@ namespace MazeMovement
             if (WallrunPhysics.Active)
             {
                 return WallrunPhysics.ActiveSide == WallrunArea.Side.Right
-                    ? CharacterState.WallRunningRight
-                    : CharacterState.WallRunningLeft;
+                    ? CharacterState.RunningWallRight
+                    : CharacterState.RunningWallLeft;
             }
 
             if (Falling)
@@ -264,7 +266,7 @@ namespace MazeMovement
                 Vector3 cross = Vector3.Cross(currentForward, lastForward);
                 bool turnLeft = cross.y < 0;
                 lastForward = currentForward;
-                return turnLeft ? CharacterState.TurningLeft : CharacterState.TurningRight;
+                return turnLeft ? CharacterState.CorneringLeft : CharacterState.CorneringRight;
             }
 
             lastForward = currentForward;

@@ -2,7 +2,7 @@ using System;
 using Sticky.Utils.Logging;
 using Sticky.Utils.Services;
 using Object = UnityEngine.Object;
-using Logger = Sticky.Utils.Logging.Logger;
+using Logger = Sticky.Utils.Logger;
 
 
 namespace MazeRunner

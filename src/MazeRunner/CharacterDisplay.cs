@@ -12,7 +12,7 @@ using Store;
 using MazeMovement;
 using Sticky.Utils;
 using Sticky.Utils.Services;
-using Commodities=MazeRunner.Commodities;
+using Commodities=Store.Commodities;
 
 namespace MazeRunner
 {

@@ -1,3 +1,4 @@
+using Sticky.Utils;
 using Sticky.Utils.Services;
 using Sticky.Utils.Config;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Sticky.Utils;
 using Sticky.Utils.Services;
-using MazeRunner.Store;
+using Store;
 using UnityEngine.UI;
 using UnityEngine;
 

@@ -72,7 +72,7 @@ namespace MazeRunner {
             }
 
             if (!player.IsSpawned) {
-                game.Respawn(overrideIsSpectating: true);
+                game.Respawn(allowCharacterSwitch: true);
                 player.PlayerConfiguration.OverrideSpeed = overrideSpeed;
             }
 

@@ -85,7 +85,7 @@ namespace MazeRunner
 
 		void OnRunnerEndEvent(RunnerEndEvent e)
 		{
-			if (e.result == RunnerEndEvent.RunnerResult.hitCampfire)
+			if (e.result == RunnerEndEvent.Result.WIN)
 				TryPlay(reachCampAsset);
 		}
 

@@ -3,6 +3,7 @@ using System.Collections;
 using Store;
 using Sticky.Utils.Services;
 using UnityEngine;
+using Sticky.Utils;
 
 namespace MazeRunner
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
+using SLinq;
 using Sticky.Utils;
 using UnityEngine;
 

@@ -18,7 +18,7 @@ namespace MazeRunner
         protected void OnEnable()
         {
             service = ServiceLocator.Instance.Get<UIWorldAnchorService>();
-            service.AddAchor(identifier, GetComponent<RectTransform>());
+            service.AddAnchor(identifier, GetComponent<RectTransform>());
         }
 
         protected void OnDisable()

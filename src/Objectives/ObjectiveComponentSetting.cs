@@ -202,7 +202,7 @@ namespace Objectives
             float fracDuration = endState.Progress - startState.Progress;
             float duration = Mathf.Lerp(minDuration, maxDuration, fracDuration);
 
-            Timer t = new Timer(duration, repeat: true);
+            Timer t = new Timer(duration, true);
 
             globalEvents.Invoke(new UIAudioEvent(UIAudioType.ProgressCounterStart, t.duration));
 

@@ -12,6 +12,7 @@ using Store;
 using System.Collections.Generic;
 using Sticky.Utils.Services;
 using MazeRunner;
+using SLinq;
 
 namespace Pickups
 {

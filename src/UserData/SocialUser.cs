@@ -11,7 +11,7 @@ using System.Collections;
 using UnityEngine;
 
 using Sticky.Utils;
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 using Sticky.Utils.Users;
 using Sticky.Utils.Services;
 using Sticky.Utils.Localization;

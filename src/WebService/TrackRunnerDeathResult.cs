@@ -2,7 +2,7 @@
  * Record of one runner death, as handed to the LoadRunnerDeath callback. Unlike TrackingEvent,
  * segment_id is an int, positions are floats and Platform is a Unity RuntimePlatform.
  */
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 using UnityEngine;
 
 namespace WebService {

@@ -3,7 +3,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 using UnityEngine;
 
 namespace WebService

@@ -2,7 +2,7 @@
  * One event in a tracked run, serialised to JSON under snake_case keys; positions are whole
  * numbers and Time is a float.
  */
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 using UnityEngine;
 using UnityEngine.Networking;
 

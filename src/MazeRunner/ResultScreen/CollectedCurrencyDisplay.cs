@@ -1,6 +1,6 @@
 using System.Collections;
 using Sticky.Utils;
-using MazeRunner.Store;
+using Store;
 
 namespace MazeRunner.ResultScreen
 {

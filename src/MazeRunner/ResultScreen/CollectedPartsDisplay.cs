@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using Store;
 using Sticky;
 using SLinq;
+using Sticky.Utils;
 
 namespace MazeRunner.ResultScreen
 {

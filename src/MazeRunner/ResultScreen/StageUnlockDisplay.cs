@@ -12,7 +12,7 @@ using System.Linq;
 using Sticky.Utils;
 using Sticky.Utils.Localization;
 using Sticky.Utils.Services;
-using MazeRunner.Store;
+using Store;
 
 namespace MazeRunner.ResultScreen {
 	

@@ -1,4 +1,4 @@
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 
 namespace Sticky.GameServices
 {

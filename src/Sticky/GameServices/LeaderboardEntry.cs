@@ -1,4 +1,4 @@
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 using Sticky.Utils.Users;
 
 namespace Sticky.GameServices

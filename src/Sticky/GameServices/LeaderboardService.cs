@@ -3,7 +3,7 @@ using UnityEngine;
 using Logger = Sticky.Utils.Logger;
 
 using Sticky.Utils;
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 using Sticky.Utils.Services;
 using Sticky.Utils.Users;
 using Sticky.Utils.PELSARA;

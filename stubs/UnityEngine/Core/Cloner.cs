@@ -138,6 +138,12 @@ namespace UnityEngine
             }
         }
 
+        internal static object New(Type type)
+        {
+            return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+        }
+
         private static object CloneValue(object value, Dictionary<object, object> map)
         {
             if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum)
@@ -171,7 +177,7 @@ namespace UnityEngine
             {
                 return Activator.CreateInstance(type, true);
             }
-            var clone = type.IsValueType ? value : Activator.CreateInstance(type, true);
+            var clone = type.IsValueType ? value : New(type);
             foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 if (!field.IsNotSerialized && Serializable(field.FieldType))

@@ -167,7 +167,7 @@ namespace UnityEngine
                 Array.Copy(items, array, items.Length);
                 return type.IsArray ? array : Activator.CreateInstance(type, array);
             }
-            return Fill(Activator.CreateInstance(type, true), json);
+            return Fill(Cloner.New(type), json);
         }
     }
 }

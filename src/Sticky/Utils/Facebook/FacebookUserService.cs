@@ -1,5 +1,5 @@
 using Facebook.Unity;
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 using Sticky.Utils.Services;
 using Sticky.Utils.Users;
 using Logger = Sticky.Utils.Logger;

@@ -479,7 +479,7 @@ namespace Sticky.Utils.Flow
 
                 foreach (var condition in node.EnumerateConditions())
                 {
-                    condition.RegisterCommunicationChannel(dispatcher);
+                    ((ICommunicant)condition).RegisterCommunicationChannel(dispatcher);
                 }
             }
 

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 
 namespace Sticky.Utils.PELSARA
 {

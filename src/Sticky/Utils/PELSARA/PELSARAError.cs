@@ -1,5 +1,5 @@
 using UnityEngine;
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 
 namespace Sticky.Utils.PELSARA
 {

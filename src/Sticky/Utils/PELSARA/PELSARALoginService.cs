@@ -10,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 using Sticky.Utils.Users;
 
 using BaseAuthenticationDataStruct = System.Collections.Generic.Dictionary<string, object>;

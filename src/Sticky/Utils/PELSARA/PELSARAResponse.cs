@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Sticky.Utils.JSON;
+using static Sticky.Utils.JSON;
 
 namespace Sticky.Utils.PELSARA
 {

@@ -1,0 +1,162 @@
+// The screen flow through the first commit's FlowLayerStack, FlowLayer, FlowState, EventTriggeredCondition and
+// FlowEventRemapper, on canvases built here the way the node editor saves them.
+using System.Collections.Generic;
+using System.Linq;
+using Sticky.Utils;
+using Sticky.Utils.Flow;
+using Sticky.Utils.Nodes;
+using Sticky.Utils.Services;
+using UnityEngine;
+using Xunit;
+
+namespace MazeRunner.Tests
+{
+    public class FlowTests : TestScene
+    {
+        public class MenuMusic : BasicRunnableService { }
+        public class GameMusic : BasicRunnableService { }
+
+        public FlowTests()
+        {
+            ServiceLocator.Instance = new ServiceLocator();
+        }
+
+        private static Slot NewSlot(SlotProvider owner, Slot.Type type)
+        {
+            var slot = ScriptableObject.CreateInstance<Slot>();
+            Set(slot, "_owner", owner);
+            Set(slot, "_type", type);
+            owner.AddSlot(slot);
+            return slot;
+        }
+
+        private static Link Connect(Slot from, SlotProvider to, params LinkCondition[] conditions)
+        {
+            var link = ScriptableObject.CreateInstance<Link>();
+            Set(link, "fromSlot", from);
+            Set(link, "toSlot", NewSlot(to, Slot.Type.IN));
+            Set(link, "conditions", new List<LinkCondition>(conditions));
+            Set(from, "links", new List<Link> { link });
+            return link;
+        }
+
+        private static Link On<T>(Node from, Node to) where T : FlowEvent
+        {
+            var type = new SerializedType();
+            Set(type, "typeName", typeof(T).FullName);
+            var condition = ScriptableObject.CreateInstance<EventTriggeredCondition>();
+            Set(condition, "type", type);
+            return Connect(NewSlot(from, Slot.Type.OUT), to, condition);
+        }
+
+        private static FlowState State(string name, params System.Type[] services)
+        {
+            var state = ScriptableObject.CreateInstance<FlowState>();
+            Set(state, "stateName", name);
+            Set(state, "prefabs", new List<string>());
+            Set(state, "actions", new string[0]);
+            Set(state, "runnableServices", services.Select(s => s.AssemblyQualifiedName).ToArray());
+            return state;
+        }
+
+        // The first node is entered from the canvas's input slot.
+        private static FlowCanvas Canvas(string name, Node[] nodes, params Link[] transitions)
+        {
+            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
+            canvas.name = name;
+            var links = new List<Link> { Connect(NewSlot(canvas, Slot.Type.IN), nodes[0]) };
+            links.AddRange(transitions);
+            Set(canvas, "nodes", nodes.Select(n => new NodeCanvas.NodeEntry(n, Vector2.zero)).ToList());
+            Set(canvas, "links", links.Select(l => new NodeCanvas.LinkEntry(l)).ToList());
+            return canvas;
+        }
+
+        private static FlowCanvas MenuToGame()
+        {
+            var menu = State("Menu", typeof(MenuMusic));
+            var game = State("Game", typeof(GameMusic));
+            return Canvas("Base", new Node[] { menu, game }, On<ToGame>(menu, game));
+        }
+
+        private static FlowLayerStack Stack(FlowCanvas baseLayer)
+        {
+            var stack = Make<FlowLayerStack>();
+            Set(stack, "baseLayer", baseLayer);
+            FrameLoop.Run(3);
+            return stack;
+        }
+
+        private static string[] Active(FlowLayer layer)
+        {
+            return layer.AllNodes.Where(n => n.active).Select(n => n.DisplayName()).ToArray();
+        }
+
+        [Fact]
+        public void PushedCanvasActivatesItsFirstStateOnACloneOfTheGraph()
+        {
+            var canvas = MenuToGame();
+            var stack = Stack(canvas);
+
+            var layer = stack.Peek();
+            Assert.Equal(new[] { "Menu" }, Active(layer));
+            Assert.NotSame(canvas, layer.nodesInstance);
+            Assert.DoesNotContain(canvas.EnumerateNodes(), n => n.active);
+            Assert.True(layer.ActiveNodes.OfType<FlowState>().Single().IsInteractive);
+        }
+
+        [Fact]
+        public void EventOnTheLayerChannelFollowsTheMatchingLinkOnly()
+        {
+            var layer = Stack(MenuToGame()).Peek();
+
+            layer.RootCommunicationChannel.Invoke(new ToMainMenu());
+            FrameLoop.Run(3);
+            Assert.Equal(new[] { "Menu" }, Active(layer));
+
+            layer.RootCommunicationChannel.Invoke(new ToGame());
+            FrameLoop.Run(3);
+            Assert.Equal(new[] { "Game" }, Active(layer));
+        }
+
+        [Fact]
+        public void StateServicesStartOnEntryAndStopOnLeaving()
+        {
+            var layer = Stack(MenuToGame()).Peek();
+            var menuMusic = ServiceLocator.Instance.Get<MenuMusic>();
+            var gameMusic = ServiceLocator.Instance.Get<GameMusic>();
+            Assert.True(menuMusic.IsRunning);
+            Assert.False(gameMusic.IsRunning);
+
+            layer.RootCommunicationChannel.Invoke(new ToGame());
+            FrameLoop.Run(3);
+            Assert.False(menuMusic.IsRunning);
+            Assert.True(gameMusic.IsRunning);
+        }
+
+        [Fact]
+        public void ClosingPopupSendsItsMappedResultToTheLayerBelow()
+        {
+            var stack = Stack(MenuToGame());
+            var baseLayer = stack.Peek();
+
+            var question = State("Question");
+            var close = ScriptableObject.CreateInstance<Sticky.Utils.Flow.Close>();
+            var popupCanvas = Canvas("Popup", new Node[] { question, close }, On<PopupRetry>(question, close));
+            var entry = new FlowEventRemapper.Filter.FilterEntry { from = new SerializedType(), to = new SerializedType() };
+            Set(entry.from, "typeName", typeof(PopupRetry).FullName);
+            Set(entry.to, "typeName", typeof(ToGame).FullName);
+            Set(popupCanvas.Filter, "mapping", new List<FlowEventRemapper.Filter.FilterEntry> { entry });
+
+            var popup = stack.PushLayer(popupCanvas);
+            FrameLoop.Run(3);
+            Assert.Same(popup, stack.Peek());
+            Assert.False(baseLayer.ActiveNodes.OfType<FlowState>().Single().IsInteractive);
+
+            popup.RootCommunicationChannel.Invoke(new PopupRetry());
+            FrameLoop.Run(5);
+            Assert.Same(baseLayer, stack.Peek());
+            Assert.True(popup == null);
+            Assert.Equal(new[] { "Game" }, Active(baseLayer));
+        }
+    }
+}
