@@ -7,6 +7,7 @@ using Sticky.Utils;
 using Sticky.Utils.Flow;
 using Sticky.Utils.Services;
 using Sticky.Utils.Config;
+using Localization = Sticky.Utils.Localization;
 
 public class CountDownRadialTimer : MonoBehaviour, IInteractive, ICommunicant {
 

@@ -38,7 +38,7 @@ namespace GalvaVik
 		{
 			string stageStr = stage.ToString();
 			var paramsDict = new Dictionary<string, IConvertible>() { {"progression", stageStr} };
-			Log("<color=blue>Progression Analytics></color> <color=green>" + ("funnel.c" + chapter) + " " + stageStr + "</color>");
+			Debug.Log("<color=blue>Progression Analytics></color> <color=green>" + ("funnel.c" + chapter) + " " + stageStr + "</color>");
 			analytics.SendEvent("funnel.c" + chapter, paramsDict);
 		}
 		

@@ -9,7 +9,6 @@
 using System;
 using Store;
 using UnityEngine;
-using AnimationState = MazeMovement.AnimationState;
 using Sticky.Utils;
 using MazeRunner;
 using Sticky.Utils.Services;

@@ -60,7 +60,7 @@ namespace GalvaVik
 				File(stateStr);
 				
 				var paramsDict = new Dictionary<string, IConvertible>() { {"progression", (int)state} };
-				Log("<color=blue>NUF></color> <color=green>" + ((int)state) + " " + state + "</color> ");
+				Debug.Log("<color=blue>NUF></color> <color=green>" + ((int)state) + " " + state + "</color> ");
 				analytics.SendEvent("funnel.nuf", paramsDict);
 			}
 		}

@@ -49,7 +49,11 @@ namespace MazeMovement
 			float maxSideways = config.LaneLerpSpeed * deltaTime;
 			Vector3 motion = data.forward * Vector3.Dot(offset, data.forward)
 				+ data.right * Mathf.Clamp(Vector3.Dot(offset, data.right), -maxSideways, maxSideways);
-			motion = Vector3.ClampMagnitude(motion, config.RunningAndSprintSpeed * deltaTime * config.MaxPhysicsSpeedScale * config.MaxPhysicsSpeedScaleMultiplier);
+			float maxMotion = config.RunningAndSprintSpeed * deltaTime * config.MaxPhysicsSpeedScale * config.MaxPhysicsSpeedScaleMultiplier;
+			if (motion.magnitude > maxMotion)
+			{
+				motion = motion.normalized * maxMotion;
+			}
 
 			controller.Move(motion + verticalVelocity * deltaTime);
 			controller.transform.rotation = Quaternion.LookRotation(data.forward);

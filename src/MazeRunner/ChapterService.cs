@@ -12,7 +12,7 @@ using Sticky.Utils.Localization;
 using Sticky.Utils.Services;
 using Sticky.Utils.Config;
 using MazeRunner.Interaction;
-using MazeRunner.Objectives;
+using Objectives;
 
 using Store;
 

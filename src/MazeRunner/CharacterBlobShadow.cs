@@ -1,5 +1,6 @@
 using UnityEngine;
 using Sticky.Utils;
+using SkinnedCharacter;
 
 namespace MazeRunner
 {

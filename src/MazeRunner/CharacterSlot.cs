@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Sticky.Utils;
 using Sticky.Utils.Localization;

@@ -1,6 +1,5 @@
 using IO.Swagger.Model;
 using Sticky.GameServices;
-using Sticky.MazeRunner.Tools;
 using Sticky.Utils.Users;
 using Sticky.Utils.PELSARA;
 using Sticky.Utils.Services;
@@ -44,7 +43,7 @@ namespace MazeRunner
 
         private void OnPlayerRankLoaded(Web.ResponseCode code, PELSARAApiResponse<int> response)
         {
-            bool success = (code == Web.ResponseCode.Ok && response.Error == null);
+            bool success = (code == Web.ResponseCode.OK && response.Error == null);
             if (success) {
                 int rank = response.Data - 1;
                 int offset = Mathf.Max(rank - Mathf.FloorToInt(MAX_TABLE_LENGTH / 2f), 0);

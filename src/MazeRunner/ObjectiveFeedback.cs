@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using MazeRunner.Objectives;
+using Objectives;
 using Sticky.Utils;
 using Sticky.Utils.Services;
 using UnityEngine;
@@ -68,7 +68,7 @@ namespace MazeRunner
             instance.transform.SetParent(objectiveArea);
             instance.transform.Reset();
 
-            instance.GetComponentInChildren<MazeRunner.Objectives.ObjectiveComponent>().SetObjective(o);
+            instance.GetComponentInChildren<Objectives.ObjectiveComponent>().SetObjective(o);
 
             Timer t = new Timer(0.4f);
             while (t)

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using MazeRunner.Objectives;
+using Objectives;
 using Sticky.Models;
 using Sticky.Utils;
 using UnityEngine;

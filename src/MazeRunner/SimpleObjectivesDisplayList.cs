@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using MazeRunner.Objectives;
+using Objectives;
 using Sticky.Utils;
 using Sticky.Utils.Services;
 using UnityEngine;

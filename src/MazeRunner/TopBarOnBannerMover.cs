@@ -1,4 +1,5 @@
 using Sticky.Utils;
+using Utils;
 using Sticky.Utils.Services;
 using UnityEngine;
 using Ads;

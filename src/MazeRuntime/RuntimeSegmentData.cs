@@ -99,7 +99,7 @@ namespace MazeRuntime
 				Debug.LogError("error getting length in hazard " + hazardName);
 			}
 			HazardName = hazardName;
-			using (List<MazeEngine.SerializedSegmentConnection>.Enumerator enumerator = root.connections.GetEnumerator())
+			using (IEnumerator<MazeEngine.SerializedSegmentConnection> enumerator = ((IEnumerable<MazeEngine.SerializedSegmentConnection>)root.connections).GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{

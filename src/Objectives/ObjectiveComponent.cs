@@ -1,3 +1,4 @@
+using System.Linq;
 using MazeRunner;
 using UnityEngine;
 using Objectives;

@@ -5,16 +5,24 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using System;
+using System.Collections.Generic;
 
 namespace WebService{
     public static class WebServiceClient{
 
         public static void LoadRunnerDeath(string hazardId, string appVersion, 
             Action<TrackRunnerDeathResult[]> callback = null){
+            var query = new Dictionary<string, object> { { "hazard_id", hazardId }, { "app_version", appVersion } };
+            Web.Invoke<TrackRunnerDeathResult[]>("tracking/deaths", query, (code, deaths) => {
+                if (callback != null) callback(deaths);
+            });
         }
 
         public static void SaveAttempt(TrackingAttempt attempt, 
             Action<Web.ResponseCode> callback = null){
+            Web.Invoke("tracking/attempts", attempt, code => {
+                if (callback != null) callback(code);
+            }, Web.RequestMethod.POST);
         }
     }
 }

@@ -77,22 +77,29 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void ATransactionTheWalletCannotPayFailsWithTheShortfallAndChangesNothing()
+        public void ARevivePricedAboveTheWalletFailsWithTheShortfallAndChangesNothing()
         {
             new AwardDailyGiftOnCloseAction().Deactivate();
+            var revive = ServiceLocator.Instance.Get<ReviveTransactionService>();
+            revive.Start();
+            for (int i = 0; i < 4; i++)
+            {
+                revive.IncrementCost();
+            }
+            var transaction = revive.GetTransaction();
             Action<Inventory, Transaction, TransactionResult> callback = Done;
 
-            wallet.AttemptBuyNewInstance(catalog.FindTransactionByIdentfier("brenda"), callback);
+            wallet.AttemptPerform(transaction, callback);
 
             var missing = result.GetErrorObjectOfType<Errors.NotEnoughCommodityError>().MissingQuantity;
             Assert.Equal(Commodities.HardCurrency, missing.Type);
-            Assert.Equal(240f, missing.Quantity);
+            Assert.Equal(16f - 10f, missing.Quantity);
             var failed = Assert.IsType<TransactionFailedEvent>(Assert.Single(announced));
             Assert.Same(wallet, failed.Context);
+            Assert.Same(transaction, failed.Transaction);
             Assert.Same(result, failed.error);
             Assert.Same(callback, failed.callback);
             Assert.Equal(10f, Held(wallet, "hardcurrency"));
-            Assert.Empty(wallet.GetCommodityInstanceByTag(Tags.CharacterTag));
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MazeRunner.Objectives;
+using Objectives;
 using Sticky.Utils.Services;
 using Sticky.Utils;
 using UnityEngine;

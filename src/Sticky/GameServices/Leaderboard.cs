@@ -75,17 +75,17 @@ namespace Sticky.GameServices
             loadParameters["offset"] = pageOffset.ToString();
             loadParameters["count"] = EntriesPerPage.ToString();
 
-            P31RestKit.Web.Invoke<LeaderboardData>(
+            Web.Invoke<LeaderboardData>(
                 "apps/" + AppId + "/leaderboards/" + Id + "/scores", 
                 loadParameters, 
                 ReceivedData, 
-                P31RestKit.Web.RequestMethod.GET,
+                Web.RequestMethod.GET,
                 null);
         }
 
         private void ReceivedData(Web.ResponseCode responseCode, LeaderboardData data)
         {
-            if (responseCode == P31RestKit.Web.ResponseCode.Success)
+            if (responseCode == Web.ResponseCode.OK)
             {
                 CurrentPage = new LeaderboardPage(data.Scores);
                 TotalEntries = data.CollectionInfo == null ? 0 : data.CollectionInfo.Total;

@@ -2,8 +2,8 @@
  * The framework's JSON codec. JsonDecode reads text into Hashtables, ArrayLists, strings, floats,
  * bools and nulls; JsonEncode writes such trees, lists, dictionaries and objects back as text. An
  * object maps to JSON by its public and serialized fields, each under its JsonName or else its own
- * name: ToObject fills one from a decoded object, and JsonEncode writes one out, through the exporter
- * registered for its type if there is one.
+ * name: ToObject fills one from JSON (reading numbers from text as doubles, so none loses
+ * precision), and JsonEncode writes one out, through the exporter registered for its type if any.
  */
 using System;
 using System.Collections;
@@ -38,7 +38,7 @@ namespace Sticky.Utils
 		public static object JsonDecode(string json)
 		{
 			int index = 0;
-			return Parse(json, ref index);
+			return Parse(json, ref index, false);
 		}
 
 		public static string JsonEncode(object value)
@@ -50,7 +50,8 @@ namespace Sticky.Utils
 
 		public static T ToObject<T>(string json)
 		{
-			return (T)ToObject(JsonDecode(json), typeof(T));
+			int index = 0;
+			return (T)ToObject(Parse(json, ref index, true), typeof(T));
 		}
 
 		public static T ToObject<T>(Hashtable table)
@@ -67,7 +68,7 @@ namespace Sticky.Utils
 			return json[index];
 		}
 
-		private static object Parse(string json, ref int index)
+		private static object Parse(string json, ref int index, bool doubles)
 		{
 			char c = Next(json, ref index);
 			if (c == '{')
@@ -75,13 +76,13 @@ namespace Sticky.Utils
 				var table = new Hashtable();
 				for (index++; Next(json, ref index) != '}'; )
 				{
-					string key = (string)Parse(json, ref index);
+					string key = (string)Parse(json, ref index, doubles);
 					if (Next(json, ref index) != ':')
 					{
 						throw new FormatException("JSON: ':' expected at " + index);
 					}
 					index++;
-					table[key] = Parse(json, ref index);
+					table[key] = Parse(json, ref index, doubles);
 					if (Next(json, ref index) == ',')
 					{
 						index++;
@@ -95,7 +96,7 @@ namespace Sticky.Utils
 				var list = new ArrayList();
 				for (index++; Next(json, ref index) != ']'; )
 				{
-					list.Add(Parse(json, ref index));
+					list.Add(Parse(json, ref index, doubles));
 					if (Next(json, ref index) == ',')
 					{
 						index++;
@@ -145,7 +146,8 @@ namespace Sticky.Utils
 			{
 				throw new FormatException("JSON: unexpected '" + c + "' at " + index);
 			}
-			return float.Parse(json.Substring(start, index - start), NumberStyles.Float, CultureInfo.InvariantCulture);
+			double number = double.Parse(json.Substring(start, index - start), NumberStyles.Float, CultureInfo.InvariantCulture);
+			return doubles ? number : (object)(float)number;
 		}
 
 		private static void Encode(object value, StringBuilder builder)

@@ -65,7 +65,7 @@ namespace Sticky.Utils.Config
 				}
 				else
 				{
-					Debug.LogWarning("[ConfigDataManager] Sync of " + fileName + " failed, the shipped copy stays: " + request.Exception.InnerException.Message);
+					Debug.LogWarning("[ConfigDataManager] Sync of " + fileName + " failed, the shipped copy stays: " + (request.IsFaulted ? request.Exception.InnerException.Message : request.Status.ToString()));
 					success = false;
 				}
 			}

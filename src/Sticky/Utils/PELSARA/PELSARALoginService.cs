@@ -241,7 +241,7 @@ namespace Sticky.Utils.PELSARA
 
             if (code == Web.ResponseCode.OK)
             {
-                authenticationData = new PELSARAAuthenticationData(response.Data, SessionId);
+                authenticationData = new PELSARAAuthenticationData(response.Data, SessionId, null);
                 Log("PELSARA session resumed. Verifying app registration...");
                 VerifyApplicationRegistration();
             }

@@ -74,7 +74,7 @@ namespace Sticky.Utils.PELSARA
             Debug.LogFormat("<color=yellow>[PELSARAUserService] Rename {0}</color>", code);
             if (renameCallback != null)
             {
-                renameCallback(code == Web.ResponseCode.SUCCESS, response.Data.ToUser(true));
+                renameCallback(code == Web.ResponseCode.OK, response.Data.ToUser(true));
                 renameCallback = null;
             }
         }

@@ -1,0 +1,505 @@
+// Outside services as the game joins them: sign-in through Facebook and the backend stand-in
+// (stubs/Server, started here on a free port), the session across starts, rename, the leaderboard,
+// rewarded videos, interstitials, the banner, the offer wall and run tracking, on the SDK stand-ins.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Ads;
+using Facebook.Unity;
+using GalvaVik;
+using MazeRunner.AdActions;
+using MazeRunner.Server;
+using Sticky.GameServices;
+using Sticky.Utils;
+using Sticky.Utils.Flow;
+using Sticky.Utils.Nodes;
+using Sticky.Utils.PELSARA;
+using Sticky.Utils.Services;
+using Store;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using WebService;
+using Xunit;
+
+namespace MazeRunner.Tests
+{
+    public class OnlineTests : TestScene, IDisposable
+    {
+        private readonly Backend server;
+
+        public OnlineTests()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            server = new Backend(port, ".");
+            _ = Task.Run(server.Run);
+            Configuration.ServerUrl = "http://127.0.0.1:" + port + "/";
+            FB.LogOut();
+            StartGame();
+        }
+
+        public new void Dispose()
+        {
+            server.Stop();
+            FB.LogOut();
+            base.Dispose();
+        }
+
+        // A start of the game: the scene gone, fresh services over what was saved.
+        private static void StartGame()
+        {
+            FrameLoop.Reset();
+            ServiceLocator.Instance = new ServiceLocator();
+        }
+
+        private static void RunUntil(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out; last answer: " + Web.lastParsedText);
+                FrameLoop.Step();
+                Thread.Sleep(1);
+            }
+        }
+
+        private static void Click(UIElement element)
+        {
+            ExecuteEvents.Execute(element.Get<StickyButton>().gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        // The UI element library as the editor keeps it (prefabs outside the scene, built by id): a
+        // button, and the leaderboard's table and entry.
+        private static void UILibrary()
+        {
+            var shelf = new GameObject("UIElements");
+            shelf.SetActive(false);
+            GameObject Prefab(string id, Transform parent)
+            {
+                var prefab = new GameObject(id);
+                prefab.transform.SetParent(parent);
+                return prefab;
+            }
+            Prefab("Button", shelf.transform).AddComponent<StickyButton>();
+            var table = Prefab("Table", shelf.transform).AddComponent<UIElementLeaderboardTableSettings>();
+            Set(table, "entryPrefab", "Entry");
+            Set(table, "entryContainer", Prefab("Entries", table.transform).transform);
+            var entry = Prefab("Entry", shelf.transform).AddComponent<UIElementLeaderboardEntrySettings>();
+            foreach (var text in new[] { "rank", "player", "score" })
+            {
+                Set(entry, text, Prefab(text, entry.transform).AddComponent<LocalizedText>());
+            }
+            Set(entry, "profilePicture", Prefab("picture", entry.transform).AddComponent<RawImage>());
+            Set(entry, "highlightBackground", Prefab("highlight", entry.transform));
+            foreach (Transform prefab in shelf.transform)
+            {
+                prefab.gameObject.AddComponent<UIElementPrefab>();
+            }
+            ServiceLocator.Instance.TrySet(new UIElementBuilderService(shelf.GetComponentsInChildren<UIElementPrefab>(true)));
+        }
+
+        private static UIElement Element(string id)
+        {
+            var go = new GameObject(id);
+            go.SetActive(false);
+            var element = go.AddComponent<UIElement>();
+            Set(element, "id", id);
+            go.SetActive(true);
+            return element;
+        }
+
+        private static Slot NewSlot(SlotProvider owner, Slot.Type type)
+        {
+            var slot = ScriptableObject.CreateInstance<Slot>();
+            Set(slot, "_owner", owner);
+            Set(slot, "_type", type);
+            owner.AddSlot(slot);
+            return slot;
+        }
+
+        private static Link Connect(Slot from, SlotProvider to, params LinkCondition[] conditions)
+        {
+            var link = ScriptableObject.CreateInstance<Link>();
+            Set(link, "fromSlot", from);
+            Set(link, "toSlot", NewSlot(to, Slot.Type.IN));
+            Set(link, "conditions", new List<LinkCondition>(conditions));
+            Set(from, "links", new List<Link> { link });
+            return link;
+        }
+
+        private static Link On<T>(Node from, Node to) where T : FlowEvent
+        {
+            var type = new SerializedType();
+            Set(type, "typeName", typeof(T).FullName);
+            var condition = ScriptableObject.CreateInstance<EventTriggeredCondition>();
+            Set(condition, "type", type);
+            return Connect(NewSlot(from, Slot.Type.OUT), to, condition);
+        }
+
+        private static FlowState State(string name, Type[] actions = null, params Type[] services)
+        {
+            var state = ScriptableObject.CreateInstance<FlowState>();
+            Set(state, "stateName", name);
+            Set(state, "prefabs", new List<string>());
+            Set(state, "actions", (actions ?? new Type[0]).Select(a => a.AssemblyQualifiedName).ToArray());
+            Set(state, "runnableServices", services.Select(s => s.AssemblyQualifiedName).ToArray());
+            return state;
+        }
+
+        // The first node is entered from the canvas's input slot.
+        private static FlowCanvas Canvas(string name, Node[] nodes, params Link[] transitions)
+        {
+            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
+            canvas.name = name;
+            var links = new List<Link> { Connect(NewSlot(canvas, Slot.Type.IN), nodes[0]) };
+            links.AddRange(transitions);
+            Set(canvas, "nodes", nodes.Select(n => new NodeCanvas.NodeEntry(n, Vector2.zero)).ToList());
+            Set(canvas, "links", links.Select(l => new NodeCanvas.LinkEntry(l)).ToList());
+            return canvas;
+        }
+
+        private static FlowLayerStack Stack(FlowCanvas baseLayer)
+        {
+            var stack = Make<FlowLayerStack>();
+            Set(stack, "baseLayer", baseLayer);
+            FrameLoop.Run(3);
+            return stack;
+        }
+
+        private static bool Active(FlowLayerStack stack, string state)
+        {
+            return stack.Peek().ActiveNodes.OfType<FlowState>().Any(s => s.DisplayName() == state);
+        }
+
+        private static FlowCanvas Popup(string name)
+        {
+            return Canvas(name, new Node[] { State(name) });
+        }
+
+        private static SettingsMenuFacebookHandler SettingsMenu(FlowLayerStack stack)
+        {
+            var go = new GameObject("Settings");
+            go.SetActive(false);
+            var menu = go.AddComponent<SettingsMenuFacebookHandler>();
+            foreach (var area in new[] { "loginArea", "logoutArea", "noInternetText", "loadingArea" })
+            {
+                Set(menu, area, new GameObject(area));
+            }
+            Set(menu, "loginButton", Element("Button"));
+            Set(menu, "logoutButton", Element("Button"));
+            Set(menu, "dimCanvas", Popup("Dim"));
+            menu.RegisterFlowLayerStack(stack);
+            go.SetActive(true);
+            return menu;
+        }
+
+        private static T Field<T>(object target, string field)
+        {
+            return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+        }
+
+        private static GameObject Area(SettingsMenuFacebookHandler menu, string area)
+        {
+            return Field<GameObject>(menu, area);
+        }
+
+        private static bool Shows(SettingsMenuFacebookHandler menu, string area)
+        {
+            return !Area(menu, "loadingArea").activeSelf && Area(menu, area).activeSelf;
+        }
+
+        // The signed-in player's id, asked of the user service as PELSARALoginAction asks (signing in if
+        // need be).
+        private static string SignedInPlayer()
+        {
+            string id = null;
+            ServiceLocator.Instance.Get<PELSARAUserService>().GetCurrentUser((success, user) => id = user.ID, true);
+            RunUntil(() => id != null);
+            return id;
+        }
+
+        [Fact]
+        public void SignInThroughFacebookAndTheBackendIsResumedAtTheNextStartUntilSignedOut()
+        {
+            UILibrary();
+            var stack = Stack(Popup("Base"));
+            var menu = SettingsMenu(stack);
+            RunUntil(() => Shows(menu, "loginArea"));
+            Assert.False(Area(menu, "logoutArea").activeSelf);
+
+            Click(Field<UIElement>(menu, "loginButton"));
+            RunUntil(() => Shows(menu, "logoutArea"));
+            Assert.True(FB.IsLoggedIn);
+            Assert.Single(stack.Instances);
+            string id = SignedInPlayer();
+
+            StartGame();
+            Assert.Equal(id, ServiceLocator.Instance.Get<PELSARAUserService>().GetCachedCurrentUser().ID);
+            UILibrary();
+            menu = SettingsMenu(Stack(Popup("Base")));
+            RunUntil(() => Shows(menu, "logoutArea"));
+            Assert.True(ServiceLocator.Instance.Get<PELSARALoginService>().IsLoggedIn);
+
+            Click(Field<UIElement>(menu, "logoutButton"));
+            RunUntil(() => Shows(menu, "loginArea"));
+            Assert.False(FB.IsLoggedIn);
+            Assert.Null(ServiceLocator.Instance.Get<PELSARAUserService>().GetCachedCurrentUser());
+
+            StartGame();
+            Assert.Null(ServiceLocator.Instance.Get<PELSARAUserService>().GetCachedCurrentUser());
+            bool? resumed = null;
+            ServiceLocator.Instance.Get<PELSARALoginService>().CheckLogin((success, error, data) => resumed = success);
+            Assert.False(resumed);
+        }
+
+        [Fact]
+        public void WithTheBackendOutOfReachTheSettingsTellThereIsNoInternet()
+        {
+            server.Stop();
+            UILibrary();
+            var menu = SettingsMenu(Stack(Popup("Base")));
+            RunUntil(() => !Area(menu, "loadingArea").activeSelf && Area(menu, "noInternetText").activeSelf);
+            Assert.False(Area(menu, "loginArea").activeSelf);
+            Assert.False(Area(menu, "logoutArea").activeSelf);
+        }
+
+        [Fact]
+        public void RenameFiltersProfanityAndRenamesThePlayerOnTheBackend()
+        {
+            SignedInPlayer();
+            var go = new GameObject("Rename");
+            go.SetActive(false);
+            var input = go.AddComponent<InputField>();
+            Set(go.AddComponent<LeaderboardRenameInputField>(), "inputField", input);
+            go.SetActive(true);
+
+            input.onEndEdit.Invoke("  Sh1t Runner ");
+            var user = ServiceLocator.Instance.Get<PELSARAUserService>();
+            RunUntil(() => user.GetCachedCurrentUser().FirstName != "");
+            Assert.Equal("**** Runner", user.GetCachedCurrentUser().FirstName);
+
+            string onServer = null;
+            Web.Invoke<PELSARAApiResponse<PELSARAUser>>("players/me", null, (code, response) => onServer = response.Data.Name);
+            RunUntil(() => onServer != null);
+            Assert.Equal("**** Runner", onServer);
+        }
+
+        [Fact]
+        public void APostedScoreShowsOnTheLeaderboardPageAndInThePlayersRank()
+        {
+            const string board = "lb_chapter_1";
+            string scores = "apps/" + Configuration.ApiAppId + "/leaderboards/" + board + "/scores";
+            string rivalSession = null, rivalId = null;
+            Web.Invoke<PELSARAApiResponse<PELSARAAuthenticationData>>("players", new Dictionary<string, object> { { "type", "facebook" }, { "data", "rival-token" } }, (code, response) =>
+            {
+                rivalSession = response.Data.AccessToken;
+                rivalId = response.Data.UserID;
+            }, Web.RequestMethod.POST);
+            RunUntil(() => rivalSession != null);
+            bool rivalPosted = false;
+            Web.Invoke<object>(scores, new Dictionary<string, object> { { "player_id", rivalId }, { "score", 500 } }, (code, response) => rivalPosted = code == Web.ResponseCode.OK, Web.RequestMethod.POST, new Dictionary<string, string> { { "X-Session", rivalSession } });
+            RunUntil(() => rivalPosted);
+
+            string me = SignedInPlayer();
+            bool posted = false;
+            Web.Invoke(scores, new Dictionary<string, object> { { "player_id", me }, { "score", 300 } }, code => posted = code == Web.ResponseCode.OK, Web.RequestMethod.POST);
+            RunUntil(() => posted);
+
+            var page = new Leaderboard(Configuration.ApiAppId, board, 10);
+            RunUntil(() => page.CurrentStatus != Leaderboard.Status.Loading);
+            Assert.Equal(2, page.TotalEntries);
+            Assert.Equal(new[] { rivalId, me }, page.CurrentPage.Select(e => e.User.id));
+            Assert.Equal(300f, page.CurrentPage[1].Score);
+
+            UILibrary();
+            var go = new GameObject("Ranked");
+            go.SetActive(false);
+            var ranked = go.AddComponent<LeaderboardDisplayRanked>();
+            foreach (var display in new[] { "loadingDisplay", "contentDisplay", "notListedDisplay" })
+            {
+                Set(ranked, display, new GameObject(display));
+            }
+            var table = Element("Table");
+            Set(ranked, "scoreTable", table);
+            go.SetActive(true);
+            bool loaded = false;
+            ranked.LeaderboardLoadedEvent += display => loaded = true;
+            ranked.Load(board);
+            RunUntil(() => loaded);
+
+            var rows = table.GetComponentsInChildren<UIElementLeaderboardEntrySettings>();
+            Assert.Equal(2, rows.Length);
+            var mine = rows.Single(row => row.Data.User.id == me);
+            Assert.Equal("02", Field<LocalizedText>(mine, "rank").text);
+            Assert.True(mine.transform.Find("highlight").gameObject.activeSelf);
+            Assert.False(rows.Single(row => row != mine).transform.Find("highlight").gameObject.activeSelf);
+        }
+
+        // A run whose state runs AdLimiter and the reward handler, and the main menu; the reward screen
+        // is the AdReward canvas, as the asset would load.
+        private static FlowLayerStack RunWithRewards()
+        {
+            UILibrary();
+            var adReward = ResourceHandle.Load<FlowCanvas>("AdReward");
+            Set(adReward, "value", Popup("AdReward"));
+            ServiceLocator.Instance.TrySet(new RewardHandler(adReward, ServiceLocator.Instance.Get<Wallet>()));
+            var run = State("Run", null, typeof(AdLimiter), typeof(RewardHandler));
+            var menu = State("Menu");
+            return Stack(Canvas("Base", new Node[] { run, menu }, On<ToMainMenu>(run, menu), On<ToGame>(menu, run)));
+        }
+
+        // The reward screen shows on top and is closed as its button would close it.
+        private static void CloseRewardScreen(FlowLayerStack stack)
+        {
+            RunUntil(() => stack.Peek().name == "AdReward");
+            stack.RemoveLayer(stack.Peek());
+            RunUntil(() => stack.Instances.Count() == 1);
+        }
+
+        private static float HardCurrency()
+        {
+            return ServiceLocator.Instance.Get<Wallet>().GetCommodityQuantity(Commodities.HardCurrency).Quantity;
+        }
+
+        [Fact]
+        public void ARewardedVideoCreditsHardCurrencyThroughTheRewardScreenOncePerRun()
+        {
+            var stack = RunWithRewards();
+            var go = new GameObject("Video");
+            go.SetActive(false);
+            var video = go.AddComponent<IncentivisedVideoButton>();
+            var button = Element("Button");
+            Set(video, "button", button);
+            Set(video, "dimCanvas", Popup("Dim"));
+            Set(video, "noVideoCanvas", Popup("NoVideo"));
+            video.RegisterFlowLayerStack(stack);
+            go.SetActive(true);
+            var ads = ServiceLocator.Instance.Get<AdManager>();
+
+            RunUntil(() => ads.IncentivisedAdAvailable);
+            Click(button);
+            CloseRewardScreen(stack);
+            Assert.Equal(5f, HardCurrency());
+
+            RunUntil(() => ads.IncentivisedAdAvailable);
+            Click(button);
+            FrameLoop.Run(5);
+            Assert.Single(stack.Instances);
+            Assert.Equal(5f, HardCurrency());
+
+            stack.Peek().RootCommunicationChannel.Invoke(new ToMainMenu());
+            FrameLoop.Run(3);
+            stack.Peek().RootCommunicationChannel.Invoke(new ToGame());
+            RunUntil(() => Active(stack, "Run") && ads.IncentivisedAdAvailable);
+            Click(button);
+            CloseRewardScreen(stack);
+            Assert.Equal(10f, HardCurrency());
+        }
+
+        [Fact]
+        public void APreparedInterstitialIsShownAndEndsInTheMainMenu()
+        {
+            var result = State("Result", new[] { typeof(PrepareInterstitialAction) });
+            var ad = State("Ad", new[] { typeof(ShowInterstitialAction) });
+            var menu = State("Menu");
+            var stack = Stack(Canvas("Base", new Node[] { result, ad, menu }, On<ToNextScreen>(result, ad), On<ToMainMenu>(ad, menu)));
+            int shown = 0;
+            Action dismissed = () => shown++;
+            MoPubManager.onInterstitialDismissedEvent += dismissed;
+            try
+            {
+                FrameLoop.Run(3);
+                stack.Peek().RootCommunicationChannel.Invoke(new ToNextScreen());
+                RunUntil(() => Active(stack, "Menu"));
+                Assert.Equal(1, shown);
+            }
+            finally
+            {
+                MoPubManager.onInterstitialDismissedEvent -= dismissed;
+            }
+        }
+
+        [Fact]
+        public void TheBannerShowsWhileItsStateRunsWithTheTopBarMovedBelowIt()
+        {
+            var go = new GameObject("TopBar");
+            go.SetActive(false);
+            var mover = go.AddComponent<TopBarOnBannerMover>();
+            var canvas = new GameObject("Canvas").AddComponent<RectTransform>();
+            var bar = new GameObject("Bar").AddComponent<RectTransform>();
+            bar.SetParent(canvas);
+            Set(mover, "canvasTransform", canvas);
+            Set(mover, "topBarTransform", bar);
+            go.SetActive(true);
+            var menu = State("Menu", null, typeof(ShowBannerService));
+            var game = State("Game");
+            var stack = Stack(Canvas("Base", new Node[] { menu, game }, On<ToGame>(menu, game)));
+            var ads = ServiceLocator.Instance.Get<AdManager>();
+
+            RunUntil(() => ads.BannerVisible && bar.anchoredPosition.y < 0);
+            stack.Peek().RootCommunicationChannel.Invoke(new ToGame());
+            RunUntil(() => !ads.BannerVisible && bar.anchoredPosition.y == 0f);
+        }
+
+        [Fact]
+        public void TheOfferWallsCurrencyIsCreditedThroughTheRewardScreen()
+        {
+            ServiceLocator.Instance.TrySet(new TapjoyOfferwallAdaptor(new GameObject("TapjoyUnity")));
+            var stack = RunWithRewards();
+            RunUntil(() => ServiceLocator.Instance.Get<AdManager>().OfferWallAvailable);
+            var go = new GameObject("Offers");
+            go.SetActive(false);
+            var offers = go.AddComponent<OfferwallButton>();
+            var button = Element("Button");
+            Set(offers, "button", button);
+            Set(offers, "dimCanvas", Popup("Dim"));
+            offers.RegisterFlowLayerStack(stack);
+            go.SetActive(true);
+            FrameLoop.Step();
+            Assert.True(button.Get<StickyButton>().interactable);
+
+            Click(button);
+            CloseRewardScreen(stack);
+            Assert.Equal(20f, HardCurrency());
+        }
+
+        [Fact]
+        public void ATrackedAttemptIsSavedAndItsRunnerDeathsAreLoaded()
+        {
+            var attempt = new TrackingAttempt
+            {
+                AreaId = "desert",
+                MissionId = "stage_3",
+                TotalTime = 42f,
+                Version = "1.0",
+                Events = new List<TrackingEvent>
+                {
+                    new TrackingEvent { Type = TrackingEvent.TrackingEventType.Revive, SegmentId = "3", HazardId = "saw", PositionX = 1, PositionZ = 2, Time = 20f },
+                    new TrackingEvent { Type = TrackingEvent.TrackingEventType.Death, SegmentId = "3", HazardId = "saw", PositionX = 1, PositionZ = 2, Time = 42f },
+                },
+            };
+            Web.ResponseCode? saved = null;
+            WebServiceClient.SaveAttempt(attempt, code => saved = code);
+            RunUntil(() => saved != null);
+            Assert.Equal(Web.ResponseCode.OK, saved);
+
+            TrackRunnerDeathResult[] deaths = null;
+            WebServiceClient.LoadRunnerDeath("saw", "1.0", result => deaths = result);
+            RunUntil(() => deaths != null);
+            var death = Assert.Single(deaths);
+            Assert.Equal("desert", death.AreaId);
+            Assert.Equal(3, death.SegmentId);
+            Assert.Equal(1, death.TotalDeath);
+            Assert.Equal(Application.platform, death.Platform);
+        }
+    }
+}

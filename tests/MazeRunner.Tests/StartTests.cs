@@ -1,0 +1,45 @@
+// The start: the host's main scene boots the game through FlowLayerStack and InitializationService.
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using MazeRunner.Host;
+using Sticky.Utils.Services;
+using UnityEngine;
+using Xunit;
+
+namespace MazeRunner.Tests
+{
+    public class StartTests : TestScene
+    {
+        [Fact]
+        public void InitializationServiceWaitsForTheConfigSyncThenPushesTheBaseLayer()
+        {
+            var log = new List<string>();
+            Application.LogCallback record = (text, trace, type) => log.Add(text);
+            Application.logMessageReceived += record;
+            string server = Configuration.ServerUrl;
+            Configuration.ServerUrl = "http://127.0.0.1:9/";
+            try
+            {
+                ServiceLocator.Instance = new ServiceLocator();
+                MainScene.Load();
+                var clock = Stopwatch.StartNew();
+                while (!log.Contains("[FlowLayerStack] 'fl' is null!") && clock.ElapsedMilliseconds < 10000)
+                {
+                    FrameLoop.Step();
+                    Thread.Sleep(2);
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+                Configuration.ServerUrl = server;
+            }
+            int synced = log.FindIndex(l => l.EndsWith("Config sync complete."));
+            int complete = log.FindIndex(l => l.EndsWith("Initialization complete!"));
+            Assert.Contains(log, l => l.StartsWith("[ConfigDataManager] Sync of GameSettings.json failed, the shipped copy stays"));
+            Assert.InRange(synced, 0, complete);
+            Assert.True(complete < log.IndexOf("[FlowLayerStack] 'fl' is null!"), "BaseLayer is pushed after the sync");
+        }
+    }
+}
