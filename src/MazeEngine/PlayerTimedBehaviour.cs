@@ -3,7 +3,9 @@
  * away it fires OnPlayerInRange with the part of triggerTime still left. A behaviour lasting some
  * seconds is meant to end as the runner arrives, so CalculateBehaviourProgress tells how far into it
  * to start when less time is left than it lasts. OnDone stops it until the obstacle is reset.
+ * Listeners hear when it activates and when it is done.
  */
+using System;
 using UnityEngine;
 
 namespace MazeEngine
@@ -14,6 +16,9 @@ namespace MazeEngine
 		private float defaultTriggerTime = 1f;
 
 		private bool triggered;
+
+		public event Action onActivate = delegate { };
+		public event Action onDone = delegate { };
 
 		protected abstract void OnPlayerInRange(float remainingETAFrac);
 
@@ -39,6 +44,7 @@ namespace MazeEngine
 			if (data.PlayerTimeDistance <= triggerTime)
 			{
 				triggered = true;
+				onActivate();
 				OnPlayerInRange(triggerTime > 0f ? Mathf.Max(0f, data.PlayerTimeDistance) / triggerTime : 0f);
 			}
 		}
@@ -56,6 +62,7 @@ namespace MazeEngine
 		protected void OnDone()
 		{
 			enabled = false;
+			onDone();
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace MazeRunner
 		{
 			IServiceLocator sl = ServiceLocator.Instance;
 			localDataManager = sl.Get<LocalDataManager>();
-			dailyEventsData = localDataManager.GetDataPacket("dailyEventsTimestamps", true);
+			dailyEventsData = localDataManager.GetDataPacket("timedEvents", true).GetDataContainer("timestamps", new DataContainer());
 		}
 
 		protected override void DrawContent()

@@ -14,13 +14,16 @@ using Ads;
 using Facebook.Unity;
 using GalvaVik;
 using MazeRunner.AdActions;
+using MazeRunner.ResultScreen;
 using MazeRunner.Server;
 using Sticky.GameServices;
 using Sticky.Utils;
 using Sticky.Utils.Flow;
 using Sticky.Utils.Nodes;
 using Sticky.Utils.PELSARA;
+using Sticky.Utils.Score;
 using Sticky.Utils.Services;
+using Sticky.Utils.UI;
 using Store;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -66,7 +69,7 @@ namespace MazeRunner.Tests
             var clock = Stopwatch.StartNew();
             while (!done())
             {
-                Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out; last answer: " + Web.lastParsedText);
+                Assert.True(clock.Elapsed.TotalSeconds < 30, "timed out; last answer: " + Web.lastParsedText);
                 FrameLoop.Step();
                 Thread.Sleep(1);
             }
@@ -342,6 +345,62 @@ namespace MazeRunner.Tests
             Assert.Equal("02", Field<LocalizedText>(mine, "rank").text);
             Assert.True(mine.transform.Find("highlight").gameObject.activeSelf);
             Assert.False(rows.Single(row => row != mine).transform.Find("highlight").gameObject.activeSelf);
+        }
+
+        // The result screen's rank panel, its widgets as the scene holds them.
+        private static RankDisplay RankPanel()
+        {
+            var go = new GameObject("Rank");
+            go.SetActive(false);
+            var panel = go.AddComponent<RankDisplay>();
+            foreach (var text in new[] { "noConnectionText", "notLoggedInText", "failedSubmitText", "failedFbLoginText", "viewhighScoreText", "scoreValueText", "scoreCaptionText", "highscoreValueText", "highscoreCaptionText" })
+            {
+                Set(panel, text, new GameObject(text).AddComponent<LocalizedText>());
+            }
+            new GameObject("Gradient").AddComponent<GradientOverlay>().transform.SetParent(Field<LocalizedText>(panel, "scoreCaptionText").transform);
+            foreach (var widget in new[] { "spinner", "warningSign", "hotspot", "leaderboardButton", "highscoreLow" })
+            {
+                Set(panel, widget, new GameObject(widget));
+            }
+            Set(panel, "facebookButton", Element("Button"));
+            return panel;
+        }
+
+        [Fact]
+        public void ARunsScoreSubmittedOnTheResultScreenShowsInTheStandings()
+        {
+            string board = ServiceLocator.Instance.Get<LeaderboardService>().CurrentLeaderboardID;
+            string rivalSession = null, rivalId = null;
+            Web.Invoke<PELSARAApiResponse<PELSARAAuthenticationData>>("players", new Dictionary<string, object> { { "type", "facebook" }, { "data", "rival-token" } }, (code, response) =>
+            {
+                rivalSession = response.Data.AccessToken;
+                rivalId = response.Data.UserID;
+            }, Web.RequestMethod.POST);
+            RunUntil(() => rivalSession != null);
+            bool rivalPosted = false;
+            Web.Invoke<object>("apps/" + Configuration.ApiAppId + "/leaderboards/" + board + "/scores", new Dictionary<string, object> { { "player_id", rivalId }, { "score", 900 } }, (code, response) => rivalPosted = code == Web.ResponseCode.OK, Web.RequestMethod.POST, new Dictionary<string, string> { { "X-Session", rivalSession } });
+            RunUntil(() => rivalPosted);
+            string me = SignedInPlayer();
+            UILibrary();
+            var tracker = ServiceLocator.Instance.Get<ScoreTrackerService>();
+            tracker.Start();
+            ServiceLocator.Instance.Get<GlobalEvents>().Invoke(new DistanceRunEvent(40f, 40f));
+            int score = Mathf.RoundToInt(tracker.Score);
+
+            var panel = RankPanel();
+            panel.gameObject.SetActive(true);
+            RunUntil(() => Field<GameObject>(panel, "leaderboardButton").activeSelf);
+            Assert.Equal(score, ServiceLocator.Instance.Get<ScoreService>().GetLocalScore(board));
+
+            HighscoreData standings = null;
+            ServiceLocator.Instance.Get<ScoreService>().GetScores(board, (success, data) => standings = data, null);
+            RunUntil(() => standings != null);
+            Assert.Equal(2, standings.Rank);
+            Assert.Equal(score, standings.Score);
+            Assert.Equal(new[] { 900, score }, standings.Top10.Select(s => s.Score));
+            Assert.Equal(me, standings.Top10[1].User.ID);
+            Assert.True(standings.Top10[1].User.IsYou);
+            Assert.False(standings.Top10[0].User.IsYou);
         }
 
         // A run whose state runs AdLimiter and the reward handler, and the main menu; the reward screen

@@ -1,12 +1,17 @@
 // UI and audio building blocks, through the first-commit components that use them: buttons and
-// their flow events, world anchors, dimmers and the UI sounds.
+// their flow events, world anchors, dimmers, the UI and effect sounds and the chapter list.
 using System.Collections.Generic;
+using System.Linq;
 using GalvaVik;
 using Sticky.Utils;
+using Sticky.Utils.Config;
 using Sticky.Utils.Flow;
 using Sticky.Utils.Services;
+using Sticky.Utils.UnityUI;
+using Store;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace MazeRunner.Tests
@@ -21,6 +26,25 @@ namespace MazeRunner.Tests
             var prefab = new GameObject(name);
             prefab.transform.SetParent(shelf.transform);
             return prefab;
+        }
+
+        // A UI element of the scene or of a prefab, built from the prefab of its id when it wakes.
+        private static UIElement Element(string id, Transform parent)
+        {
+            var go = new GameObject(id);
+            go.SetActive(false);
+            go.transform.SetParent(parent);
+            var element = go.AddComponent<UIElement>();
+            Set(element, "id", id);
+            go.SetActive(true);
+            return element;
+        }
+
+        private static T Child<T>(Transform parent) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.transform.SetParent(parent);
+            return go.AddComponent<T>();
         }
 
         private static void Click(Component target)
@@ -129,7 +153,7 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void AUIAudioEventPlaysOnTheUIChannelsOfTheAudioService()
+        public void AUIAudioEventAndASoundEffectPlayOnTheChannelsOfTheAudioService()
         {
             ServiceLocator.Instance = new ServiceLocator();
             var click = Sound();
@@ -138,14 +162,19 @@ namespace MazeRunner.Tests
             Set(config, "asset", click);
             var uiPrefab = Prefab("UIAudio");
             Set(uiPrefab.AddComponent<UIAudio>(), "audioConfigs", new[] { config });
-            new AudioService(Prefab("Generic"), uiPrefab, Prefab("Ambient"), Prefab("Music"), Prefab("SoundEffects"));
+            var reachCamp = Sound();
+            var effectsPrefab = Prefab("SoundEffects");
+            Set(effectsPrefab.AddComponent<SoundEffectsAudio>(), "reachCampAsset", reachCamp);
+            new AudioService(Prefab("Generic"), uiPrefab, Prefab("Ambient"), Prefab("Music"), effectsPrefab);
 
             var events = ServiceLocator.Instance.Get<GlobalEvents>();
             events.Invoke(new UIAudioEvent(UIAudioType.ButtonConfirm));
             events.Invoke(new UIAudioEvent(UIAudioType.Error));
+            events.Invoke(new RunnerEndEvent(RunnerEndEvent.Result.WIN));
             var playing = System.Array.FindAll(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
-            Assert.Single(playing);
-            Assert.Same(click.PickClip(), playing[0].clip);
+            Assert.Equal(2, playing.Length);
+            Assert.Contains(playing, s => s.clip == click.PickClip() && s.transform.parent.name == "UIAudio(Clone)");
+            Assert.Contains(playing, s => s.clip == reachCamp.PickClip() && s.transform.parent.name == "SoundEffects(Clone)");
         }
 
         [Fact]
@@ -168,6 +197,71 @@ namespace MazeRunner.Tests
             Assert.True(counter.isPlaying);
             FrameLoop.Run(10, 0.1f);
             Assert.False(counter.isPlaying);
+        }
+    
+
+        [Fact]
+        public void ADraggedChapterListSnapsToTheNearestTileWhoseChapterIsSelectedAndPlayed()
+        {
+            ServiceLocator.Instance = new ServiceLocator();
+            var wallet = ServiceLocator.Instance.Get<Wallet>();
+            wallet.AddCommodityQuantity(new CommodityQuantity(new CommodityType("unlock_chapter_2"), 1));
+            wallet.AddCommodityQuantity(new CommodityQuantity(new CommodityType("unlock_chapter_3"), 1));
+            var database = ScriptableObject.CreateInstance<ChapterDatabase>();
+            var thumbnail = Sprite.Create(new Texture2D(4, 2), new Rect(0, 0, 4, 2), Vector2.zero);
+            Set(database, "chapters", new[] { new ChapterDatabase.Chapter { thumbnail = thumbnail, levels = new Object[0] } });
+            var chapters = new ChapterService(ServiceLocator.Instance.Get<ConfigDataManager>().GetJSONStringForFileName("Chapters.json"), database, wallet);
+            ServiceLocator.Instance.TrySet(chapters);
+
+            var button = Prefab("Button");
+            button.AddComponent<StickyButton>();
+            var titleBar = Prefab("TitleBar");
+            titleBar.AddComponent<UIElementTitleBarSettings>();
+            Child<LocalizedText>(titleBar.transform);
+            var progress = Prefab("Progress");
+            Set(progress.AddComponent<ChapterProgressionBar>(), "progressBars", new UIElement[0]);
+            var chapterLock = Prefab("Lock");
+            var tile = Prefab("ChapterTile");
+            var tileSetting = tile.AddComponent<ChapterTile>();
+            Set(tileSetting, "window", Element("TitleBar", tile.transform));
+            Set(tileSetting, "progressBar", Element("Progress", tile.transform));
+            Set(tileSetting, "runButton", Element("Button", tile.transform));
+            Set(tileSetting, "chapterLock", Element("Lock", tile.transform));
+            Set(tileSetting, "progressRoot", Child<Transform>(tile.transform).gameObject);
+            Set(tileSetting, "comingSoonUI", Child<Transform>(tile.transform).gameObject);
+            Set(tileSetting, "tileButton", Child<Button>(tile.transform));
+            Set(tileSetting, "leaderboardButton", Child<Button>(tile.transform));
+            Set(tileSetting, "image", Child<Image>(tile.transform));
+            Set(tileSetting, "imageAspect", Child<AspectRatioFitter>(tile.transform));
+            foreach (var prefab in new[] { button, titleBar, progress, chapterLock, tile })
+                prefab.AddComponent<UIElementPrefab>();
+            ServiceLocator.Instance.TrySet(new UIElementBuilderService(new[] { button, titleBar, progress, chapterLock, tile }.Select(p => p.GetComponent<UIElementPrefab>())));
+
+            var root = new GameObject("ChapterSelection");
+            root.SetActive(false);
+            var selection = root.AddComponent<ChapterSelectionUI>();
+            var scroller = Child<ScrollRectSnap>(root.transform);
+            var tiles = Child<Transform>(scroller.transform);
+            Set(selection, "chapterTileContainer", tiles);
+            Set(selection, "nextButton", Element("Button", root.transform));
+            Set(selection, "prevButton", Element("Button", root.transform));
+            root.SetActive(true);
+            var channel = new EventDispatcher("layer");
+            selection.RegisterCommunicationChannel(channel);
+            bool toGame = false;
+            channel.Subscribe<ToGame>(e => toGame = true);
+            FrameLoop.Step();
+
+            scroller.GetComponent<ScrollRect>().horizontalNormalizedPosition = 0.4f;
+            scroller.OnEndDrag(new PointerEventData(null));
+            FrameLoop.Run(30);
+            Assert.Equal(0.5f, scroller.GetComponent<ScrollRect>().horizontalNormalizedPosition);
+            Assert.Equal("chapter_2", chapters.CurrentChapter.identifier);
+
+            chapters.CurrentChapter = chapters.GetChapter(0);
+            Click(tiles.GetChild(1).GetComponent<UIElementPrefab>().Get<ChapterTile>().GetComponentInChildren<StickyButton>());
+            Assert.Equal("chapter_2", chapters.CurrentChapter.identifier);
+            Assert.True(toGame);
         }
     }
 }

@@ -1,15 +1,23 @@
-// The run's world: a stage level building its maze tree from hazard pools, segments joined along
-// their curved paths, obstacles timed to the runner, cutscenes and the game camera.
+// The run's world: a stage level building its maze from hazard pools, segments joined along their
+// curved paths, obstacles timed to the runner, environment themes, cutscenes and the game camera.
+// Segment, hazard and camera prefabs are made in the test and shipped to Resources as the editor would.
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using Boosts;
 using GameCamera;
 using MazeEngine;
+using MazeMovement;
 using MazeRuntime;
 using Objectives;
+using Player;
 using SLinq;
 using Sticky.Utils;
+using Sticky.Utils.Config;
 using Sticky.Utils.Curves;
+using Sticky.Utils.Data;
 using Sticky.Utils.Services;
+using Store;
 using UnityEngine;
 using Xunit;
 
@@ -17,9 +25,28 @@ namespace MazeRunner.Tests
 {
     public class WorldTests : TestScene
     {
+        private readonly ServiceLocator locator;
+        private readonly Transform prefabs;
+
         public WorldTests()
         {
-            ServiceLocator.Instance = new ServiceLocator();
+            ServiceLocator.Instance = locator = new ServiceLocator();
+            var holder = new GameObject("prefabs");
+            holder.SetActive(false);
+            prefabs = holder.transform;
+        }
+
+        private static void Ship(string path, Object asset)
+        {
+            var loaded = (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            loaded[path + "|" + asset.GetType().FullName] = asset;
+        }
+
+        private T Prefab<T>(string name, Transform parent = null) where T : Component
+        {
+            var prefab = new GameObject(name);
+            prefab.transform.SetParent(parent ?? prefabs);
+            return prefab.AddComponent<T>();
         }
 
         private static CompoundCurve Curve(string name, params Vector3[] points)
@@ -64,15 +91,22 @@ namespace MazeRunner.Tests
             public void ResumeTracking() { }
         }
 
-        private HazardHandle MakeHazard(string name, float length)
+        private HazardHandle MakeHazard(string name, float length, params SerializedObstacleData[] obstacles)
         {
+            var segment = MakeSegment(name + "Segment", Curve("main", Straight(Vector3.zero, Vector3.forward * length)));
+            segment.transform.SetParent(prefabs);
+            segment.LaneRange = new LaneRange(-1, 1);
+            Ship(segment.name, segment.gameObject);
             var hazard = Hazard.Create();
             hazard.name = name;
-            hazard.SerializedSegment = SerializedSegmentData.Create(MakeSegment(name + "Prefab", Curve(name, Straight(Vector3.zero, Vector3.forward * length))));
+            hazard.SerializedSegment = SerializedSegmentData.Create(segment);
+            foreach (var obstacle in obstacles)
+            {
+                hazard.SerializedSegment.AddObstacle(obstacle);
+            }
+            Ship(name, hazard);
             var handle = ScriptableObject.CreateInstance<HazardHandle>();
             handle.UpdateHazardHandleStats(hazard);
-            Set(handle, "_averageLength", length);
-            Set(handle, "_hazard", hazard);
             return handle;
         }
 
@@ -83,14 +117,25 @@ namespace MazeRunner.Tests
             return pool;
         }
 
+        private StageLevel Stage()
+        {
+            locator.TrySet(new CampSpawnService(new NoObjectives()));
+            var rocks = Prefab<CameraShakeBehaviour>("Rocks").gameObject;
+            Ship("Rocks", rocks);
+            var level = ScriptableObject.CreateInstance<StageLevel>();
+            Set(level, "startingHazards", new[] { MakeHazard("Start", 20f) });
+            Set(level, "pools", new[] { Pool(MakeHazard("Corridor", 25f, new SerializedObstacleData(rocks, new Vector3(0, 0, 12.5f), Quaternion.identity, Vector3.one))) });
+            Set(level, "checkpoints", Pool(MakeHazard("Checkpoint", 10f)));
+            var environment = ScriptableObject.CreateInstance<EnvironmentSettings>();
+            Set(environment, "timelines", new EnvironmentSettings.EnvironmentTimelineSettings[0]);
+            Set(level, "startingEnviSettings", environment);
+            return level;
+        }
+
         [Fact]
         public void AStageLevelBuildsTheRunFromItsPoolsWithACheckpointAfterEachStretch()
         {
-            ServiceLocator.Instance.TrySet(new CampSpawnService(new NoObjectives()));
-            var level = ScriptableObject.CreateInstance<StageLevel>();
-            Set(level, "startingHazards", new[] { MakeHazard("Start", 20f) });
-            Set(level, "pools", new[] { Pool(MakeHazard("Corridor", 25f)) });
-            Set(level, "checkpoints", Pool(MakeHazard("Checkpoint", 10f)));
+            var level = Stage();
 
             var root = level.InitializeRuntimeSegmentTree(new MazeConfiguration());
             Assert.Equal(new[] { "Start", "Corridor", "Corridor", "Corridor", "Corridor", "Checkpoint" }, Names(root));
@@ -109,6 +154,119 @@ namespace MazeRunner.Tests
                 node = node.Any() ? node.First().Value : null;
             }
             return names;
+        }
+
+        private PlayerService player;
+
+        private GameObject RunnerPrefab()
+        {
+            var runner = Prefab<MazeView>("Runner");
+            runner.tag = "Runner";
+            var physics = runner.gameObject.AddComponent<CharacterControllerMazePhysics>();
+            var configuration = runner.gameObject.AddComponent<RunnerConfiguration>();
+            var death = runner.gameObject.AddComponent<RunnerDeath>();
+            Set(runner, "configuration", configuration);
+            Set(physics, "targetPosition", runner);
+            Set(physics, "verticalInput", runner.gameObject.AddComponent<VerticalInput>());
+            Set(physics, "horInput", runner.gameObject.AddComponent<HorizontalInput>());
+            Set(physics, "horAnalogInput", runner.gameObject.AddComponent<HorizontalAnalogInput>());
+            Set(physics, "configuration", configuration);
+            Set(physics, "view", runner);
+            Set(configuration, "graphics", runner.gameObject.AddComponent<RunnerGraphics>());
+            Set(configuration, "localEventSystem", runner.gameObject.AddComponent<LocalEventSystem>());
+            Set(death, "view", runner);
+            return runner.gameObject;
+        }
+
+        private GameService RunStage(ILevel level, GameObject cameraRig)
+        {
+            var events = locator.Get<GlobalEvents>();
+            var wallet = locator.Get<Wallet>();
+            var loot = new Inventory(new DataContainer());
+            loot.AddInstancedTransaction(locator.Get<Catalog>().FindTransactionByIdentfier("thomas"));
+            wallet.TakeAllFromInventory(loot);
+            var party = locator.Get<PartyService>();
+            party.AddCharacter(wallet.GetCommodityInstanceByType("thomas").First(), PartyService.Slots.Slot1);
+
+            var ragdolls = ScriptableObject.CreateInstance<RagdollCreationService>();
+            Set(ragdolls, "ragdoll", Prefab<Transform>("Ragdoll").gameObject);
+            locator.TrySet(ragdolls);
+            locator.TrySet(new CameraService(cameraRig));
+            locator.TrySet(new CompletedObjectiveService());
+            player = new PlayerService(RunnerPrefab(), party, locator.Get<CommodityGraphicLibrary>(), locator.Get<ConfigDataManager>().GetHashtableForFileName("GameSettings.json"), events);
+            locator.TrySet(player);
+            var selector = new StageSelectorService(Resources.Load<ChapterDatabase>("ChapterDatabase"), locator.Get<LocalDataManager>().GetDataPacket("perleveldata", true), null, null);
+            selector.OverrideLevel = level;
+            locator.TrySet(selector);
+            locator.TrySet(new ShieldAbility(locator.Get<GameService>(), player, locator.Get<CoroutineService>(), events, party,
+                Prefab<Transform>("ShieldEffect").gameObject, new Material(Shader.Find("Standard")), locator.Get<SwipeManager>()));
+            Ship("Effects/CoinMagnetEffect", Prefab<Transform>("CoinMagnetEffect").gameObject);
+            locator.Get<CoinMagnetAbility>();
+
+            var game = locator.Get<GameService>();
+            locator.Get<CharacterHealthInstantService>();
+            game.RegisterCommunicationChannel(new EventDispatcher("game"));
+            game.Start();
+            while (game.IsLoading)
+            {
+                FrameLoop.Step();
+            }
+            game.EnableInteraction();
+            FrameLoop.Step();
+            return game;
+        }
+
+        [Fact]
+        public void ARunBuildsItsMazeFromTheStageAndTimesItsObstaclesToTheRunner()
+        {
+            var shakes = new List<float>();
+            locator.Get<GlobalEvents>().Subscribe<CameraShakeEvent>(e => shakes.Add(player.PlayerGameObject.transform.position.z));
+            var game = RunStage(Stage(), Prefab<Transform>("Camera").gameObject);
+
+            var segments = new List<Segment>();
+            for (var segment = game.mazeCreator.RootSegment; segment != null; segment = segment.Exits.First().connectedSegment)
+            {
+                segments.Add(segment);
+            }
+            Assert.Equal(new[] { "Start", "Corridor", "Corridor", "Corridor", "Corridor", "Checkpoint" }, segments.Select(s => s.RuntimeHazardIdentifier).ToArray());
+            Assert.Equal(new[] { 0f, 20f, 45f, 70f, 95f, 120f }, segments.Select(s => (float)Mathf.RoundToInt(s.Position.z)).ToArray());
+            var rocks = segments[1].GetComponentInChildren<CameraShakeBehaviour>();
+            AssertNear(new Vector3(0, 0, 32.5f), rocks.transform.position);
+            Assert.Equal(segments[1].RuntimeID, rocks.GetComponent<RuntimeObstacleData>().SegmentRuntimeID);
+            Assert.Equal(0.5f, segments[1].ObstacleManager.obstacles.First().curveTime, 2);
+
+            float speed = player.PlayerConfiguration.RunningAndSprintSpeed;
+            FrameLoop.Run(Mathf.CeilToInt(32.5f / speed * 60f));
+            Assert.Single(shakes);
+            Assert.InRange(shakes[0], 32.5f - speed * 1.05f, 32.5f - speed * 0.95f);
+        }
+
+        private GameObject CameraRig()
+        {
+            var rig = Prefab<CameraController>("Camera").transform;
+            Prefab<Camera>("Lens", rig);
+            var follow = Prefab<CameraFollowPlayer>("Follow", rig);
+            var gameLayer = Prefab<GameCameraLayer>("GameLayer", rig);
+            Set(gameLayer, "defaultBehaviour", follow);
+            Set(gameLayer, "additiveBehaviour", Prefab<TargettedFovCameraBehaviour>("Additive", rig));
+            Prefab<CutsceneCameraLayer>("CutsceneLayer", rig);
+            return rig.gameObject;
+        }
+
+        [Fact]
+        public void TheGameCameraFollowsTheRunner()
+        {
+            RunStage(Stage(), CameraRig());
+            var camera = locator.Get<CameraService>().CameraInstance.GetComponentInChildren<CameraController>().currentCamera;
+
+            FrameLoop.Run(60);
+            var runner = player.PlayerGameObject.transform.position;
+            var lens = camera.transform;
+            Assert.True(runner.z > 5f);
+            Assert.InRange(lens.position.z, runner.z - 6f, runner.z - 3f);
+            Assert.True(lens.position.y > runner.y + 2f);
+            Assert.True(lens.forward.z > 0.5f);
+            Assert.Equal(80f, camera.fieldOfView, 1);
         }
 
         [Fact]
@@ -139,7 +297,7 @@ namespace MazeRunner.Tests
         public void AnObstacleTimedToTheRunnerActsOnceInRangeAndAgainAfterTheMazeResetsIt()
         {
             var segment = MakeSegment("Segment", Curve("main", Straight(Vector3.zero, Vector3.forward * 10f)));
-            var prefab = Make<CameraShakeBehaviour>("Falling rocks").gameObject;
+            var prefab = Prefab<CameraShakeBehaviour>("Falling rocks").gameObject;
             var placement = new SerializedObstacleData(prefab, new Vector3(0, 0, 5), Quaternion.identity, Vector3.one).Clone();
             placement.behaviourData.SetData("intensity", 3f);
             var obstacle = Object.Instantiate(prefab);
@@ -148,9 +306,8 @@ namespace MazeRunner.Tests
             segment.ObstacleManager.RegisterObstacle(new ObstacleData(segment, obstacle, placement));
 
             var shakes = new List<float>();
-            ServiceLocator.Instance.Get<GlobalEvents>().Subscribe<CameraShakeEvent>(e => shakes.Add(e.intensity));
+            locator.Get<GlobalEvents>().Subscribe<CameraShakeEvent>(e => shakes.Add(e.intensity));
             var data = segment.ObstacleManager.obstacles.First().data;
-            Assert.Equal(0.5f, segment.ObstacleManager.obstacles.First().curveTime, 2);
 
             data.PlayerTimeDistance = 2f;
             FrameLoop.Step();
@@ -194,11 +351,11 @@ namespace MazeRunner.Tests
             Set(level, "startingEnviSettings", environment);
 
             var seen = new List<string>();
-            var events = ServiceLocator.Instance.Get<GlobalEvents>();
+            var events = locator.Get<GlobalEvents>();
             System.Func<ILayerBlendable, string> scenery = b => ((EnvironmentTheme.ThemeData)b.Blendable).Spawnables.First().gameObject.name;
             events.Subscribe<BlendableAddedEvent>(e => seen.Add("+" + scenery(e.layerBlendable) + " at " + Mathf.RoundToInt(Time.time * 10)));
             events.Subscribe<BlendableRemovedEvent>(e => seen.Add("-" + scenery(e.layerBlendable) + " at " + Mathf.RoundToInt(Time.time * 10)));
-            var themes = ServiceLocator.Instance.Get<ThemeGraphicService>();
+            var themes = locator.Get<ThemeGraphicService>();
             themes.StartNewEnvironmentSystemFromLevel(level);
             themes.Start();
 
@@ -230,20 +387,19 @@ namespace MazeRunner.Tests
         [Fact]
         public void ACutsceneRunsItsElementsInTimeAndEnds()
         {
-            var cutscene = Make<CutsceneSequence>("Cutscene_Test");
+            var cutscene = Prefab<CutsceneSequence>("Cutscene_Test");
             Set(cutscene, "eventElements", new[] { Cue<SecondCue>(0.5f), Cue<FirstCue>(0.2f) });
             Set(cutscene, "outroTime", 0.25f);
             var holder = new GameObject("runner").transform;
             holder.position = new Vector3(3, 0, 7);
-            var events = ServiceLocator.Instance.Get<GlobalEvents>();
+            var events = locator.Get<GlobalEvents>();
             var seen = new List<string>();
             events.Subscribe<FirstCue>(e => seen.Add("first at " + Mathf.RoundToInt(Time.time * 10)));
             events.Subscribe<SecondCue>(e => seen.Add("second at " + Mathf.RoundToInt(Time.time * 10)));
             events.Subscribe<CutsceneEvent>(e => seen.Add((e.IsStarted ? "started " : "ended ") + (e.Cutscene == cutscene)));
-            var runner = ServiceLocator.Instance.Get<CutsceneRunnerService>();
+            var runner = locator.Get<CutsceneRunnerService>();
             var done = false;
-            var waiter = Make<ObstacleManager>("waiter");
-            waiter.StartCoroutine(Await(runner.RunCutscene(cutscene, holder), () => done = true));
+            locator.Get<CoroutineService>().StartCoroutine(Await(runner.RunCutscene(cutscene, holder), () => done = true));
 
             Assert.True(runner.IsCutsceneRunning("Cutscene_Test"));
             var instance = Object.FindObjectsOfType<CutsceneSequence>().Where(c => c != cutscene).First();
@@ -263,6 +419,29 @@ namespace MazeRunner.Tests
         {
             yield return instruction;
             then();
+        }
+
+        [Fact]
+        public void ACutsceneCameraTakesTheCameraAndGivesItBackToTheRunner()
+        {
+            RunStage(Stage(), CameraRig());
+            var lens = locator.Get<CameraService>().CameraInstance.GetComponentInChildren<CameraController>().currentCamera.transform;
+            var cutscene = Prefab<CutsceneSequence>("Cutscene_Camera");
+            var shot = Prefab<StaticCameraBehaviour>("Shot", cutscene.transform);
+            shot.transform.localPosition = new Vector3(0, 50, 0);
+            Set(Prefab<RunnerCutsceneCameraController>("CutsceneCamera", cutscene.transform), "behaviour", shot);
+            Set(cutscene, "eventElements", new[] { Cue<FirstCue>(1f) });
+            Set(cutscene, "outroTime", 1.5f);
+            var start = player.PlayerGameObject.transform.position;
+
+            locator.Get<CutsceneRunnerService>().RunCutscene(cutscene, player.PlayerGameObject.transform);
+            FrameLoop.Run(30);
+            AssertNear(start + new Vector3(0, 50, 0), lens.position);
+
+            FrameLoop.Run(100);
+            var runner = player.PlayerGameObject.transform.position;
+            Assert.InRange(lens.position.z, runner.z - 6f, runner.z - 3f);
+            Assert.InRange(lens.position.y, runner.y + 2f, runner.y + 15f);
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace Sticky.Utils
 
 		public static implicit operator bool(Timer timer)
 		{
-			return !timer.expired;
+			return timer != null && !timer.expired;
 		}
 	}
 }

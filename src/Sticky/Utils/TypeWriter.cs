@@ -21,10 +21,10 @@ namespace Sticky.Utils
 
 		protected void OnEnable()
 		{
-			StartCoroutine(Type(text.text));
+			StartCoroutine(TypeOut(text.text));
 		}
 
-		private IEnumerator Type(string full)
+		private IEnumerator TypeOut(string full)
 		{
 			if (OnBegin != null)
 			{

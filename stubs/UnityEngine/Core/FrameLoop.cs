@@ -127,6 +127,7 @@ namespace UnityEngine
             destroys.Clear();
             Coroutines.Clear();
             Time.Reset();
+            Input.Reset();
             QuitRequested = false;
         }
     }

@@ -40,6 +40,14 @@ namespace UnityEngine
             }
         }
 
+        internal static void Reset()
+        {
+            held.Clear();
+            pressFrames.Clear();
+            mousePosition = acceleration = Vector3.zero;
+            touchCount = 0;
+        }
+
         public static bool GetKey(KeyCode key)
         {
             return held.Contains(key);

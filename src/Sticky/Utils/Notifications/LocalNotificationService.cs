@@ -19,7 +19,11 @@ namespace Sticky.Utils.Notifications
 
 		public IEnumerable<StickyLocalNotification> ScheduledNotifications
 		{
-			get { return notifications.Where(n => AndroidLocalNotifications.Pending.ContainsKey(n.Id)); }
+			get
+			{
+				var pending = AndroidLocalNotifications.Pending;
+				return notifications.Where(n => pending.ContainsKey(n.Id));
+			}
 		}
 
 		public StickyLocalNotification GetOrCreateLocalNotification(string title, string message, DateTime fireDate, StickyCalendarUnit repeatInterval,

@@ -76,7 +76,7 @@ namespace Sticky.Utils.Services
 				}
 				catch (TargetInvocationException e)
 				{
-					throw e.InnerException;
+					System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
 				}
 			}
 			if (type.IsAbstract || type.IsInterface)

@@ -1,0 +1,26 @@
+/*
+ * The main scene's root: builds the service locator before any component asks for a service, and builds the
+ * services that do their work in their constructor and that nothing asks for.
+ */
+using GalvaVik;
+using Sticky.Utils.Analytics;
+using Sticky.Utils.Services;
+using UnityEngine;
+
+namespace MazeRunner
+{
+    public class GameStart : MonoBehaviour
+    {
+        protected void Awake()
+        {
+            var services = ServiceLocator.Instance = new ServiceLocator();
+            services.Get<ReinitializeStoreOnErrorService>();
+            services.Get<AmazonFlowStateTrackerService>();
+            services.Get<AmazonTransactionTrackerService>();
+            services.Get<GamePlayTutorialService>();
+            services.Get<CharacterHealthInstantService>();
+            services.Get<GameModeSelectorService>();
+            services.Get<TutorialAnalyticsService>();
+        }
+    }
+}

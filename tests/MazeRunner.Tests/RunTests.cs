@@ -1,0 +1,549 @@
+// The run: the first commit's GameService starts a maze of straight segments shipped as Resources prefabs, the
+// PlayerService spawns a runner made like its prefab, and the tests steer it through HorizontalInput,
+// VerticalInput and the SwipeManager, hurt it through DamageManager, and drive score, pause, boosts and pickups.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Boosts;
+using GameCamera;
+using MazeEngine;
+using MazeMovement;
+using MazeRuntime;
+using Pickups;
+using Player;
+using Sticky.Utils;
+using Sticky.Utils.Config;
+using Sticky.Utils.Curves;
+using Sticky.Utils.Data;
+using Sticky.Utils.Services;
+using Store;
+using UnityEngine;
+using Xunit;
+
+namespace MazeRunner.Tests
+{
+    public class RunTests : TestScene
+    {
+        private const float SEGMENT_LENGTH = 60f;
+
+        private readonly ServiceLocator locator;
+        private readonly GlobalEvents events;
+        private readonly EventDispatcher channel = new EventDispatcher("game");
+        private readonly List<object> raised = new List<object>();
+        private readonly Transform prefabs;
+        private GameService game;
+        private PlayerService player;
+        private PartyService party;
+
+        public RunTests()
+        {
+            ServiceLocator.Instance = locator = new ServiceLocator();
+            events = locator.Get<GlobalEvents>();
+            events.SubscribeToAll(raised.Add);
+            channel.SubscribeToAll(raised.Add);
+            var holder = new GameObject("prefabs");
+            holder.SetActive(false);
+            prefabs = holder.transform;
+        }
+
+        private class TestLevel : ILevel
+        {
+            private readonly SerializedSegmentData root;
+
+            public TestLevel(SerializedSegmentData root)
+            {
+                this.root = root;
+            }
+
+            public string Identifier { get { return "test"; } }
+            public WorldBendingAnimation WorldBendingAnimation { get { return null; } }
+            public CutsceneSequence IntroCutscene { get { return null; } }
+            public YieldInstruction PreLoadAsync() { return null; }
+            public void LoadSaveData(IDataContainer data) { }
+            public IDataContainer GetSaveData() { return new DataContainer(); }
+            public RuntimeSegmentData InitializeRuntimeSegmentTree(MazeConfiguration configuration) { return new RuntimeSegmentData(root, MazeTheme.DUNES, 0f, "test", 0f); }
+            public void MoveInTree(RuntimeSegmentData newRootSegment) { }
+            public void Dispose() { }
+        }
+
+        private static void Ship(string path, Object asset)
+        {
+            var loaded = (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            loaded[path + "|" + asset.GetType().FullName] = asset;
+        }
+
+        private GameObject Prefab(string name)
+        {
+            var prefab = new GameObject(name);
+            prefab.transform.SetParent(prefabs);
+            return prefab;
+        }
+
+        private Segment SegmentPrefab()
+        {
+            var prefab = Prefab("Segment");
+            var curve = new CompoundCurve();
+            Set(curve, "_name", "main");
+            Set(curve, "_points", new[] { Vector3.zero, Vector3.forward * (SEGMENT_LENGTH / 3f), Vector3.forward * (SEGMENT_LENGTH * 2f / 3f), Vector3.forward * SEGMENT_LENGTH });
+            var paths = prefab.AddComponent<SegmentPathContainer>();
+            paths.mainPath = new SegmentPath(prefab.transform, curve, false, "exit");
+            paths.sidePaths = new SideSegmentPath[0];
+            var segment = prefab.AddComponent<Segment>();
+            segment.PathContainer = paths;
+            segment.ObstacleManager = prefab.AddComponent<ObstacleManager>();
+            segment.LaneRange = new LaneRange(-1, 1);
+            Ship("Segment", prefab);
+            return segment;
+        }
+
+        private GameObject RunnerPrefab()
+        {
+            var runner = Prefab("Runner");
+            runner.tag = "Runner";
+            var view = runner.AddComponent<MazeView>();
+            var horizontal = runner.AddComponent<HorizontalInput>();
+            var vertical = runner.AddComponent<VerticalInput>();
+            var local = runner.AddComponent<LocalEventSystem>();
+            var graphics = runner.AddComponent<RunnerGraphics>();
+            var physics = runner.AddComponent<CharacterControllerMazePhysics>();
+            var configuration = runner.AddComponent<RunnerConfiguration>();
+            var death = runner.AddComponent<RunnerDeath>();
+            Set(view, "configuration", configuration);
+            Set(physics, "targetPosition", view);
+            Set(physics, "verticalInput", vertical);
+            Set(physics, "horInput", horizontal);
+            Set(physics, "horAnalogInput", runner.AddComponent<HorizontalAnalogInput>());
+            Set(physics, "configuration", configuration);
+            Set(physics, "view", view);
+            Set(configuration, "graphics", graphics);
+            Set(configuration, "localEventSystem", local);
+            Set(death, "view", view);
+            return runner;
+        }
+
+        private SerializedSegmentData Maze(Segment prefab, int segments)
+        {
+            SerializedSegmentData next = null;
+            for (int i = 0; i < segments; i++)
+            {
+                var data = SerializedSegmentData.Create(prefab);
+                data.connections[0].node = next;
+                next = data;
+            }
+            return next;
+        }
+
+        private void Party(params string[] runners)
+        {
+            var wallet = locator.Get<Wallet>();
+            var catalog = locator.Get<Catalog>();
+            var loot = new Inventory(new DataContainer());
+            foreach (var runner in runners)
+            {
+                loot.AddInstancedTransaction(catalog.FindTransactionByIdentfier(runner));
+            }
+            wallet.TakeAllFromInventory(loot);
+            party = locator.Get<PartyService>();
+            for (int i = 0; i < runners.Length; i++)
+            {
+                party.AddCharacter(wallet.GetCommodityInstanceByType(runners[i]).First(), (PartyService.Slots)i);
+            }
+        }
+
+        private SprintAbility StartRun(params string[] runners)
+        {
+            Party(runners);
+
+            var ragdolls = ScriptableObject.CreateInstance<RagdollCreationService>();
+            Set(ragdolls, "ragdoll", Prefab("Ragdoll"));
+            locator.TrySet(ragdolls);
+            locator.TrySet(new CameraService(Prefab("Camera")));
+            locator.TrySet(new CompletedObjectiveService());
+            player = new PlayerService(RunnerPrefab(), party, locator.Get<CommodityGraphicLibrary>(),
+                locator.Get<ConfigDataManager>().GetHashtableForFileName("GameSettings.json"), events);
+            locator.TrySet(player);
+            var selector = new StageSelectorService(Resources.Load<ChapterDatabase>("ChapterDatabase"),
+                locator.Get<LocalDataManager>().GetDataPacket("perleveldata", true), null, null);
+            selector.OverrideLevel = new TestLevel(Maze(SegmentPrefab(), 3));
+            locator.TrySet(selector);
+            locator.TrySet(new ShieldAbility(locator.Get<GameService>(), player, locator.Get<CoroutineService>(), events, party,
+                Prefab("ShieldEffect"), new Material(Shader.Find("Standard")), locator.Get<SwipeManager>()));
+            Ship("Effects/CoinMagnetEffect", Prefab("CoinMagnetEffect"));
+            locator.Get<CoinMagnetAbility>();
+
+            game = locator.Get<GameService>();
+            locator.Get<CharacterHealthInstantService>();
+            game.RegisterCommunicationChannel(channel);
+            game.Start();
+            while (game.IsLoading)
+            {
+                FrameLoop.Step();
+            }
+            game.EnableInteraction();
+            FrameLoop.Step();
+            return locator.Get<SprintAbility>();
+        }
+
+        private MazeView View
+        {
+            get { return player.PlayerMazeView; }
+        }
+
+        private int Count<T>()
+        {
+            return raised.OfType<T>().Count();
+        }
+
+        private static void Press(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            FrameLoop.Step();
+            Input.SetKey(key, false);
+            FrameLoop.Step();
+        }
+
+        [Fact]
+        public void ThePartyKeepsItsRunnersAndSelectionInItsPacket()
+        {
+            Party("thomas", "brenda");
+            var brenda = party.GetCharacterAtSlot(PartyService.Slots.Slot2);
+            party.CurrentSelection = brenda;
+            var data = locator.Get<LocalDataManager>();
+
+            var loaded = new PartyService(locator.Get<CharacterCreationService>(), data.GetDataPacket("party", true), locator.Get<Wallet>(), data);
+            Assert.Equal(new[] { "thomas", "brenda" }, loaded.Select(c => c.CharacterIdentifier.Identifier));
+            Assert.Same(brenda, loaded.CurrentSelection);
+            Assert.Equal(PartyService.Slots.Slot2, loaded.GetSlotOfCharacter(brenda));
+
+            int changes = 0;
+            loaded.SelectedChangedEvent += () => changes++;
+            loaded.RemoveCharacter(brenda);
+            Assert.Equal("thomas", loaded.CurrentSelection.CharacterIdentifier.Identifier);
+            Assert.Equal(1, changes);
+            Assert.Null(loaded[1]);
+        }
+
+        [Fact]
+        public void TheRunnerIsSpawnedOnTheRootSegmentAndRunsIntoTheNext()
+        {
+            StartRun("thomas");
+
+            Assert.True(player.IsSpawned);
+            Assert.Same(player.PlayerGameObject, raised.OfType<RunnerSpawnedEvent>().Single().runner);
+            Assert.Equal(1, Count<GameLoaded>());
+            Assert.Equal(game.mazeCreator.RootSegment, View.CurrentSegment);
+            Assert.Equal(0, View.CurrentLane.id);
+            Assert.Same(party.CurrentSelection, player.CurrentCharacter);
+
+            FrameLoop.Run(60);
+            float speed = player.PlayerConfiguration.RunningAndSprintSpeed;
+            Assert.InRange(player.PlayerGameObject.transform.position.z, speed * 0.9f, speed * 1.1f);
+            Assert.Equal(CharacterState.FallingDown, player.PlayerController.State);
+
+            FrameLoop.Run(Mathf.CeilToInt(SEGMENT_LENGTH / speed * 60f));
+            Assert.NotEqual(game.mazeCreator.RootSegment, View.CurrentSegment);
+            Assert.Equal(1, Count<RunnerEnteredSegmentEvent>() - 1);
+        }
+
+        [Fact]
+        public void SwipesAndKeysMoveOneLaneWithinTheLaneRange()
+        {
+            StartRun("thomas");
+
+            Input.mousePosition = new Vector3(100f, 500f, 0f);
+            Input.SetKey(KeyCode.Mouse0, true);
+            FrameLoop.Step();
+            Input.mousePosition = new Vector3(400f, 510f, 0f);
+            FrameLoop.Step();
+            Input.SetKey(KeyCode.Mouse0, false);
+            FrameLoop.Step();
+            Assert.Equal(1, View.CurrentLane.id);
+
+            Press(KeyCode.RightArrow);
+            Assert.Equal(1, View.CurrentLane.id);
+            FrameLoop.Run(30);
+            Assert.Equal(Lane.LANE_SIZE, player.PlayerGameObject.transform.position.x, 2);
+
+            Press(KeyCode.A);
+            Press(KeyCode.LeftArrow);
+            Press(KeyCode.LeftArrow);
+            Assert.Equal(-1, View.CurrentLane.id);
+            Assert.Equal(3, Count<RunnerSwitchLaneEvent>());
+        }
+
+        [Fact]
+        public void UpJumpsInTheAirOnlyWithTheDoubleJumpBoostAndOnce()
+        {
+            StartRun("thomas");
+
+            Press(KeyCode.UpArrow);
+            Assert.Equal(0, Count<RunnerJumpEvent>());
+
+            locator.Get<BoostControllerService>().ActivateBoost<DoubleJumpBoost>();
+            Press(KeyCode.W);
+            Assert.Equal(1, Count<RunnerJumpEvent>());
+            Assert.True(player.PlayerController.JumpPhysics.IsJumping);
+            float height = player.PlayerGameObject.transform.position.y;
+            FrameLoop.Run(10);
+            Assert.True(player.PlayerGameObject.transform.position.y > height);
+
+            Press(KeyCode.UpArrow);
+            Assert.Equal(1, Count<RunnerJumpEvent>());
+        }
+
+        [Fact]
+        public void DownSlidesLowForTheSlideDuration()
+        {
+            StartRun("thomas");
+
+            Press(KeyCode.DownArrow);
+            var physics = player.PlayerController;
+            Assert.True(physics.SlidePhysics.IsSliding);
+            Assert.Equal(0.7f, physics.Controller.height, 3);
+            Assert.Equal(1, Count<RunnerSlideEvent>());
+
+            FrameLoop.Run(60);
+            Assert.False(physics.SlidePhysics.IsSliding);
+            Assert.Equal(1.5f, physics.Controller.height, 3);
+        }
+
+        [Fact]
+        public void AKillEndsTheRunInLoseAndAHitInTheAirDoesNotStumble()
+        {
+            StartRun("thomas");
+            var damage = player.PlayerGameObject.GetComponent<DamageManager>();
+
+            Assert.True(damage.DealDamage(DamageReason.Collision, DamageType.Physical));
+            FrameLoop.Step();
+            Assert.Equal(0, Count<RunnerStumbledEvent>());
+
+            damage.Kill(DamageReason.Collision);
+            Assert.False(player.CurrentCharacter.IsAlive);
+            Assert.Equal(DamageReason.Collision, raised.OfType<RunnerDiedEvent>().Single().reason);
+            Assert.Equal(1, Count<DeathModelSpawnedEvent>());
+            FrameLoop.Run(3);
+            Assert.False(player.IsSpawned);
+            Assert.Equal(RunnerEndEvent.Result.LOSE, raised.OfType<RunnerEndEvent>().Single().result);
+            Assert.Equal(1, Count<Lose>());
+        }
+
+        [Fact]
+        public void AfterALossTheNextLivingRunnerRespawns()
+        {
+            StartRun("thomas", "brenda");
+            var gameover = new StartGameoverLayerOnLoseAction();
+            gameover.RegisterCommunicationChannel(channel);
+            gameover.Activate();
+            var respawn = new RespawnOnCharacterSelectedAction();
+            respawn.RegisterCommunicationChannel(channel);
+            respawn.Activate();
+            var first = player.PlayerGameObject;
+
+            player.PlayerGameObject.GetComponent<DamageManager>().Kill(DamageReason.Fall);
+            FrameLoop.Run(3);
+
+            Assert.Equal(1, Count<CharacterSelected>());
+            Assert.Equal(1, game.Respawns);
+            Assert.True(player.IsSpawned);
+            Assert.NotSame(first, player.PlayerGameObject);
+            Assert.Equal("brenda", player.CurrentCharacter.CharacterIdentifier.Identifier);
+            Assert.Equal(2, Count<RunnerSpawnedEvent>());
+        }
+
+        [Fact]
+        public void AWinStopsTheRunnerAndSendsWin()
+        {
+            StartRun("thomas");
+
+            events.Invoke(new RunnerEndEvent(RunnerEndEvent.Result.WIN));
+            float z = player.PlayerGameObject.transform.position.z;
+            FrameLoop.Run(30);
+
+            Assert.Equal(1, Count<Win>());
+            Assert.True(player.PlayerController.Won);
+            Assert.Equal(z, player.PlayerGameObject.transform.position.z, 3);
+        }
+
+        [Fact]
+        public void ScoreAndDistanceGrowWithTheMetresRun()
+        {
+            StartRun("thomas");
+            var score = locator.Get<ScoreTrackerService>();
+            var distance = locator.Get<DistanceTrackerService>();
+            score.Start();
+            distance.Start();
+
+            float start = player.PlayerGameObject.transform.position.z;
+            FrameLoop.Run(120);
+            float run = game.mazeUpdater.DistanceRun;
+            Assert.True(run >= player.PlayerGameObject.transform.position.z - start);
+            Assert.InRange(distance.DistanceRun, run - 1f, run);
+            Assert.Equal(score.BaseScore, score.Score);
+            Assert.Equal(distance.DistanceRun * 2f, score.BaseScore, 2);
+            Assert.Equal(score.Score, raised.OfType<ScoreUpdateEvent>().Last().score);
+        }
+
+        [Fact]
+        public void PauseHoldsTheRunAndResumeLetsItGoOn()
+        {
+            StartRun("thomas");
+            var pause = locator.Get<PauseService>();
+            pause.Start();
+            pause.EnableInteraction();
+
+            pause.DisableInteraction();
+            Assert.True(pause.Paused);
+            float z = player.PlayerGameObject.transform.position.z;
+            FrameLoop.Run(60);
+            Assert.Equal(z, player.PlayerGameObject.transform.position.z, 1);
+
+            pause.EnableInteraction();
+            Assert.False(pause.Paused);
+            FrameLoop.Run(60);
+            Assert.True(player.PlayerGameObject.transform.position.z > z + 5f);
+        }
+        private void GiveOutfit(string outfit)
+        {
+            var loot = new Inventory(new DataContainer());
+            loot.AddInstancedTransaction(locator.Get<Catalog>().FindTransactionByIdentfier(outfit));
+            var wallet = locator.Get<Wallet>();
+            wallet.TakeAllFromInventory(loot);
+            party.CurrentSelection.AssignOutfit(wallet.GetCommodityInstanceByType(outfit).First());
+        }
+
+        [Fact]
+        public void TheWallRunBoostLetsTheRunnerRunAlongAWallWhereAHitStumbles()
+        {
+            StartRun("thomas");
+            var area = Prefab("Wall").AddComponent<WallrunArea>();
+            var from = new GameObject("from").transform;
+            var to = new GameObject("to").transform;
+            float z = player.PlayerGameObject.transform.position.z;
+            from.position = new Vector3(3f, 1f, z);
+            to.position = new Vector3(3f, 1f, z + 30f);
+            Set(area, "origin", from);
+            Set(area, "destination", to);
+            var local = player.PlayerGameObject.GetComponent<LocalEventSystem>().Dispatcher;
+            var physics = player.PlayerController;
+
+            local.Invoke(new WallrunAreaEntered(area));
+            Press(KeyCode.RightArrow);
+            Assert.False(physics.WallrunPhysics.Active);
+
+            locator.Get<BoostControllerService>().ActivateBoost<WallRunBoost>();
+            Press(KeyCode.LeftArrow);
+            Assert.False(physics.WallrunPhysics.Active);
+            Press(KeyCode.RightArrow);
+            Assert.True(physics.WallrunPhysics.Active);
+            Assert.Equal(CharacterState.RunningWallRight, physics.State);
+            Assert.Equal(3f, player.PlayerGameObject.transform.position.x, 2);
+            Assert.Equal(1f, player.PlayerGameObject.transform.position.y, 2);
+
+            player.PlayerGameObject.GetComponent<DamageManager>().DealDamage(DamageReason.Collision, DamageType.Physical);
+            FrameLoop.Step();
+            Assert.Equal(1, Count<RunnerStumbledEvent>());
+            Assert.Equal(0.4f, player.PlayerConfiguration.StumbleSpeedMultiplier, 3);
+            FrameLoop.Run(100);
+            Assert.Equal(1f, player.PlayerConfiguration.StumbleSpeedMultiplier);
+
+            local.Invoke(new WallrunAreaLeft(area));
+            Assert.False(physics.WallrunPhysics.Active);
+        }
+
+        [Fact]
+        public void SprintSpeedsTheRunnerUpOnATapAndRunsDownItsStamina()
+        {
+            var sprint = StartRun("thomas");
+            FrameLoop.Run(30);
+            float speed = player.PlayerConfiguration.RunningAndSprintSpeed;
+
+            locator.Get<BoostControllerService>().ActivateBoost<SprintAbility>();
+            Press(KeyCode.Space);
+            Assert.True(sprint.AbilityActive);
+            Assert.True(player.PlayerConfiguration.RunningAndSprintSpeed > speed);
+            Assert.Equal(CharacterState.FallingDown, player.PlayerController.State);
+            float charge = sprint.ChargeAmount;
+            FrameLoop.Run(10);
+            Assert.True(sprint.ChargeAmount < charge);
+
+            FrameLoop.Run(120);
+            Assert.False(sprint.AbilityActive);
+        }
+
+        [Fact]
+        public void TheShieldSavesTheRunnerFromDeathAndPutsItBackOnTheTrack()
+        {
+            StartRun("thomas");
+            GiveOutfit("outfit_guard");
+            var shield = locator.Get<ShieldAbility>();
+            locator.Get<BoostControllerService>().ActivateBoost<ShieldAbility>();
+            shield.SetChargeForCharacter(player.CurrentCharacter, 1f);
+            shield.StartAbilityWithEvent();
+            FrameLoop.Step();
+            Assert.True(shield.AbilityActive);
+            var first = player.PlayerGameObject;
+
+            first.GetComponent<DamageManager>().Kill(DamageReason.Collision);
+            FrameLoop.Run(40);
+
+            Assert.True(player.CurrentCharacter.IsAlive);
+            Assert.Equal(0, Count<DeathModelSpawnedEvent>());
+            Assert.Equal(1, game.Respawns);
+            Assert.NotSame(first, player.PlayerGameObject);
+            Assert.Equal("thomas", player.CurrentCharacter.CharacterIdentifier.Identifier);
+            Assert.False(shield.AbilityActive);
+        }
+
+        private CommodityPickup Coin(Vector3 position)
+        {
+            var coin = new GameObject("coin").AddComponent<CommodityPickup>();
+            Set(coin, "commodityIdentifier", "softcurrency");
+            coin.gameObject.AddComponent<SphereCollider>();
+            coin.transform.position = position;
+            return coin;
+        }
+
+        [Fact]
+        public void TheCoinMagnetPullsCoinsInAndACollectedCoinGoesIntoTheRunInventory()
+        {
+            StartRun("thomas");
+            GiveOutfit("outfit_magnet");
+            var magnet = locator.Get<CoinMagnetAbility>();
+            locator.Get<BoostControllerService>().ActivateBoost<CoinMagnetAbility>();
+            magnet.SetChargeForCharacter(player.CurrentCharacter, 1f);
+            magnet.StartAbilityWithEvent();
+            FrameLoop.Step();
+            Assert.True(magnet.AbilityActive);
+
+            var coin = Coin(player.PlayerGameObject.transform.position + Vector3.forward * 5f);
+            player.PlayerGameObject.transform.Find("MagnetCollider").SendMessage("OnTriggerEnter", coin.GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
+            FrameLoop.Run(20);
+
+            Assert.True(coin.Pickedup);
+            Assert.Equal(1f, locator.Get<CheckpointService>().GetCommodityQuantity(Commodities.SoftCurrency).Quantity);
+            var pickup = raised.OfType<CommodityPickupEvent>().Single();
+            Assert.Same(coin, pickup.pickup);
+            Assert.Equal(Commodities.SoftCurrency, pickup.type);
+        }
+
+        [Fact]
+        public void ThePickupSelectorSpawnsFromTheValidControllerAndTheDoublerDoublesCoins()
+        {
+            StartRun("thomas");
+            var coins = Prefab("Pickup_SoftCurrency");
+            var doubled = Prefab("Pickup_DoubleSoftCurrency");
+            var gem = Prefab("Pickup_HardCurrency");
+            Ship("Pickup_SoftCurrency", coins);
+            Ship("Pickup_DoubleSoftCurrency", doubled);
+            Ship("Pickup_HardCurrency", gem);
+            var selector = locator.Get<PickupSelectorService>();
+
+            Assert.StartsWith("Pickup_SoftCurrency", selector.GetSpecialPickup(typeof(SoftCurrencyPickupController)).name);
+            Assert.StartsWith("Pickup_HardCurrency", selector.GetSpecialPickup(typeof(HardCurrencyPickupController), 0, true).name);
+            Assert.Null(selector.GetSpecialPickup(typeof(HardCurrencyPickupController)));
+
+            locator.Get<BoostControllerService>().ActivateBoost<SoftCurrencyDoublerBoost>();
+            Assert.StartsWith("Pickup_DoubleSoftCurrency", selector.GetSpecialPickup(typeof(SoftCurrencyPickupController)).name);
+        }
+    }
+}

@@ -1,0 +1,441 @@
+// The store's services as the first commit's screens use them: falling short and the popup that sells the
+// shortfall, buying the shortfall out with gems, an in-app purchase the billing stand-in leaves unpaid, the
+// supply crate's keypad codes (the lost-code check against the backend stand-in), the daily gift and the
+// revive's rising price.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using ErrorHandling;
+using GalvaVik;
+using MazeRunner.Server;
+using PopRunner;
+using Sticky.Utils;
+using Sticky.Utils.Flow;
+using Sticky.Utils.Nodes;
+using Sticky.Utils.Services;
+using Store;
+using Store.IAP;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace MazeRunner.Tests
+{
+    public class StoreServicesTests : TestScene
+    {
+        private readonly GameObject shelf;
+        private readonly List<UIElementPrefab> prefabs = new List<UIElementPrefab>();
+        private readonly Wallet wallet;
+        private readonly Catalog catalog;
+        private readonly TransactionFailedService failures;
+        private readonly List<ErrorEvent> errors = new List<ErrorEvent>();
+
+        public StoreServicesTests()
+        {
+            ServiceLocator.Instance = new ServiceLocator();
+            shelf = new GameObject("prefabs");
+            shelf.SetActive(false);
+            wallet = ServiceLocator.Instance.Get<Wallet>();
+            catalog = ServiceLocator.Instance.Get<Catalog>();
+            failures = ServiceLocator.Instance.Get<TransactionFailedService>();
+            ServiceLocator.Instance.Get<GlobalEvents>().Subscribe<ErrorEvent>(errors.Add);
+            BuildPrefabs();
+            ServiceLocator.Instance.TrySet(new UIElementBuilderService(prefabs));
+        }
+
+        // The UI elements the screens build by id, as the game's prefabs hold them.
+        private void BuildPrefabs()
+        {
+            var quantity = Prefab("commodityquantity");
+            quantity.AddComponent<RectTransform>();
+            var field = quantity.AddComponent<CommodityQuantityField>();
+            var count = Child<LocalizedText>(quantity, "count");
+            Set(field, "count", count);
+            Set(field, "countRoot", count.gameObject);
+            var icon = Child<Image>(quantity, "icon");
+            Set(field, "icon", icon);
+            Set(field, "iconRoot", icon.gameObject);
+            Set(field, "nameField", Child<LocalizedText>(quantity, "name"));
+            quantity.AddComponent<UIElementTransformSetting>();
+
+            Prefab("button").AddComponent<StickyButton>();
+
+            var key = Prefab("keypadkey");
+            Child<UIElementTextSetting>(key, "number");
+            Child<UIElementTextSetting>(key, "letters");
+            key.AddComponent<StickyButton>();
+
+            var buy = Prefab("wallettransaction");
+            TransactionButton(buy.AddComponent<WalletTransactionButton>());
+
+            var row = Prefab("currencystoretransaction");
+            var ui = row.AddComponent<CurrencyStoreTransactionUI>();
+            Set(ui, "button", TransactionButton(Child<TransactionButton>(row, "buy")));
+            Set(ui, "icon", Child<Image>(row, "icon"));
+            Set(ui, "benefit", Child<LocalizedText>(row, "benefit"));
+            Set(ui, "highlight", Node(row, "highlight"));
+        }
+
+        private static T TransactionButton<T>(T button) where T : TransactionButton
+        {
+            var element = Child<UIElement>(button.gameObject, "cost");
+            Set(element, "id", "commodityquantity");
+            Set(button, "commodityQuantityField", element);
+            Set(button, "button", button.gameObject.AddComponent<StickyButton>());
+            return button;
+        }
+
+        private GameObject Prefab(string id)
+        {
+            var prefab = new GameObject(id);
+            prefab.transform.SetParent(shelf.transform);
+            prefabs.Add(prefab.AddComponent<UIElementPrefab>());
+            return prefab;
+        }
+
+        private static GameObject Node(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform);
+            return child;
+        }
+
+        private static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            return Node(parent, name).AddComponent<T>();
+        }
+
+        private static LocalizedText Text(GameObject parent, string name, string template)
+        {
+            var text = Child<LocalizedText>(parent, name);
+            var serialized = new SerializedString();
+            Set(serialized, "text", template);
+            Set(text, "locText", serialized);
+            return text;
+        }
+
+        private static UIElement Element(string id)
+        {
+            var go = new GameObject(id);
+            go.SetActive(false);
+            var element = go.AddComponent<UIElement>();
+            Set(element, "id", id);
+            go.SetActive(true);
+            return element;
+        }
+
+        private static void Click(Component target)
+        {
+            ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        private float Held(CommodityType type)
+        {
+            return wallet.GetCommodityQuantity(type).Quantity;
+        }
+
+        private static CommodityType Type(string identifier)
+        {
+            return new CommodityType(identifier);
+        }
+
+        private static Slot NewSlot(SlotProvider owner, Slot.Type type)
+        {
+            var slot = ScriptableObject.CreateInstance<Slot>();
+            Set(slot, "_owner", owner);
+            Set(slot, "_type", type);
+            owner.AddSlot(slot);
+            return slot;
+        }
+
+        // A screen's canvas with a single state, entered from its input slot.
+        private static FlowCanvas Canvas(string name)
+        {
+            var state = ScriptableObject.CreateInstance<FlowState>();
+            Set(state, "stateName", name);
+            Set(state, "prefabs", new List<string>());
+            Set(state, "actions", new string[0]);
+            Set(state, "runnableServices", new string[0]);
+            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
+            canvas.name = name;
+            var link = ScriptableObject.CreateInstance<Link>();
+            Set(link, "fromSlot", NewSlot(canvas, Slot.Type.IN));
+            Set(link, "toSlot", NewSlot(state, Slot.Type.IN));
+            Set(link, "conditions", new List<LinkCondition>());
+            Set(link.SourceSlot, "links", new List<Link> { link });
+            Set(canvas, "nodes", new List<NodeCanvas.NodeEntry> { new NodeCanvas.NodeEntry(state, Vector2.zero) });
+            Set(canvas, "links", new List<NodeCanvas.LinkEntry> { new NodeCanvas.LinkEntry(link) });
+            return canvas;
+        }
+
+        private static FlowLayerStack Stack()
+        {
+            var stack = Make<FlowLayerStack>();
+            Set(stack, "baseLayer", Canvas("Base"));
+            FrameLoop.Run(2);
+            return stack;
+        }
+
+        [Fact]
+        public void AShortfallIsKeptAndThePopupSellsItHighlightingTheSmallestOfferThatCoversIt()
+        {
+            var brenda = catalog.FindTransactionByIdentfier("brenda");
+            wallet.AttemptBuyNewInstance(brenda, delegate { });
+            Assert.Same(brenda, failures.LastFailedEvent.Transaction);
+
+            var popup = new GameObject("PopupNotEnoughCurrency");
+            popup.SetActive(false);
+            var store = Child<CurrencyStoreUI>(popup, "store");
+            Set(store, "containerRoot", store.transform);
+            Set(store, "backButtonElement", Element("button"));
+            Set(store, "transactionUIPrefab", "currencystoretransaction");
+            var screen = popup.AddComponent<PopupNotEnoughCurrency>();
+            Set(screen, "currencyStoreUI", store);
+            var missing = Text(popup, "missing", "{value}");
+            Set(screen, "missingCurrencyField", missing);
+            Set(screen, "missingCurrencyIcon", Child<Image>(popup, "icon"));
+            popup.SetActive(true);
+            FrameLoop.Run(2);
+
+            Assert.Equal(250f.ToString("N0"), missing.text);
+            var rows = store.GetComponentsInChildren<CurrencyStoreTransactionUI>();
+            Assert.Equal(new[] { "50", "300" }, rows.Select(r => r.GetComponentsInChildren<LocalizedText>().First(t => t.name == "benefit").text));
+            Assert.Equal(new[] { false, true }, rows.Select(r => r.transform.Find("highlight").gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void TheShortfallIsBoughtOutWithGemsAtItsConvertedPriceAndTheScreenAsksForARetry()
+        {
+            wallet.AddCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 30f));
+            wallet.AddCommodityQuantity(new CommodityQuantity(Type("part_common_1"), 1f));
+            var outfit = catalog.FindTransactionByIdentfier("outfit_runner");
+            wallet.AttemptBuyNewInstance(outfit, delegate { });
+
+            var go = new GameObject("BuyoutWithGemsScreen");
+            go.SetActive(false);
+            var screen = go.AddComponent<BuyoutWithGemsScreen>();
+            var area = Node(go, "area").transform;
+            Set(screen, "commodityDisplayPrefab", "commodityquantity");
+            Set(screen, "commodityArea", area);
+            var buyButton = Element("wallettransaction");
+            Set(screen, "buyButton", buyButton);
+            Set(screen, "transactionIcon", Child<Image>(go, "icon"));
+            var channel = new EventDispatcher("layer");
+            PopupRetry retry = null;
+            channel.Subscribe<PopupRetry>(e => retry = e);
+            screen.RegisterCommunicationChannel(channel);
+            go.SetActive(true);
+            FrameLoop.Run(2);
+
+            var shown = area.GetComponentsInChildren<CommodityQuantityField>().Select(f => f.GetComponentsInChildren<LocalizedText>().Select(t => t.text));
+            Assert.Equal(new[] { new[] { "2", "Cloth" }, new[] { "2", "Leather" } }, shown);
+            Click(buyButton.GetComponentInChildren<StickyButton>());
+
+            Assert.NotNull(retry);
+            Assert.Equal(30f - (2 * 4 + 2 * 4), Held(Commodities.HardCurrency));
+            TransactionResult again = null;
+            wallet.AttemptBuyNewInstance(outfit, (i, t, r) => again = r);
+            Assert.False(again.HasErrors);
+        }
+
+        // A billing that confirms what it is asked to sell, as the platform's would for a paying player.
+        private class PayingBilling : AppStoreBilling
+        {
+            public override void Purchase(string productId, Action<bool, string> answer)
+            {
+                answer(true, "receipt-" + productId);
+            }
+        }
+
+        private WalletTransactionButton BuyButton(Transaction transaction, Action<TransactionResult> done)
+        {
+            var element = Element("wallettransaction");
+            var button = element.Get<WalletTransactionButton>();
+            button.SetData(transaction);
+            button.OnTransactionResult += (inventory, bought, result) => done(result);
+            FrameLoop.Step();
+            return button;
+        }
+
+        [Fact]
+        public void AnInAppPurchaseTheBillingLeavesUnpaidFailsIsKeptAndIsReported()
+        {
+            var store = ServiceLocator.Instance.Get<IapWrapper>();
+            FrameLoop.Step();
+            var pack = catalog.FindTransactionByIdentfier("hardcurrency_pack_1");
+            TransactionResult result = null;
+            var button = BuyButton(pack, r => result = r);
+
+            Click(button.Button);
+            Assert.Null(result);
+            FrameLoop.Step();
+
+            Assert.NotNull(result.GetErrorObjectOfType<IapWrapper.NotPaidError>());
+            Assert.Same(pack, failures.LastFailedEvent.Transaction);
+            Assert.Same(result.GetErrorObjectOfType<IapWrapper.NotPaidError>(), Assert.Single(errors).errorData.GetErrorObjectOfType<IapWrapper.NotPaidError>());
+            Assert.Equal(0f, Held(Commodities.HardCurrency));
+            Assert.True(store.IsAvailable);
+        }
+
+        [Fact]
+        public void APaidPurchaseCreditsThePackWithItsReceiptAndAStoreAskedWhileUnavailableIsReinitialized()
+        {
+            var store = new IapWrapper(new PayingBilling(), ServiceLocator.Instance.Get<GlobalEvents>());
+            ServiceLocator.Instance.TrySet(store);
+            ServiceLocator.Instance.Get<ReinitializeStoreOnErrorService>();
+            TransactionResult unavailable = null;
+            store.PurchaseProduct("gems_small", true, (id, r) => unavailable = r);
+            Assert.NotNull(unavailable.GetErrorObjectOfType<Errors.IAPUnavailableError>());
+            Assert.True(store.IsInitializing);
+            FrameLoop.Step();
+            Assert.True(store.IsAvailable);
+
+            string delivered = null;
+            store.onProductPurchased += id => delivered = id;
+            TransactionResult result = null;
+            Click(BuyButton(catalog.FindTransactionByIdentfier("hardcurrency_pack_1"), r => result = r).Button);
+
+            Assert.False(result.HasErrors);
+            Assert.Equal("receipt-gems_small", result.GetMetaDataOfType<IAPReceiptMetaData>().Receipt);
+            Assert.Equal("gems_small", delivered);
+            Assert.Equal(50f, Held(Commodities.HardCurrency));
+        }
+
+        private SupplyCrate Keypad(FlowLayerStack stack)
+        {
+            var go = new GameObject("SupplyCrate");
+            go.SetActive(false);
+            var crate = go.AddComponent<SupplyCrate>();
+            Set(crate, "keypadKey", "keypadkey");
+            Set(crate, "keysArea", Node(go, "keys").transform);
+            Set(crate, "input", Child<LocalizedText>(go, "input"));
+            Set(crate, "inputResult", Canvas("InputResult"));
+            Set(crate, "disable", Node(go, "disable"));
+            go.SetActive(true);
+            crate.RegisterFlowLayerStack(stack);
+            crate.RegisterCommunicationChannel(new EventDispatcher("layer"));
+            FrameLoop.Step();
+            return crate;
+        }
+
+        // Keys 1 to 9 come first, then delete, 0 and the lost-code key.
+        private static void Press(SupplyCrate crate, string keys)
+        {
+            var buttons = crate.GetComponentsInChildren<StickyButton>();
+            foreach (char key in keys)
+            {
+                Click(buttons[key == '0' ? 10 : key == '<' ? 9 : key == '?' ? 11 : key - '1']);
+            }
+        }
+
+        private static Backend StartBackend()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var server = new Backend(port, Path.Combine(Resources.Root, "Config"));
+            Task.Run(server.Run);
+            Configuration.ServerUrl = "http://127.0.0.1:" + port + "/";
+            return server;
+        }
+
+        private static void AwaitAnswer(SupplyCrateService service)
+        {
+            for (int frame = 0; frame < 500 && service.IsAwaitingLostKeyResponse(); frame++)
+            {
+                System.Threading.Thread.Sleep(5);
+                FrameLoop.Step();
+            }
+        }
+
+        [Fact]
+        public void TheCratesSecretCodeAwardsItsRunnerOnceAndAWrongCodeIsRefused()
+        {
+            var server = StartBackend();
+            try
+            {
+                var service = ServiceLocator.Instance.Get<SupplyCrateService>();
+                var crate = Keypad(Stack());
+
+                Press(crate, "1234?");
+                AwaitAnswer(service);
+                Assert.Equal(SupplyCrateService.State.INCORRECT_KEY, service.LastKeyState);
+                Press(crate, "<<<<8140527");
+
+                Assert.Equal(SupplyCrateService.State.SECRET_KEY_FINE, service.LastKeyState);
+                Assert.Single(wallet.GetCommodityInstanceByType("brenda"));
+                Assert.Equal("brenda", ServiceLocator.Instance.Get<RecentTransactionsService>().Pop().Transaction.Identifier);
+                Press(crate, "<7");
+                Assert.Equal(SupplyCrateService.State.NOT_AVAILABLE, service.LastKeyState);
+                Assert.Single(wallet.GetCommodityInstanceByType("brenda"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void ALostCodeTheBackendKnowsGivesItsGemsOnceAndNoAnswerIsAFailure()
+        {
+            var server = StartBackend();
+            var service = ServiceLocator.Instance.Get<SupplyCrateService>();
+            var crate = Keypad(Stack());
+            Press(crate, "301947?");
+            AwaitAnswer(service);
+            Assert.Equal(SupplyCrateService.State.LOST_KEY_FINE, service.LastKeyState);
+            Assert.Equal(25f, Held(Commodities.HardCurrency));
+            FrameLoop.Run(400);
+            Press(crate, "?");
+            AwaitAnswer(service);
+            Assert.Equal(SupplyCrateService.State.NOT_AVAILABLE, service.LastKeyState);
+
+            server.Stop();
+            FrameLoop.Run(400);
+            Press(crate, "?");
+            AwaitAnswer(service);
+            Assert.Equal(SupplyCrateService.State.FAILURE, service.LastKeyState);
+            Assert.Equal(25f, Held(Commodities.HardCurrency));
+        }
+
+        [Fact]
+        public void TheDailyGiftGivesItsCurrencyAndIsSaved()
+        {
+            new AwardDailyGiftOnCloseAction().Deactivate();
+
+            var reloaded = new WalletServiceFactory().Construct(new ServiceLocator());
+            Assert.Equal(100f, reloaded.GetCommodityQuantity(Commodities.SoftCurrency).Quantity);
+            Assert.Equal(10f, reloaded.GetCommodityQuantity(Commodities.HardCurrency).Quantity);
+        }
+
+        [Fact]
+        public void EachReviveCostsTwiceThePreviousUpToTheCapAndIsPaidInGems()
+        {
+            var revive = ServiceLocator.Instance.Get<ReviveTransactionService>();
+            revive.Start();
+            wallet.AddCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 10f));
+            var paid = new List<int>();
+            for (int i = 0; i < 3; i++)
+            {
+                paid.Add(revive.GetCost());
+                wallet.AttemptPerform(revive.GetTransaction(), (inventory, transaction, result) => Assert.False(result.HasErrors));
+                revive.IncrementCost();
+            }
+            Assert.Equal(new[] { 1, 2, 4 }, paid);
+            Assert.Equal(3f, Held(Commodities.HardCurrency));
+            for (int i = 0; i < 20; i++)
+            {
+                revive.IncrementCost();
+            }
+            Assert.Equal(1024, revive.GetCost());
+            revive.Start();
+            Assert.Equal(1, revive.GetCost());
+        }
+    }
+}
