@@ -26,6 +26,27 @@ namespace MazeRunner.Tests
     public class DataTests : TestScene
     {
         [Fact]
+        public void CheckpointsRewardAndRaiseDifficultyByGameSettings()
+        {
+            var services = ServiceLocator.Instance = new ServiceLocator();
+            var difficulty = services.Get<DifficultyService>();
+            var checkpoints = services.Get<CheckpointService>();
+            var wallet = services.Get<Store.Wallet>();
+            difficulty.ResetDifficulty();
+            float coins = wallet.GetCommodityQuantity(Store.Commodities.SoftCurrency).Quantity;
+            for (int i = 0; i < 3; i++)
+            {
+                checkpoints.ActivateCheckpoint(null);
+            }
+            Assert.Equal(coins + 25 + 25 + 50, wallet.GetCommodityQuantity(Store.Commodities.SoftCurrency).Quantity);
+            Assert.Equal(3, difficulty.CurrentDifficulty.Level);
+            while (difficulty.IncrementDifficulty())
+            {
+            }
+            Assert.Equal(8, difficulty.CurrentDifficulty.Level);
+        }
+
+        [Fact]
         public void ProfanityFilterMasksAListedWordAndPassesACleanName()
         {
             ServiceLocator.Instance = new ServiceLocator();

@@ -1,5 +1,6 @@
 // Stand-in for the app store's billing (Google Play billing, reached through Unity IAP): no payment can be made here.
-// It connects to no store, knows no prices, and answers every purchase, on the next frame, as not paid.
+// There is no store behind it: it reports itself connected, knows no prices, and answers every purchase, on the next
+// frame, as not paid. Nothing here can make a purchase paid.
 using System;
 
 public class AppStoreBilling
