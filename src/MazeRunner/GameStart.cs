@@ -1,6 +1,6 @@
 /*
  * The main scene's root: builds the service locator before any component asks for a service, and builds the
- * services that do their work in their constructor and that nothing asks for.
+ * services that do their work in their constructor and that nothing asks for, or that must listen from the start.
  */
 using GalvaVik;
 using Sticky.Utils.Analytics;
@@ -21,6 +21,7 @@ namespace MazeRunner
             services.Get<CharacterHealthInstantService>();
             services.Get<GameModeSelectorService>();
             services.Get<TutorialAnalyticsService>();
+            services.Get<Store.TransactionFailedService>();
         }
     }
 }
