@@ -51,37 +51,11 @@ namespace MazeRunner.Tests
             return prefab;
         }
 
-        private static Slot NewSlot(SlotProvider owner, Slot.Type type)
-        {
-            var slot = ScriptableObject.CreateInstance<Slot>();
-            Set(slot, "_owner", owner);
-            Set(slot, "_type", type);
-            owner.AddSlot(slot);
-            return slot;
-        }
-
-        private static Link Connect(Slot from, SlotProvider to, params LinkCondition[] conditions)
-        {
-            var link = ScriptableObject.CreateInstance<Link>();
-            Set(link, "fromSlot", from);
-            Set(link, "toSlot", NewSlot(to, Slot.Type.IN));
-            Set(link, "conditions", new List<LinkCondition>(conditions));
-            Set(from, "links", new List<Link> { link });
-            return link;
-        }
-
         private static SerializedType TypeOf<T>()
         {
             var type = new SerializedType();
             Set(type, "typeName", typeof(T).FullName);
             return type;
-        }
-
-        private static Link On<T>(Node from, Node to) where T : FlowEvent
-        {
-            var condition = ScriptableObject.CreateInstance<EventTriggeredCondition>();
-            Set(condition, "type", TypeOf<T>());
-            return Connect(NewSlot(from, Slot.Type.OUT), to, condition);
         }
 
         private static FlowState State(string name, params string[] prefabs)

@@ -83,34 +83,6 @@ namespace MazeRunner.Tests
             RunUntil(() => !config.IsSyncing);
         }
 
-        private static Slot NewSlot(SlotProvider owner, Slot.Type type)
-        {
-            var slot = ScriptableObject.CreateInstance<Slot>();
-            Set(slot, "_owner", owner);
-            Set(slot, "_type", type);
-            owner.AddSlot(slot);
-            return slot;
-        }
-
-        private static Link Connect(Slot from, SlotProvider to, params LinkCondition[] conditions)
-        {
-            var link = ScriptableObject.CreateInstance<Link>();
-            Set(link, "fromSlot", from);
-            Set(link, "toSlot", NewSlot(to, Slot.Type.IN));
-            Set(link, "conditions", new List<LinkCondition>(conditions));
-            Set(from, "links", new List<Link> { link });
-            return link;
-        }
-
-        private static Link On<T>(Node from, Node to) where T : FlowEvent
-        {
-            var type = new SerializedType();
-            Set(type, "typeName", typeof(T).FullName);
-            var condition = ScriptableObject.CreateInstance<EventTriggeredCondition>();
-            Set(condition, "type", type);
-            return Connect(NewSlot(from, Slot.Type.OUT), to, condition);
-        }
-
         private static FlowState State(string name, Type[] actions, params Type[] services)
         {
             var state = ScriptableObject.CreateInstance<FlowState>();

@@ -144,15 +144,6 @@ namespace MazeRunner.Tests
             return new CommodityType(identifier);
         }
 
-        private static Slot NewSlot(SlotProvider owner, Slot.Type type)
-        {
-            var slot = ScriptableObject.CreateInstance<Slot>();
-            Set(slot, "_owner", owner);
-            Set(slot, "_type", type);
-            owner.AddSlot(slot);
-            return slot;
-        }
-
         // A screen's canvas with a single state, entered from its input slot.
         private static FlowCanvas Canvas(string name)
         {
@@ -163,11 +154,7 @@ namespace MazeRunner.Tests
             Set(state, "runnableServices", new string[0]);
             var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
             canvas.name = name;
-            var link = ScriptableObject.CreateInstance<Link>();
-            Set(link, "fromSlot", NewSlot(canvas, Slot.Type.IN));
-            Set(link, "toSlot", NewSlot(state, Slot.Type.IN));
-            Set(link, "conditions", new List<LinkCondition>());
-            Set(link.SourceSlot, "links", new List<Link> { link });
+            var link = Connect(NewSlot(canvas, Slot.Type.IN), state);
             Set(canvas, "nodes", new List<NodeCanvas.NodeEntry> { new NodeCanvas.NodeEntry(state, Vector2.zero) });
             Set(canvas, "links", new List<NodeCanvas.LinkEntry> { new NodeCanvas.LinkEntry(link) });
             return canvas;

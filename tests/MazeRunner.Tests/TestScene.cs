@@ -1,8 +1,12 @@
 // What every test shares: one frame loop at a time, a fresh scene and data folder for each test,
-// and the editor's part of setting serialized fields.
+// the editor's part of setting serialized fields, and linking flow canvases the way the node editor saves them.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Sticky.Utils;
+using Sticky.Utils.Flow;
+using Sticky.Utils.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +20,7 @@ namespace MazeRunner.Tests
         {
             FrameLoop.Reset();
             string data = Path.Combine(Path.GetTempPath(), "mazerunner-tests", Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+            System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         }
 
         public void Dispose()
@@ -36,6 +40,34 @@ namespace MazeRunner.Tests
                 }
             }
             throw new ArgumentException(field);
+        }
+
+        protected static Slot NewSlot(SlotProvider owner, Slot.Type type)
+        {
+            var slot = ScriptableObject.CreateInstance<Slot>();
+            Set(slot, "_owner", owner);
+            Set(slot, "_type", type);
+            owner.AddSlot(slot);
+            return slot;
+        }
+
+        protected static Link Connect(Slot from, SlotProvider to, params LinkCondition[] conditions)
+        {
+            var link = ScriptableObject.CreateInstance<Link>();
+            Set(link, "fromSlot", from);
+            Set(link, "toSlot", NewSlot(to, Slot.Type.IN));
+            Set(link, "conditions", new List<LinkCondition>(conditions));
+            Set(from, "links", new List<Link> { link });
+            return link;
+        }
+
+        protected static Link On<T>(Node from, Node to) where T : FlowEvent
+        {
+            var type = new SerializedType();
+            Set(type, "typeName", typeof(T).FullName);
+            var condition = ScriptableObject.CreateInstance<EventTriggeredCondition>();
+            Set(condition, "type", type);
+            return Connect(NewSlot(from, Slot.Type.OUT), to, condition);
         }
 
         protected static T Make<T>(string name = null) where T : Component
