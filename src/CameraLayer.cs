@@ -21,7 +21,7 @@ public class CameraLayer : MonoBehaviour
 
 		public float Weight
 		{
-			get { return timer == null ? to : Mathf.Lerp(from, to, easing.Evaluate(timer.progress)); }
+			get { return easing == null ? to : Mathf.Lerp(from, to, easing.Evaluate(timer.progress)); }
 		}
 	}
 

@@ -1,13 +1,13 @@
 /*
  * Measures a span of game time from its creation, or of unscaled time, which runs on while the game
- * is paused or slowed. It converts to true while running and to false once expired. Some files
- * import Sticky.Utils.Timers, which holds nothing.
+ * is paused or slowed. It converts to true while running and to false once expired; one never
+ * started counts as expired. Some files import Sticky.Utils.Timers, which holds nothing.
  */
 using UnityEngine;
 
 namespace Sticky.Utils
 {
-	public class Timer
+	public struct Timer
 	{
 		private readonly bool unscaled;
 		private readonly float start;
@@ -19,7 +19,7 @@ namespace Sticky.Utils
 			start = Now;
 		}
 
-		public float duration { get; private set; }
+		public readonly float duration;
 
 		public float time
 		{
@@ -48,7 +48,7 @@ namespace Sticky.Utils
 
 		public static implicit operator bool(Timer timer)
 		{
-			return timer != null && !timer.expired;
+			return !timer.expired;
 		}
 	}
 }
