@@ -51,7 +51,7 @@ namespace MazeRunner
 		{
 			get
 			{
-				return this.slot == PartyService.Slots.Slot1 ? Commodities.UnlockRunnerSlot2 : Commodities.UnlockRunnerSlot3;
+				return this.slot == PartyService.Slots.Slot2 ? Commodities.UnlockRunnerSlot2 : Commodities.UnlockRunnerSlot3;
 			}
 		}
 

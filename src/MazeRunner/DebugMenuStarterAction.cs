@@ -70,11 +70,13 @@ namespace MazeRunner
 		protected override void OnActivate()
 		{
 			base.OnActivate();
+			coroutineSerice.StartCoroutine(CheckInputRoutine(), this);
 		}
 
 		protected override void OnDeactivate()
 		{
 			base.OnDeactivate();
+			coroutineSerice.StopContext(this);
 		}
 
 		private System.Collections.IEnumerator CheckInputRoutine()

@@ -6,8 +6,17 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Boosts;
+using GameCamera;
+using MazeEngine;
+using MazeMovement;
+using MazeRuntime;
 using Objectives;
+using Player;
 using Sticky.Utils;
+using Sticky.Utils.Config;
+using Sticky.Utils.Curves;
 using Sticky.Utils.Data;
 using Sticky.Utils.Score;
 using Sticky.Utils.Services;
@@ -155,17 +164,29 @@ namespace MazeRunner.Tests
             Assert.True(runOver.Completed);
         }
 
+        private CommodityInstance Take(string identifier)
+        {
+            var loot = new Inventory(new DataContainer());
+            loot.AddInstancedTransaction(Get<Catalog>().FindTransactionByIdentfier(identifier));
+            wallet.TakeAllFromInventory(loot);
+            return wallet.GetCommodityInstanceByType(identifier).First();
+        }
+
+        private PartyService Party(params string[] runners)
+        {
+            var party = Get<PartyService>();
+            for (int i = 0; i < runners.Length; i++)
+            {
+                party.AddCharacter(Take(runners[i]), (PartyService.Slots)i);
+            }
+            party.ToList().ForEach(runner => runner.Resurrect());
+            return party;
+        }
+
         [Fact]
         public void DifficultyObjectivesNeedTheSameRunnerOrAnotherOneAlive()
         {
-            var loot = new Inventory(new DataContainer());
-            loot.AddInstancedTransaction(Get<Catalog>().FindTransactionByIdentfier("thomas"));
-            loot.AddInstancedTransaction(Get<Catalog>().FindTransactionByIdentfier("brenda"));
-            wallet.TakeAllFromInventory(loot);
-            var party = Get<PartyService>();
-            party.AddCharacter(wallet.GetCommodityInstanceByType("thomas").First(), PartyService.Slots.Slot1);
-            party.AddCharacter(wallet.GetCommodityInstanceByType("brenda").First(), PartyService.Slots.Slot2);
-            party.ToList().ForEach(runner => runner.Resurrect());
+            var party = Party("thomas", "brenda");
             var withoutSwitching = Tracked("ReachDifficultyWithoutSwitchingObjective", 3);
             var withLiving = Tracked("ReachDifficultyWithLivingRunnersObjective", 3);
             var difficulty = Get<DifficultyService>();
@@ -185,6 +206,97 @@ namespace MazeRunner.Tests
             Assert.Equal(0f, other.Progress);
             difficulty.IncrementDifficulty();
             Assert.Equal(1f, other.Progress);
+        }
+
+        [Fact]
+        public void RunDistanceVariantsCountOnlyWithTheirRunnerAndUntilTheirCommodityIsPicked()
+        {
+            var party = Party("thomas", "brenda");
+            var withBrenda = Tracked("RunDistanceWithCharacterObjective", 100, new Hashtable { { "character", "brenda" } });
+            var withoutParts = Tracked("RunDistanceWithoutCommodityObjective", 100);
+
+            events.Invoke(new DistanceRunEvent(40, 40));
+            events.Invoke(new CommodityPickupEvent(null, Commodities.SoftCurrency));
+            Assert.Equal(0f, withBrenda.Progress);
+            Assert.Equal(0.4f, withoutParts.Progress, 4);
+            events.Invoke(new CommodityPickupEvent(null, Commodities.UncommonPart1));
+            Assert.Equal(0f, withoutParts.Progress);
+
+            party.CurrentSelection = party.GetCharacterAtSlot(PartyService.Slots.Slot2);
+            events.Invoke(new DistanceRunEvent(140, 100));
+            Assert.True(withBrenda.Completed);
+            Assert.True(withoutParts.Completed);
+        }
+
+        // The smallest run: one straight segment, and a runner that only stands on it.
+        private class Corridor : ILevel
+        {
+            public Segment Prefab;
+            public string Identifier { get { return "corridor"; } }
+            public WorldBendingAnimation WorldBendingAnimation { get { return null; } }
+            public CutsceneSequence IntroCutscene { get { return null; } }
+            public YieldInstruction PreLoadAsync() { return null; }
+            public void LoadSaveData(IDataContainer data) { }
+            public IDataContainer GetSaveData() { return new DataContainer(); }
+            public RuntimeSegmentData InitializeRuntimeSegmentTree(MazeConfiguration configuration) { return new RuntimeSegmentData(SerializedSegmentData.Create(Prefab), MazeTheme.DUNES, 0f, "corridor", 0f); }
+            public void MoveInTree(RuntimeSegmentData newRootSegment) { }
+            public void Dispose() { }
+        }
+
+        private SprintAbility StartRun(PartyService party)
+        {
+            var prefabs = new GameObject("prefabs");
+            prefabs.SetActive(false);
+            var curve = new CompoundCurve();
+            Set(curve, "_points", new[] { Vector3.zero, Vector3.forward * 20f, Vector3.forward * 40f, Vector3.forward * 60f });
+            var segment = new GameObject("Segment").AddComponent<Segment>();
+            segment.transform.SetParent(prefabs.transform);
+            segment.PathContainer = segment.gameObject.AddComponent<SegmentPathContainer>();
+            segment.PathContainer.mainPath = new SegmentPath(segment.transform, curve, false, "exit");
+            segment.PathContainer.sidePaths = new SideSegmentPath[0];
+            segment.ObstacleManager = segment.gameObject.AddComponent<ObstacleManager>();
+            segment.LaneRange = new LaneRange(-1, 1);
+            var shipped = (Dictionary<string, UnityEngine.Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            shipped["Segment|" + typeof(GameObject).FullName] = segment.gameObject;
+            var runner = new GameObject("Runner").AddComponent<MazeView>();
+            runner.transform.SetParent(prefabs.transform);
+            var configuration = runner.gameObject.AddComponent<RunnerConfiguration>();
+            Set(configuration, "graphics", runner.gameObject.AddComponent<RunnerGraphics>());
+
+            ServiceLocator.Instance.TrySet(new CameraService(new GameObject("Camera")));
+            ServiceLocator.Instance.TrySet(new PlayerService(runner.gameObject, party, Get<CommodityGraphicLibrary>(),
+                Get<ConfigDataManager>().GetHashtableForFileName("GameSettings.json"), events));
+            Get<StageSelectorService>().OverrideLevel = new Corridor { Prefab = segment };
+            var sprint = Get<SprintAbility>();
+            var game = Get<GameService>();
+            game.Start();
+            game.EnableInteraction();
+            FrameLoop.Run(60);
+            return sprint;
+        }
+
+        [Fact]
+        public void CoinsPickedWhileSprintingAdvanceTheSprintObjective()
+        {
+            var party = Party("thomas");
+            party.CurrentSelection.AssignOutfit(Take("outfit_runner"));
+            var sprint = StartRun(party);
+            var objective = Tracked("SprintDistanceObjective", 2);
+            var coin = new CommodityPickupEvent(null, Commodities.SoftCurrency);
+            Get<BoostControllerService>().ActivateBoost<SprintAbility>();
+
+            events.Invoke(coin);
+            Assert.Equal(0f, objective.Progress);
+            Input.SetKey(KeyCode.Mouse0, true);
+            FrameLoop.Step();
+            Input.SetKey(KeyCode.Mouse0, false);
+            FrameLoop.Step();
+            Assert.True(sprint.AbilityActive);
+            events.Invoke(coin);
+            events.Invoke(new CommodityPickupEvent(null, Commodities.HardCurrency));
+            Assert.Equal(0.5f, objective.Progress);
+            events.Invoke(coin);
+            Assert.True(objective.Completed);
         }
 
         [Fact]

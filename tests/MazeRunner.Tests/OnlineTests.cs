@@ -1,6 +1,7 @@
 // Outside services as the game joins them: sign-in through Facebook and the backend stand-in
 // (stubs/Server, started here on a free port), the session across starts, rename, the leaderboard,
-// rewarded videos, interstitials, the banner, the offer wall and run tracking, on the SDK stand-ins.
+// rewarded videos, interstitials, the banner, the offer wall, the trailer reward, the support and
+// rate-the-app links and run tracking, on the SDK stand-ins.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -18,6 +19,7 @@ using MazeRunner.ResultScreen;
 using MazeRunner.Server;
 using Sticky.GameServices;
 using Sticky.Utils;
+using Sticky.Utils.Data;
 using Sticky.Utils.Flow;
 using Sticky.Utils.Nodes;
 using Sticky.Utils.PELSARA;
@@ -77,7 +79,12 @@ namespace MazeRunner.Tests
 
         private static void Click(UIElement element)
         {
-            ExecuteEvents.Execute(element.Get<StickyButton>().gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Click(element.Get<StickyButton>());
+        }
+
+        private static void Click(Button button)
+        {
+            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
         // The UI element library as the editor keeps it (prefabs outside the scene, built by id): a
@@ -271,7 +278,8 @@ namespace MazeRunner.Tests
         [Fact]
         public void APostedScoreShowsOnTheLeaderboardPageAndInThePlayersRank()
         {
-            const string board = "lb_chapter_1";
+            var leaderboards = ServiceLocator.Instance.Get<LeaderboardService>();
+            string board = leaderboards.CurrentLeaderboardID;
             string scores = "apps/" + Configuration.ApiAppId + "/leaderboards/" + board + "/scores";
             string rivalSession = null, rivalId = null;
             Web.Invoke<PELSARAApiResponse<PELSARAAuthenticationData>>("players", new Dictionary<string, object> { { "type", "facebook" }, { "data", "rival-token" } }, (code, response) =>
@@ -285,15 +293,29 @@ namespace MazeRunner.Tests
             RunUntil(() => rivalPosted);
 
             string me = SignedInPlayer();
-            bool posted = false;
-            Web.Invoke(scores, new Dictionary<string, object> { { "player_id", me }, { "score", 300 } }, code => posted = code == Web.ResponseCode.OK, Web.RequestMethod.POST);
-            RunUntil(() => posted);
+            var tracker = ServiceLocator.Instance.Get<ScoreTrackerService>();
+            tracker.Start();
+            ServiceLocator.Instance.Get<GlobalEvents>().Invoke(new DistanceRunEvent(20f, 20f));
+            int score = Mathf.RoundToInt(tracker.Score);
+            bool? posted = null;
+            int postedRank = 0;
+            float postedScore = 0f;
+            leaderboards.PostScore((success, rank, best) =>
+            {
+                posted = success;
+                postedRank = rank;
+                postedScore = best;
+            });
+            RunUntil(() => posted != null);
+            Assert.True(posted);
+            Assert.Equal(2, postedRank);
+            Assert.Equal(score, postedScore);
 
             var page = new Leaderboard(Configuration.ApiAppId, board, 10);
             RunUntil(() => page.CurrentStatus != Leaderboard.Status.Loading);
             Assert.Equal(2, page.TotalEntries);
             Assert.Equal(new[] { rivalId, me }, page.CurrentPage.Select(e => e.User.id));
-            Assert.Equal(300f, page.CurrentPage[1].Score);
+            Assert.Equal(score, page.CurrentPage[1].Score);
 
             UILibrary();
             var go = new GameObject("Ranked");
@@ -501,6 +523,90 @@ namespace MazeRunner.Tests
             Click(button);
             CloseRewardScreen(stack);
             Assert.Equal(20f, HardCurrency());
+        }
+
+        // The promo button of the settings page, its widgets as the scene holds them.
+        private static TrailerButton Trailer(FlowLayerStack stack)
+        {
+            var go = new GameObject("Trailer");
+            go.SetActive(false);
+            var trailer = go.AddComponent<TrailerButton>();
+            Set(trailer, "hideRoot", new GameObject("reward"));
+            Set(trailer, "button", new GameObject("button").AddComponent<Button>());
+            Set(trailer, "rewardText", new GameObject("rewardText").AddComponent<LocalizedText>());
+            Set(trailer, "errorCanvas", Popup("NoInternet"));
+            trailer.RegisterFlowLayerStack(stack);
+            go.SetActive(true);
+            return trailer;
+        }
+
+        private static int TimesTrailerWatched()
+        {
+            return ServiceLocator.Instance.Get<LocalDataManager>().GetDataPacket(TrailerButton.PROMO_DATAPACKET_NAME, true).GetInt(TrailerButton.PROMO_TRAILER_WATCHED_KEY, 0);
+        }
+
+        [Fact]
+        public void WatchingTheTrailerCreditsItsGemsOnceAndOfflineShowsTheErrorPopup()
+        {
+            var trailer = Trailer(Stack(Popup("Base")));
+            var reward = Field<GameObject>(trailer, "hideRoot");
+            Assert.True(reward.activeSelf);
+            Assert.Equal("+5", Field<LocalizedText>(trailer, "rewardText").text);
+
+            Click(Field<Button>(trailer, "button"));
+            RunUntil(() => TimesTrailerWatched() == 1);
+            Assert.Equal(5f, HardCurrency());
+            Assert.False(reward.activeSelf);
+            Click(Field<Button>(trailer, "button"));
+            RunUntil(() => TimesTrailerWatched() == 2);
+            Assert.Equal(5f, HardCurrency());
+
+            StartGame();
+            var stack = Stack(Popup("Base"));
+            trailer = Trailer(stack);
+            Assert.False(Field<GameObject>(trailer, "hideRoot").activeSelf);
+            server.Stop();
+            Click(Field<Button>(trailer, "button"));
+            RunUntil(() => stack.Peek().name == "NoInternet");
+            Assert.Equal(2, TimesTrailerWatched());
+        }
+
+        [Fact]
+        public void TheSupportPagesLinkOpensAndTheRatePopupMovesOnAfterRatingOrNever()
+        {
+            UILibrary();
+            var go = new GameObject("Support");
+            var link = go.AddComponent<UIElementButtonOpenUrl>();
+            var linkButton = Element("Button");
+            Set(link, "button", linkButton);
+            var url = new SerializedString();
+            Set(url, "text", "http://support.studio.example/faq.html");
+            Set(link, "locText", url);
+            FrameLoop.Step();
+            Click(linkButton);
+            Assert.Equal("http://support.studio.example/faq.html", Application.OpenedURL);
+
+            go = new GameObject("Rate");
+            var rate = go.AddComponent<RateThisApp>();
+            var rateButton = Element("Button");
+            var never = new GameObject("Never").AddComponent<StickyButton>();
+            Set(rate, "rateButton", rateButton);
+            Set(rate, "neverAgainButton", never);
+            var next = new SerializedType();
+            Set(next, "typeName", typeof(ToMainMenu).FullName);
+            Set(rate, "eventOnClick", next);
+            var channel = new EventDispatcher("layer");
+            int movedOn = 0;
+            channel.Subscribe<ToMainMenu>(e => movedOn++);
+            rate.RegisterCommunicationChannel(channel);
+            FrameLoop.Step();
+            foreach (var button in new[] { rateButton.Get<StickyButton>(), never })
+            {
+                RateThisAppPlugin.WasRated = false;
+                Click(button);
+                Assert.True(RateThisAppPlugin.WasRated);
+            }
+            Assert.Equal(2, movedOn);
         }
 
         [Fact]

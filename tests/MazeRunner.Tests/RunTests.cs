@@ -1,6 +1,7 @@
-// The run: the first commit's GameService starts a maze of straight segments shipped as Resources prefabs, the
-// PlayerService spawns a runner made like its prefab, and the tests steer it through HorizontalInput,
-// VerticalInput and the SwipeManager, hurt it through DamageManager, and drive score, pause, boosts and pickups.
+// The run: the first commit's GameService starts a maze of straight segments with a floor box, shipped as Resources
+// prefabs, the PlayerService spawns a runner made like its prefab, and the tests steer it through HorizontalInput,
+// VerticalInput and the SwipeManager, hurt it through DamageManager, bring it to camp and drive score, pause, boosts
+// and pickups.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -11,6 +12,7 @@ using MazeMovement;
 using MazeRuntime;
 using Pickups;
 using Player;
+using GalvaVik;
 using Sticky.Utils;
 using Sticky.Utils.Config;
 using Sticky.Utils.Curves;
@@ -92,6 +94,9 @@ namespace MazeRunner.Tests
             segment.PathContainer = paths;
             segment.ObstacleManager = prefab.AddComponent<ObstacleManager>();
             segment.LaneRange = new LaneRange(-1, 1);
+            var floor = prefab.AddComponent<BoxCollider>();
+            floor.center = new Vector3(0f, -0.5f, SEGMENT_LENGTH * 0.5f);
+            floor.size = new Vector3(10f, 1f, SEGMENT_LENGTH);
             Ship("Segment", prefab);
             return segment;
         }
@@ -238,7 +243,8 @@ namespace MazeRunner.Tests
             FrameLoop.Run(60);
             float speed = player.PlayerConfiguration.RunningAndSprintSpeed;
             Assert.InRange(player.PlayerGameObject.transform.position.z, speed * 0.9f, speed * 1.1f);
-            Assert.Equal(CharacterState.FallingDown, player.PlayerController.State);
+            Assert.Equal(0f, player.PlayerGameObject.transform.position.y);
+            Assert.Equal(CharacterState.Running, player.PlayerController.State);
 
             FrameLoop.Run(Mathf.CeilToInt(SEGMENT_LENGTH / speed * 60f));
             Assert.NotEqual(game.mazeCreator.RootSegment, View.CurrentSegment);
@@ -272,23 +278,29 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void UpJumpsInTheAirOnlyWithTheDoubleJumpBoostAndOnce()
+        public void UpJumpsFromTheGroundAndLandsAndInTheAirOnlyWithTheDoubleJumpBoostAndOnce()
         {
             StartRun("thomas");
+            var runner = player.PlayerGameObject.transform;
 
             Press(KeyCode.UpArrow);
-            Assert.Equal(0, Count<RunnerJumpEvent>());
+            Assert.Equal(1, Count<RunnerJumpEvent>());
+            Assert.Equal(CharacterState.JumpingUp, player.PlayerController.State);
+            FrameLoop.Run(25);
+            Assert.True(runner.position.y > 1f);
+            Press(KeyCode.UpArrow);
+            Assert.Equal(1, Count<RunnerJumpEvent>());
+            FrameLoop.Run(40);
+            Assert.Equal(0f, runner.position.y);
+            Assert.Equal(CharacterState.Running, player.PlayerController.State);
 
             locator.Get<BoostControllerService>().ActivateBoost<DoubleJumpBoost>();
             Press(KeyCode.W);
-            Assert.Equal(1, Count<RunnerJumpEvent>());
-            Assert.True(player.PlayerController.JumpPhysics.IsJumping);
-            float height = player.PlayerGameObject.transform.position.y;
-            FrameLoop.Run(10);
-            Assert.True(player.PlayerGameObject.transform.position.y > height);
-
+            FrameLoop.Run(25);
             Press(KeyCode.UpArrow);
-            Assert.Equal(1, Count<RunnerJumpEvent>());
+            FrameLoop.Run(25);
+            Press(KeyCode.UpArrow);
+            Assert.Equal(3, Count<RunnerJumpEvent>());
         }
 
         [Fact]
@@ -308,14 +320,23 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void AKillEndsTheRunInLoseAndAHitInTheAirDoesNotStumble()
+        public void AHitStumblesTheRunningRunnerAndAKillEndsTheRunInLose()
         {
-            StartRun("thomas");
+            var sprint = StartRun("thomas");
             var damage = player.PlayerGameObject.GetComponent<DamageManager>();
+            var physics = player.PlayerController;
+            FrameLoop.Run(5);
+            Assert.Equal(CharacterState.Running, physics.State);
 
             Assert.True(damage.DealDamage(DamageReason.Collision, DamageType.Physical));
             FrameLoop.Step();
-            Assert.Equal(0, Count<RunnerStumbledEvent>());
+            Assert.Equal(1, Count<RunnerStumbledEvent>());
+            Assert.Equal(CharacterState.Stumbling, physics.State);
+            Assert.Equal(0.4f, player.PlayerConfiguration.StumbleSpeedMultiplier, 3);
+            Assert.Equal(0f, sprint.ChargeAmount);
+            FrameLoop.Run(100);
+            Assert.Equal(CharacterState.Running, physics.State);
+            Assert.Equal(1f, player.PlayerConfiguration.StumbleSpeedMultiplier);
 
             damage.Kill(DamageReason.Collision);
             Assert.False(player.CurrentCharacter.IsAlive);
@@ -351,16 +372,26 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void AWinStopsTheRunnerAndSendsWin()
+        public void ReachingCampWinsOnceTheRunnerIsBackOnTheGroundAndStopsIt()
         {
             StartRun("thomas");
+            Ship("Cutscene_ReachedCampTutorial", Prefab("Cutscene").AddComponent<CutsceneSequence>());
+            var camp = Make<GameEndTrigger>("Camp");
+            camp.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 
-            events.Invoke(new RunnerEndEvent(RunnerEndEvent.Result.WIN));
-            float z = player.PlayerGameObject.transform.position.z;
-            FrameLoop.Run(30);
+            Press(KeyCode.UpArrow);
+            camp.SendMessage("OnTriggerEnter", player.PlayerController.Controller, SendMessageOptions.RequireReceiver);
+            FrameLoop.Step();
+            Assert.True(player.PlayerGameObject.transform.position.y > 0f);
+            Assert.Equal(0, Count<RunnerEndEvent>());
+            FrameLoop.Run(20);
 
+            Assert.Equal(2, Count<CutsceneEvent>());
+            Assert.Equal(RunnerEndEvent.Result.WIN, raised.OfType<RunnerEndEvent>().Single().result);
             Assert.Equal(1, Count<Win>());
             Assert.True(player.PlayerController.Won);
+            float z = player.PlayerGameObject.transform.position.z;
+            FrameLoop.Run(30);
             Assert.Equal(z, player.PlayerGameObject.transform.position.z, 3);
         }
 
@@ -412,7 +443,7 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void TheWallRunBoostLetsTheRunnerRunAlongAWallWhereAHitStumbles()
+        public void TheWallRunBoostLetsTheRunnerRunAlongAWall()
         {
             StartRun("thomas");
             var area = Prefab("Wall").AddComponent<WallrunArea>();
@@ -439,13 +470,6 @@ namespace MazeRunner.Tests
             Assert.Equal(3f, player.PlayerGameObject.transform.position.x, 2);
             Assert.Equal(1f, player.PlayerGameObject.transform.position.y, 2);
 
-            player.PlayerGameObject.GetComponent<DamageManager>().DealDamage(DamageReason.Collision, DamageType.Physical);
-            FrameLoop.Step();
-            Assert.Equal(1, Count<RunnerStumbledEvent>());
-            Assert.Equal(0.4f, player.PlayerConfiguration.StumbleSpeedMultiplier, 3);
-            FrameLoop.Run(100);
-            Assert.Equal(1f, player.PlayerConfiguration.StumbleSpeedMultiplier);
-
             local.Invoke(new WallrunAreaLeft(area));
             Assert.False(physics.WallrunPhysics.Active);
         }
@@ -461,7 +485,7 @@ namespace MazeRunner.Tests
             Press(KeyCode.Space);
             Assert.True(sprint.AbilityActive);
             Assert.True(player.PlayerConfiguration.RunningAndSprintSpeed > speed);
-            Assert.Equal(CharacterState.FallingDown, player.PlayerController.State);
+            Assert.Equal(CharacterState.Sprinting, player.PlayerController.State);
             float charge = sprint.ChargeAmount;
             FrameLoop.Run(10);
             Assert.True(sprint.ChargeAmount < charge);
@@ -492,6 +516,23 @@ namespace MazeRunner.Tests
             Assert.NotSame(first, player.PlayerGameObject);
             Assert.Equal("thomas", player.CurrentCharacter.CharacterIdentifier.Identifier);
             Assert.False(shield.AbilityActive);
+        }
+
+        [Fact]
+        public void TheShieldChargesWhileNotActiveAndTellsWhenItIsFull()
+        {
+            StartRun("thomas");
+            GiveOutfit("outfit_guard");
+            var shield = locator.Get<ShieldAbility>();
+            locator.Get<BoostControllerService>().ActivateBoost<ShieldAbility>();
+            shield.SetChargeForCharacter(player.CurrentCharacter, 0.99f);
+
+            FrameLoop.Run(30);
+            Assert.InRange(shield.ChargeAmount, 0.991f, 0.999f);
+            Assert.Equal(0, Count<AbilityChargedEvent>());
+            FrameLoop.Run(40);
+            Assert.True(shield.FullyCharged);
+            Assert.Same(shield, raised.OfType<AbilityChargedEvent>().Single().Boost);
         }
 
         private CommodityPickup Coin(Vector3 position)

@@ -1,8 +1,11 @@
 // The start: the host's main scene boots the game through FlowLayerStack and InitializationService.
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reflection;
 using System.Threading;
 using MazeRunner.Host;
+using Sticky.Utils.Dailies;
 using Sticky.Utils.Services;
 using UnityEngine;
 using Xunit;
@@ -40,6 +43,8 @@ namespace MazeRunner.Tests
             Assert.Contains(log, l => l.StartsWith("[ConfigDataManager] Sync of GameSettings.json failed, the shipped copy stays"));
             Assert.InRange(synced, 0, complete);
             Assert.True(complete < log.IndexOf("[FlowLayerStack] 'fl' is null!"), "BaseLayer is pushed after the sync");
+            var built = (IDictionary)typeof(ServiceLocator).GetField("services", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ServiceLocator.Instance);
+            Assert.True(built.Contains(typeof(TimedEventService)), "the start builds the timed events when the sync ends");
         }
     }
 }

@@ -1,7 +1,7 @@
 /*
  * An int and a float that never sit in memory as their plain value, so a memory editor cannot find
- * and change tuning numbers: each is kept XORed with a random key of its own. They convert to and
- * from int and float implicitly.
+ * and change tuning numbers: each is kept XORed with a random key of its own. They convert to int
+ * and float implicitly, and a float converts to a SecureFloat.
  */
 using System;
 
@@ -23,11 +23,6 @@ namespace Sticky.Utils
 		public static implicit operator int(SecureInt secure)
 		{
 			return secure.masked ^ secure.key;
-		}
-
-		public static implicit operator SecureInt(int value)
-		{
-			return new SecureInt(value);
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Application and PlayerPrefs: the data folder (UNITY_PERSISTENT_DATA_PATH sets it), quitting,
-// the log callback, and preferences saved as JSON in the data folder.
+// the last URL opened (no browser here), the log callback, and preferences saved as JSON in the data folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,11 +34,6 @@ namespace UnityEngine
             get { return Path.Combine(Path.GetTempPath()); }
         }
 
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-
         public static bool isPlaying
         {
             get { return true; }
@@ -67,8 +62,11 @@ namespace UnityEngine
             return new AsyncOperation();
         }
 
+        public static string OpenedURL { get; private set; }
+
         public static void OpenURL(string url)
         {
+            OpenedURL = url;
             Debug.Log("OpenURL " + url);
         }
 
@@ -81,15 +79,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
     }
 
     public static class PlayerPrefs

@@ -1,7 +1,5 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour: the parts of a GameObject, their enabled state and coroutines.
-using System;
 using System.Collections;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -37,19 +35,9 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return owner.tag == tag;
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -65,11 +53,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return owner.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return owner.GetComponentInChildren(type, includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -90,11 +73,6 @@ namespace UnityEngine
         public T[] GetComponentsInParent<T>()
         {
             return owner.GetComponentsInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return owner.GetComponentsInParent<T>(includeInactive);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -177,11 +155,6 @@ namespace UnityEngine
             Coroutines.Stop(c => c.owner == this && c.methodName == methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(c => c.owner == this && c.routine == routine);
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             Coroutines.Stop(c => c == routine);
@@ -190,11 +163,6 @@ namespace UnityEngine
         public void StopAllCoroutines()
         {
             Coroutines.Stop(c => c.owner == this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -46,7 +46,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
@@ -63,7 +62,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            var coroutine = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var coroutine = new Coroutine { owner = owner, methodName = methodName };
             coroutine.stack.Push(routine);
             running.Add(coroutine);
             Step(coroutine);

@@ -97,22 +97,6 @@ namespace UnityEngine
             }
         }
 
-        public static void SendApplicationPause(bool paused)
-        {
-            foreach (var behaviour in behaviours.ToArray())
-            {
-                Messages.Send(behaviour, "OnApplicationPause", paused);
-            }
-        }
-
-        public static void SendApplicationFocus(bool focused)
-        {
-            foreach (var behaviour in behaviours.ToArray())
-            {
-                Messages.Send(behaviour, "OnApplicationFocus", focused);
-            }
-        }
-
         public static void Reset()
         {
             foreach (var go in objects.ToArray())
@@ -128,6 +112,7 @@ namespace UnityEngine
             Coroutines.Clear();
             Time.Reset();
             Input.Reset();
+            GUILayout.Reset();
             QuitRequested = false;
         }
     }

@@ -18,8 +18,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID()
         {
             return instanceId;
@@ -65,11 +63,6 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             var clone = (T)Cloner.Clone(original, null);
@@ -80,11 +73,6 @@ namespace UnityEngine
                 transform.rotation = rotation;
             }
             return clone;
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -137,10 +125,7 @@ namespace UnityEngine
         HideInInspector = 2,
         DontSaveInEditor = 4,
         NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
+        DontSaveInBuild = 16
     }
 
     public enum SendMessageOptions

@@ -28,11 +28,6 @@ namespace UnityEngine
         {
             get { return System.Text.Encoding.UTF8.GetString(data); }
         }
-
-        public byte[] bytes
-        {
-            get { return data; }
-        }
     }
 
     public static class Resources

@@ -23,14 +23,7 @@ namespace UnityEngine
             get { return unscaledTime; }
         }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
-        }
-
         public static int frameCount { get; private set; }
-
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         public static float timeScale
         {

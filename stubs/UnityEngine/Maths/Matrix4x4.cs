@@ -1,4 +1,4 @@
-// Stand-in for Unity's Matrix4x4: a 4x4 float matrix (mRowColumn fields) with product, TRS and inverse.
+// Stand-in for Unity's Matrix4x4: a 4x4 float matrix (mRowColumn fields) with product and TRS.
 namespace UnityEngine
 {
     public struct Matrix4x4
@@ -29,52 +29,6 @@ namespace UnityEngine
                 m23 = pos.z,
                 m33 = 1f
             };
-        }
-
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                float[] a = { m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33 };
-                float[] r = { 1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f };
-                for (int c = 0; c < 4; c++)
-                {
-                    int p = c;
-                    for (int i = c + 1; i < 4; i++)
-                    {
-                        if (System.Math.Abs(a[i * 4 + c]) > System.Math.Abs(a[p * 4 + c]))
-                        {
-                            p = i;
-                        }
-                    }
-                    if (a[p * 4 + c] == 0f)
-                    {
-                        return new Matrix4x4();
-                    }
-                    float pivot = a[p * 4 + c];
-                    for (int j = 0; j < 4; j++)
-                    {
-                        (a[p * 4 + j], a[c * 4 + j]) = (a[c * 4 + j], a[p * 4 + j] / pivot);
-                        (r[p * 4 + j], r[c * 4 + j]) = (r[c * 4 + j], r[p * 4 + j] / pivot);
-                    }
-                    for (int i = 0; i < 4; i++)
-                    {
-                        float f = i == c ? 0f : a[i * 4 + c];
-                        for (int j = 0; j < 4; j++)
-                        {
-                            a[i * 4 + j] -= f * a[c * 4 + j];
-                            r[i * 4 + j] -= f * r[c * 4 + j];
-                        }
-                    }
-                }
-                return new Matrix4x4
-                {
-                    m00 = r[0], m01 = r[1], m02 = r[2], m03 = r[3],
-                    m10 = r[4], m11 = r[5], m12 = r[6], m13 = r[7],
-                    m20 = r[8], m21 = r[9], m22 = r[10], m23 = r[11],
-                    m30 = r[12], m31 = r[13], m32 = r[14], m33 = r[15]
-                };
-            }
         }
 
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => new Matrix4x4

@@ -1,4 +1,8 @@
-// Stand-in for Unity's Collider, BoxCollider and SphereCollider: shape data only; nothing collides.
+// Stand-in for Unity's Collider, BoxCollider and SphereCollider: shape data. Physics collides only with box colliders:
+// an enabled, non-trigger BoxCollider of an active object is a solid box, axis-aligned (its rotation is not applied).
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
     public class Collider : Component
@@ -11,6 +15,24 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
+
+        internal Bounds WorldBounds
+        {
+            get
+            {
+                var scale = transform.lossyScale;
+                var extent = Vector3.Scale(size, scale);
+                return new Bounds(transform.position + Vector3.Scale(center, scale),
+                    new Vector3(Mathf.Abs(extent.x), Mathf.Abs(extent.y), Mathf.Abs(extent.z)));
+            }
+        }
+
+        // The solid boxes of the live scene on the layers of the mask.
+        internal static IEnumerable<BoxCollider> Solid(int layerMask)
+        {
+            return FindObjectsOfType<BoxCollider>()
+                .Where(box => box.enabled && !box.isTrigger && (layerMask & 1 << box.gameObject.layer) != 0);
+        }
     }
 
     public class SphereCollider : Collider

@@ -1,32 +1,85 @@
-// Stand-in for Unity's Physics queries and RaycastHit: the world holds no colliders, so every cast misses.
+// Stand-in for Unity's Physics queries and RaycastHit: rays and capsule casts hit only the solid box colliders (see
+// Colliders.cs) on the layers of the mask, the nearest first; a box that holds the start is not hit, as in Unity.
+// A capsule is swept as the axis-aligned box around it.
 namespace UnityEngine
 {
     public struct RaycastHit
     {
-        public Vector3 point { get; }
-        public Collider collider { get; }
+        public Vector3 point { get; internal set; }
+        public Collider collider { get; internal set; }
     }
 
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
+        private const int DEFAULT_RAYCAST_LAYERS = ~(1 << 2);
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
+        {
+            return Raycast(origin, direction, out RaycastHit hitInfo, maxDistance, DEFAULT_RAYCAST_LAYERS);
+        }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = default;
-            return false;
+            return Sweep(origin, origin, 0f, direction, out hitInfo, maxDistance, layerMask);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = default;
-            return false;
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
 
         public static bool CapsuleCast(Vector3 point1, Vector3 point2, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
+            return Sweep(point1, point2, radius, direction, out hitInfo, maxDistance, layerMask);
+        }
+
+        // Moving the shape from point1 until it touches a box is a ray from point1 into the box grown by the shape.
+        private static bool Sweep(Vector3 point1, Vector3 point2, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
             hitInfo = default;
-            return false;
+            var dir = direction.normalized;
+            var length = point2 - point1;
+            var lowest = new Vector3(Mathf.Min(length.x, 0f), Mathf.Min(length.y, 0f), Mathf.Min(length.z, 0f)) - Vector3.one * radius;
+            var highest = new Vector3(Mathf.Max(length.x, 0f), Mathf.Max(length.y, 0f), Mathf.Max(length.z, 0f)) + Vector3.one * radius;
+            float nearest = maxDistance;
+            bool found = false;
+            foreach (var box in BoxCollider.Solid(layerMask))
+            {
+                var bounds = box.WorldBounds;
+                if (Enter(point1, dir, bounds.min - highest, bounds.max - lowest, out float distance) && distance <= nearest)
+                {
+                    nearest = distance;
+                    found = true;
+                    var middle = (point1 + point2) * 0.5f + dir * distance;
+                    hitInfo.point = new Vector3(Mathf.Clamp(middle.x, bounds.min.x, bounds.max.x),
+                        Mathf.Clamp(middle.y, bounds.min.y, bounds.max.y), Mathf.Clamp(middle.z, bounds.min.z, bounds.max.z));
+                    hitInfo.collider = box;
+                }
+            }
+            return found;
+        }
+
+        // The distance along the ray at which it enters the box; false if it misses or starts inside.
+        private static bool Enter(Vector3 origin, Vector3 dir, Vector3 min, Vector3 max, out float distance)
+        {
+            float near = float.NegativeInfinity;
+            float far = float.PositiveInfinity;
+            float[] o = { origin.x, origin.y, origin.z }, d = { dir.x, dir.y, dir.z };
+            float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
+            for (int axis = 0; axis < 3; axis++)
+            {
+                if (d[axis] == 0f)
+                {
+                    far = o[axis] < lo[axis] || o[axis] > hi[axis] ? float.NegativeInfinity : far;
+                    continue;
+                }
+                float t1 = (lo[axis] - o[axis]) / d[axis];
+                float t2 = (hi[axis] - o[axis]) / d[axis];
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            distance = near;
+            return near >= 0f && near <= far;
         }
     }
 }

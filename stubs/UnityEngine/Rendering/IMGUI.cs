@@ -1,4 +1,7 @@
-// Stand-in for Unity's immediate-mode GUI: holds its state and draws nothing; buttons are never pressed.
+// Stand-in for Unity's immediate-mode GUI: holds its state and draws nothing; a button is pressed only when a host or
+// test queues a press for its text (GUILayout.Press), which the next enabled button with that text takes.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public sealed class GUILayoutOption
@@ -50,6 +53,22 @@ namespace UnityEngine
     public static class GUILayout
     {
         private static readonly GUILayoutOption option = new GUILayoutOption();
+        private static readonly List<string> presses = new List<string>();
+
+        public static void Press(string text)
+        {
+            presses.Add(text);
+        }
+
+        internal static void Reset()
+        {
+            presses.Clear();
+        }
+
+        private static bool Pressed(string text)
+        {
+            return GUI.enabled && presses.Remove(text);
+        }
 
         public static GUILayoutOption Width(float width)
         {
@@ -89,17 +108,17 @@ namespace UnityEngine
 
         public static bool Button(string text, params GUILayoutOption[] options)
         {
-            return false;
+            return Pressed(text);
         }
 
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options)
         {
-            return false;
+            return Pressed(text);
         }
 
         public static bool RepeatButton(string text, GUIStyle style, params GUILayoutOption[] options)
         {
-            return false;
+            return Pressed(text);
         }
 
         public static void BeginHorizontal(params GUILayoutOption[] options)

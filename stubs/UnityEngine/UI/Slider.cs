@@ -1,4 +1,4 @@
-// Stand-in for Unity's Slider: a value kept within minValue..maxValue that raises onValueChanged when it changes.
+// Stand-in for Unity's Slider: a value kept within 0..1 that raises onValueChanged when it changes.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -9,31 +9,11 @@ namespace UnityEngine.UI
         {
         }
 
-        private float m_MinValue;
-        private float m_MaxValue = 1;
+        private const float m_MinValue = 0;
+        private const float m_MaxValue = 1;
         private float m_Value;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set
-            {
-                m_MaxValue = value;
-                Set(m_Value);
-            }
-        }
 
         public virtual float value
         {

@@ -197,7 +197,7 @@ namespace Sticky.Utils.Curves
 					bestDistance = distanceAfter;
 				}
 			}
-			return new CurveSearchDataset(best, Evaluate(best), bestDistance);
+			return new CurveSearchDataset(best, Evaluate(best));
 		}
 
 		private static Vector3 ClosestOnLine(LineUtils.Line line, Vector3 point)

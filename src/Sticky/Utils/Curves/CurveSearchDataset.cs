@@ -1,6 +1,6 @@
 /*
- * The answer of a nearest-point search on a curve: the curve parameter found, the point on the
- * curve there and its distance to what was searched for.
+ * The answer of a nearest-point search on a curve: the curve parameter found and the point on the
+ * curve there.
  */
 using UnityEngine;
 
@@ -10,13 +10,11 @@ namespace Sticky.Utils.Curves
 	{
 		public readonly float curveTime;
 		public readonly Vector3 curvePosition;
-		public readonly float distance;
 
-		public CurveSearchDataset(float curveTime, Vector3 curvePosition, float distance)
+		public CurveSearchDataset(float curveTime, Vector3 curvePosition)
 		{
 			this.curveTime = curveTime;
 			this.curvePosition = curvePosition;
-			this.distance = distance;
 		}
 	}
 }

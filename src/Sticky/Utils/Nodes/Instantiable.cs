@@ -1,16 +1,14 @@
 /*
  * Base of the node-graph assets (canvases, nodes, slots, links, conditions). Instantiate clones this
- * object and every Instantiable its serialized fields reach, each one once, recording original and
- * clone in the InstanceTable so that references inside the graph point at the clones; serialized
- * lists and plain serializable classes are copied on the way. InstantiateOverTime does the same, one
+ * object and every Instantiable its serialized fields reach, each one once (Object.Instantiate copies
+ * its fields, lists and plain serializable classes), recording original and clone in the InstanceTable
+ * and pointing the references inside the graph at the clones. InstantiateOverTime does the same, one
  * object per frame, and leaves the result in the handle. OnCreated runs on every new clone once the
  * whole graph is built.
  */
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Sticky.Utils.Nodes
@@ -39,7 +37,7 @@ namespace Sticky.Utils.Nodes
 			// The list grows while it is walked: each copied field may reach originals not cloned yet.
 			for (int i = 0; i < created.Count; i++)
 			{
-				CopyFields(created[i], table.clones[created[i]], table, created);
+				RemapFields(table.clones[created[i]], table, created);
 				yield return null;
 			}
 			foreach (var original in created)
@@ -58,7 +56,7 @@ namespace Sticky.Utils.Nodes
 			Instantiable clone;
 			if (!table.clones.TryGetValue(original, out clone))
 			{
-				clone = (Instantiable)CreateInstance(original.GetType());
+				clone = UnityEngine.Object.Instantiate(original);
 				clone.name = original.name;
 				table.clones.Add(original, clone);
 				created.Add(original);
@@ -66,21 +64,21 @@ namespace Sticky.Utils.Nodes
 			return clone;
 		}
 
-		private static void CopyFields(object source, object target, InstanceTable table, List<Instantiable> created)
+		private static void RemapFields(object target, InstanceTable table, List<Instantiable> created)
 		{
-			for (var type = source.GetType(); type != typeof(ScriptableObject) && type != typeof(object); type = type.BaseType)
+			for (var type = target.GetType(); type != typeof(ScriptableObject) && type != typeof(object); type = type.BaseType)
 			{
 				foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if ((field.IsPublic || field.IsDefined(typeof(SerializeField), true)) && !field.IsNotSerialized)
 					{
-						field.SetValue(target, Copy(field.GetValue(source), table, created));
+						field.SetValue(target, Remap(field.GetValue(target), table, created));
 					}
 				}
 			}
 		}
 
-		private static object Copy(object value, InstanceTable table, List<Instantiable> created)
+		private static object Remap(object value, InstanceTable table, List<Instantiable> created)
 		{
 			if (value is Instantiable)
 			{
@@ -88,18 +86,15 @@ namespace Sticky.Utils.Nodes
 			}
 			if (value is IList)
 			{
-				var list = (IList)(value is Array ? ((Array)value).Clone() : Activator.CreateInstance(value.GetType(), value));
+				var list = (IList)value;
 				for (int i = 0; i < list.Count; i++)
 				{
-					list[i] = Copy(list[i], table, created);
+					list[i] = Remap(list[i], table, created);
 				}
-				return list;
 			}
-			if (value != null && value.GetType().IsClass && value.GetType().Assembly == typeof(Instantiable).Assembly && !(value is UnityEngine.Object))
+			else if (value != null && value.GetType().IsClass && value.GetType().Assembly == typeof(Instantiable).Assembly && !(value is UnityEngine.Object))
 			{
-				var copy = RuntimeHelpers.GetUninitializedObject(value.GetType());
-				CopyFields(value, copy, table, created);
-				return copy;
+				RemapFields(value, table, created);
 			}
 			return value;
 		}

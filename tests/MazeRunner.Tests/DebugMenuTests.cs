@@ -1,0 +1,292 @@
+// The debug menu and playtest tools: DebugMenuStarterAction opening the DebugMenuLayer, the IMGUI pages of
+// the debug menu pressed through the IMGUI stand-in, and the PlaytestRuntime of the playtest scene.
+// Assets the editor would hold (canvases, databases, hazards, prefabs) are made here and shipped to Resources.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using MazeEngine;
+using MazeMovement;
+using MazeRuntime;
+using Objectives;
+using Player;
+using Sticky.Utils;
+using Sticky.Utils.Curves;
+using Sticky.Utils.Data;
+using Sticky.Utils.Flow;
+using Sticky.Utils.Localization;
+using Sticky.Utils.Nodes;
+using Sticky.Utils.Services;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace MazeRunner.Tests
+{
+    public class DebugMenuTests : TestScene, IDisposable
+    {
+        private readonly ServiceLocator locator;
+        private readonly EventDispatcher channel = new EventDispatcher("debug");
+        private readonly List<object> raised = new List<object>();
+        private readonly List<string> shipped = new List<string>();
+        private readonly Transform shelf;
+
+        public DebugMenuTests()
+        {
+            ServiceLocator.Instance = locator = new ServiceLocator();
+            channel.SubscribeToAll(raised.Add);
+            shelf = new GameObject("prefabs").transform;
+            shelf.gameObject.SetActive(false);
+        }
+
+        // What a test ships leaves Resources with it, so that the shipped data loads again for the next test.
+        void IDisposable.Dispose()
+        {
+            shipped.ForEach(key => Loaded.Remove(key));
+            Dispose();
+        }
+
+        private static Dictionary<string, Object> Loaded
+        {
+            get { return (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+        }
+
+        private void Ship(string path, Object asset)
+        {
+            shipped.Add(path + "|" + asset.GetType().FullName);
+            Loaded[shipped.Last()] = asset;
+        }
+
+        // A debug page as its prefab is instantiated by the menu's flow state, on that state's channel.
+        private T Page<T>() where T : DebugMenuBaseGUIAction
+        {
+            var page = Make<T>();
+            page.RegisterCommunicationChannel(channel);
+            return page;
+        }
+
+        private static void Press(params string[] buttons)
+        {
+            foreach (var button in buttons)
+            {
+                GUILayout.Press(button);
+            }
+            FrameLoop.Step();
+        }
+
+        private static FlowCanvas Canvas(string name, params string[] actions)
+        {
+            var state = ScriptableObject.CreateInstance<FlowState>();
+            Set(state, "stateName", name);
+            Set(state, "prefabs", new List<string>());
+            Set(state, "actions", actions);
+            Set(state, "runnableServices", new string[0]);
+            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
+            canvas.name = name;
+            Set(canvas, "nodes", new List<NodeCanvas.NodeEntry> { new NodeCanvas.NodeEntry(state, Vector2.zero) });
+            Set(canvas, "links", new List<NodeCanvas.LinkEntry> { new NodeCanvas.LinkEntry(Connect(NewSlot(canvas, Slot.Type.IN), state)) });
+            return canvas;
+        }
+
+        [Fact]
+        public void HoldingDForASecondAndAHalfOnAnInteractiveScreenOpensTheDebugMenu()
+        {
+            Ship("DebugMenuLayer", Canvas("DebugMenuLayer"));
+            var stack = Make<FlowLayerStack>();
+            Set(stack, "baseLayer", Canvas("Base", typeof(DebugMenuStarterAction).AssemblyQualifiedName));
+            FrameLoop.Run(3);
+
+            Input.SetKey(KeyCode.D, true);
+            FrameLoop.Run(84);
+            Assert.Equal("Base", stack.Peek().name);
+            FrameLoop.Run(10);
+            Assert.Equal(new[] { "Base", "DebugMenuLayer" }, stack.Instances.Select(l => l.name));
+        }
+
+        [Fact]
+        public void TheMainMenuRaisesThePageChosenAndDoesTheWorkChosen()
+        {
+            var objective = locator.Get<StageObjectiveService>().CurrentObjectives.First();
+            PlayerPrefs.SetInt("played", 1);
+            Page<DebugMenuMainGUIAction>();
+
+            // Boosts and Runner are for a running game only.
+            Press("Localization", "Stage testing", "Boosts", "Runner", "DailyEvents", "ToMainMenu", "Complete latest objective", "Clear data");
+
+            Assert.Equal(new[] { typeof(FlowEventDebugLocalization), typeof(FlowEventDebugStageTest), typeof(FlowEventDebugDailyEvents), typeof(ToMainMenu) },
+                raised.Select(e => e.GetType()));
+            Assert.True(objective.Completed);
+            Assert.False(PlayerPrefs.HasKey("played"));
+        }
+
+        [Fact]
+        public void StageTestingPlaysTheChosenStageOfItsChapter()
+        {
+            var database = ScriptableObject.CreateInstance<ChapterDatabase>();
+            var level = EndingLevel.Create(EndingLevel.LevelType.NORMAL);
+            level.name = "Chapter1Stage3";
+            var chapters = Enumerable.Range(0, 3).Select(i => new ChapterDatabase.Chapter { levels = new Object[0] }).ToArray();
+            chapters[0].levels = new Object[] { level };
+            Set(database, "chapters", chapters);
+            Ship("ChapterDatabase", database);
+            Page<DebugMenuStageTestingGUIAction>();
+
+            Press("Play");
+
+            Assert.IsType<ToGame>(Assert.Single(raised));
+            Assert.Equal(3, locator.Get<StageService>().CurrentStage.StageNumber);
+            Assert.Same(locator.Get<ChapterService>().GetChapter(0), locator.Get<ChapterService>().CurrentChapter);
+        }
+
+        [Fact]
+        public void HazardTestingPlaysAnEndlessLevelOfTheChosenHazard()
+        {
+            var handles = new[] { "Wall", "Bridge" }.Select(name =>
+            {
+                var handle = ScriptableObject.CreateInstance<HazardHandle>();
+                handle.HazardName = name;
+                return handle;
+            }).ToArray();
+            var pool = ScriptableObject.CreateInstance<HazardPool>();
+            Set(pool, "_hazardHandles", handles);
+            Ship("HazardPool_All", pool);
+            Page<DebugMenuHazardTestingGUIAction>();
+
+            // The pool is listed by name, so the first Play is the bridge's.
+            Press("Play");
+
+            Assert.IsType<FlowEventDebugPlayTest>(Assert.Single(raised));
+            var level = Assert.IsType<EndlessLevel>(locator.Get<StageSelectorService>().OverrideLevel);
+            Assert.Same(handles[1], Assert.Single(level.Hazards));
+        }
+
+        [Fact]
+        public void TheLocalizationPageSwitchesTheLanguageAndRevertsToTheSystemOne()
+        {
+            var localization = locator.Get<LocalizationService>();
+            var dutch = localization.CurrentIndex.locales.Single(l => l.language == Sticky.GameLocalizer.Language.Dutch);
+            var system = localization.CurrentIndex.environmentLocale;
+            Page<DebugMenuLocalizationGUIAction>();
+
+            Press(dutch.language + " (" + dutch.country + ")");
+            Assert.Equal("Kleur", new LocalizedStringItem("game", "outfitstore_color_button").Value);
+
+            Press("Revert to default (" + system.language + " (" + system.country + "))");
+            Assert.Equal("Colour", new LocalizedStringItem("game", "outfitstore_color_button").Value);
+        }
+
+        [Fact]
+        public void ResettingADailyEventForgetsWhenItLastOpened()
+        {
+            var packet = locator.Get<LocalDataManager>().GetDataPacket("timedEvents", true);
+            var timestamps = new DataContainer();
+            timestamps.Set("GIFT", "1700000000");
+            timestamps.Set("QUEST", "1700000000");
+            packet.Set("timestamps", timestamps);
+            Page<DebugMenuDailyEventsGUIAction>();
+
+            Press("Reset");
+
+            ServiceLocator.Instance = new ServiceLocator();
+            var saved = ServiceLocator.Instance.Get<LocalDataManager>().GetDataPacket("timedEvents", true).GetDataContainer("timestamps");
+            Assert.Equal("0", saved.GetString("GIFT", null));
+            Assert.Equal("1700000000", saved.GetString("QUEST", null));
+        }
+
+        [Fact]
+        public void TheNarrativeCutscenePageQueuesTheChosenCutsceneForTheNextScreen()
+        {
+            Ship("NarrativeCutscenes", new TextAsset("{\"cutscenes\":[{\"chapter\":1,\"stage\":1,\"narratives\":[]},{\"chapter\":1,\"stage\":2,\"narratives\":[]}]}"));
+            Page<DebugMenuNarrativeCutsceneTestingGUIAction>();
+
+            Press("Play");
+
+            Assert.IsType<ToNextScreen>(Assert.Single(raised));
+            Assert.Equal(0, NarrativeCutsceneLoader.DebugOverrideCutscene);
+            NarrativeCutsceneLoader.DebugOverrideCutscene = -1;
+        }
+
+        // A prefab shipped to Resources: kept off the running scene, so that only its clones wake.
+        private GameObject Prefab(string path)
+        {
+            var prefab = new GameObject(path.Split('/').Last());
+            prefab.transform.SetParent(shelf);
+            Ship(path, prefab);
+            return prefab;
+        }
+
+        // The runner prefab's parts that the run drives, linked as the prefab links them.
+        private void ShipRunner()
+        {
+            var runner = Prefab("Runner");
+            runner.tag = "Runner";
+            var view = runner.AddComponent<MazeView>();
+            var physics = runner.AddComponent<CharacterControllerMazePhysics>();
+            var configuration = runner.AddComponent<RunnerConfiguration>();
+            Set(view, "configuration", configuration);
+            Set(physics, "targetPosition", view);
+            Set(physics, "verticalInput", runner.AddComponent<VerticalInput>());
+            Set(physics, "horInput", runner.AddComponent<HorizontalInput>());
+            Set(physics, "horAnalogInput", runner.AddComponent<HorizontalAnalogInput>());
+            Set(physics, "configuration", configuration);
+            Set(physics, "view", view);
+            Set(configuration, "graphics", runner.AddComponent<RunnerGraphics>());
+            Set(configuration, "localEventSystem", runner.AddComponent<LocalEventSystem>());
+            Set(runner.AddComponent<RunnerDeath>(), "view", view);
+        }
+
+        // A hazard of one straight segment, as the level editor saves it.
+        private Hazard ShipHazard(string name, float length)
+        {
+            var segment = Prefab(name + "Segment").AddComponent<Segment>();
+            var curve = new CompoundCurve();
+            Set(curve, "_name", "main");
+            Set(curve, "_points", Enumerable.Range(0, 4).Select(i => Vector3.forward * (length * i / 3f)).ToArray());
+            segment.PathContainer = segment.gameObject.AddComponent<SegmentPathContainer>();
+            segment.PathContainer.mainPath = new SegmentPath(segment.transform, curve, false);
+            segment.PathContainer.sidePaths = new SideSegmentPath[0];
+            segment.ObstacleManager = segment.gameObject.AddComponent<ObstacleManager>();
+            segment.LaneRange = new LaneRange(-1, 1);
+            var hazard = Hazard.Create();
+            hazard.name = name;
+            hazard.SerializedSegment = SerializedSegmentData.Create(segment);
+            Ship(name, hazard);
+            return hazard;
+        }
+
+        [Fact]
+        public void APlaytestRunsTheSceneHazardWithTheRunnerAtTheSpeedSetOnIt()
+        {
+            ShipRunner();
+            Prefab("HUD");
+            Prefab("GameCamera");
+            Prefab("Effects/ShieldEffect");
+            Prefab("Effects/CoinMagnetEffect");
+            Ship("Effects/Materials/Mat_ShieldCharacterMaterial", new Material(Shader.Find("Standard")));
+            var scene = new GameObject("Playtest");
+            scene.SetActive(false);
+            scene.AddComponent<PlaytestRuntime>().Initialize(ShipHazard("Ramp", 300f), false);
+            scene.SetActive(true);
+            var game = locator.Get<GameService>();
+            FrameLoop.Step();
+
+            Press("Playtest single");
+            for (int i = 0; i < 600 && game.IsLoading; i++)
+            {
+                FrameLoop.Step();
+            }
+            Assert.False(game.IsLoading);
+            FrameLoop.Step();
+            var player = locator.Get<PlayerService>();
+            Assert.True(player.IsSpawned);
+            Assert.Equal("Ramp", game.mazeCreator.RootSegment.RuntimeHazardIdentifier);
+
+            Press("Override");
+            Press("Max");
+            float z = player.PlayerGameObject.transform.position.z;
+            FrameLoop.Run(60);
+            Assert.Equal(30f, player.PlayerConfiguration.RunningSpeed);
+            Assert.InRange(player.PlayerGameObject.transform.position.z - z, 29f, 31f);
+        }
+    }
+}
