@@ -3,9 +3,10 @@
  * and blue; the player collects colours (the catalogue's "color" transactions) and gives one to an
  * outfit, which keeps the colour instance's identifier under "color" in its data. Every colour the
  * player owns fits every outfit. Each runner has a colour of its own: the colour transaction its
- * transaction carries as a tag. An outfit with no colour given wears the colour of the runner
- * wearing it, else grey. The palette selectors of recent purchases are kept, newest on top, for the
- * screens that show what was bought.
+ * transaction carries as a tag. A default outfit with no colour given wears the colour of the first
+ * runner seen wearing it, which it keeps under "runner" in its data, so that it stays that runner's
+ * own when taken off; any other outfit with no colour is grey. The palette selectors of recent
+ * purchases are kept, newest on top, for the screens that show what was bought.
  */
 using System;
 using System.Collections.Generic;
@@ -81,6 +82,7 @@ namespace GalvaVik
         }
 
         private const string COLOR_DATA = "color";
+        private const string RUNNER_DATA = "runner";
         private static readonly Tag ColorTag = new Tag("color");
         private static readonly CommodityType Red = new CommodityType("color_r");
         private static readonly CommodityType Green = new CommodityType("color_g");
@@ -105,7 +107,12 @@ namespace GalvaVik
             }
             CommodityInstance wearer = wallet.GetCommodityInstanceByTag(Tags.CharacterTag)
                 .FirstOrDefault(runner => runner.CustomData.GetString(Character.OUTFIT_DATA, string.Empty) == outfit.InstanceIdentifier);
-            return wearer == null ? new PaletteColor(Color.grey) : GetDefaultColorForCharacter(wearer.AssociatedTransaction);
+            if (wearer != null && outfit.CommodityType == Commodities.OutfitDefault && outfit.CustomData.GetString(RUNNER_DATA, string.Empty) == string.Empty)
+            {
+                outfit.CustomData.Set(RUNNER_DATA, wearer.InstanceIdentifier);
+            }
+            CommodityInstance runner = wallet.GetCommodityInstanceByID(outfit.CustomData.GetString(RUNNER_DATA, string.Empty));
+            return runner == null ? new PaletteColor(Color.grey) : GetDefaultColorForCharacter(runner.AssociatedTransaction);
         }
 
         public PaletteColor GetOutfitColor(Character character)

@@ -15,7 +15,6 @@ using Sticky.Utils.Curves;
 using Sticky.Utils.Data;
 using Sticky.Utils.Flow;
 using Sticky.Utils.Localization;
-using Sticky.Utils.Nodes;
 using Sticky.Utils.Services;
 using UnityEngine;
 using Xunit;
@@ -74,27 +73,11 @@ namespace MazeRunner.Tests
             FrameLoop.Step();
         }
 
-        private static FlowCanvas Canvas(string name, params string[] actions)
-        {
-            var state = ScriptableObject.CreateInstance<FlowState>();
-            Set(state, "stateName", name);
-            Set(state, "prefabs", new List<string>());
-            Set(state, "actions", actions);
-            Set(state, "runnableServices", new string[0]);
-            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
-            canvas.name = name;
-            Set(canvas, "nodes", new List<NodeCanvas.NodeEntry> { new NodeCanvas.NodeEntry(state, Vector2.zero) });
-            Set(canvas, "links", new List<NodeCanvas.LinkEntry> { new NodeCanvas.LinkEntry(Connect(NewSlot(canvas, Slot.Type.IN), state)) });
-            return canvas;
-        }
-
         [Fact]
         public void HoldingDForASecondAndAHalfOnAnInteractiveScreenOpensTheDebugMenu()
         {
             Ship("DebugMenuLayer", Canvas("DebugMenuLayer"));
-            var stack = Make<FlowLayerStack>();
-            Set(stack, "baseLayer", Canvas("Base", typeof(DebugMenuStarterAction).AssemblyQualifiedName));
-            FrameLoop.Run(3);
+            var stack = Stack(Canvas("Base", typeof(DebugMenuStarterAction)));
 
             Input.SetKey(KeyCode.D, true);
             FrameLoop.Run(84);

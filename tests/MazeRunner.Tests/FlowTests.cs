@@ -1,5 +1,5 @@
 // The screen flow through the first commit's FlowLayerStack, FlowLayer, FlowState, EventTriggeredCondition and
-// FlowEventRemapper, on canvases built here the way the node editor saves them.
+// FlowEventRemapper, on canvases built the way the node editor saves them.
 using System.Collections.Generic;
 using System.Linq;
 using Sticky.Utils;
@@ -21,41 +21,11 @@ namespace MazeRunner.Tests
             ServiceLocator.Instance = new ServiceLocator();
         }
 
-        private static FlowState State(string name, params System.Type[] services)
-        {
-            var state = ScriptableObject.CreateInstance<FlowState>();
-            Set(state, "stateName", name);
-            Set(state, "prefabs", new List<string>());
-            Set(state, "actions", new string[0]);
-            Set(state, "runnableServices", services.Select(s => s.AssemblyQualifiedName).ToArray());
-            return state;
-        }
-
-        // The first node is entered from the canvas's input slot.
-        private static FlowCanvas Canvas(string name, Node[] nodes, params Link[] transitions)
-        {
-            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
-            canvas.name = name;
-            var links = new List<Link> { Connect(NewSlot(canvas, Slot.Type.IN), nodes[0]) };
-            links.AddRange(transitions);
-            Set(canvas, "nodes", nodes.Select(n => new NodeCanvas.NodeEntry(n, Vector2.zero)).ToList());
-            Set(canvas, "links", links.Select(l => new NodeCanvas.LinkEntry(l)).ToList());
-            return canvas;
-        }
-
         private static FlowCanvas MenuToGame()
         {
-            var menu = State("Menu", typeof(MenuMusic));
-            var game = State("Game", typeof(GameMusic));
+            var menu = State("Menu", null, typeof(MenuMusic));
+            var game = State("Game", null, typeof(GameMusic));
             return Canvas("Base", new Node[] { menu, game }, On<ToGame>(menu, game));
-        }
-
-        private static FlowLayerStack Stack(FlowCanvas baseLayer)
-        {
-            var stack = Make<FlowLayerStack>();
-            Set(stack, "baseLayer", baseLayer);
-            FrameLoop.Run(3);
-            return stack;
         }
 
         private static string[] Active(FlowLayer layer)

@@ -60,11 +60,8 @@ namespace MazeRunner.Tests
 
         private static FlowState State(string name, params string[] prefabs)
         {
-            var state = ScriptableObject.CreateInstance<FlowState>();
-            Set(state, "stateName", name);
+            var state = TestScene.State(name);
             Set(state, "prefabs", prefabs.ToList());
-            Set(state, "actions", new string[0]);
-            Set(state, "runnableServices", new string[0]);
             return state;
         }
 
@@ -72,22 +69,10 @@ namespace MazeRunner.Tests
         private static FlowCanvas Canvas<T>(string name, FlowState state) where T : FlowEvent
         {
             var close = ScriptableObject.CreateInstance<Sticky.Utils.Flow.Close>();
-            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
-            canvas.name = name;
-            var links = new[] { Connect(NewSlot(canvas, Slot.Type.IN), state), On<T>(state, close) };
-            Set(canvas, "nodes", new Node[] { state, close }.Select(n => new NodeCanvas.NodeEntry(n, Vector2.zero)).ToList());
-            Set(canvas, "links", links.Select(l => new NodeCanvas.LinkEntry(l)).ToList());
+            var canvas = Canvas(name, new Node[] { state, close }, On<T>(state, close));
             var entry = new FlowEventRemapper.Filter.FilterEntry { from = TypeOf<T>(), to = TypeOf<T>() };
             Set(canvas.Filter, "mapping", new List<FlowEventRemapper.Filter.FilterEntry> { entry });
             return canvas;
-        }
-
-        private static FlowLayerStack Stack(FlowCanvas baseLayer)
-        {
-            var stack = Make<FlowLayerStack>();
-            Set(stack, "baseLayer", baseLayer);
-            FrameLoop.Run(3);
-            return stack;
         }
 
         private static T Child<T>(GameObject parent, string name) where T : Component

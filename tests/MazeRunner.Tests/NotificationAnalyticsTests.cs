@@ -83,30 +83,12 @@ namespace MazeRunner.Tests
             RunUntil(() => !config.IsSyncing);
         }
 
-        private static FlowState State(string name, Type[] actions, params Type[] services)
-        {
-            var state = ScriptableObject.CreateInstance<FlowState>();
-            Set(state, "stateName", name);
-            Set(state, "prefabs", new List<string>());
-            Set(state, "actions", actions.Select(a => a.AssemblyQualifiedName).ToArray());
-            Set(state, "runnableServices", services.Select(s => s.AssemblyQualifiedName).ToArray());
-            return state;
-        }
-
         // A screen that leads to the game, as the node editor saves it, on the scene's layer stack.
         private static FlowLayer ToGameFrom(string screen, Type[] actions, params Type[] services)
         {
             var menu = State(screen, actions, services);
-            var game = State("Game", new Type[0]);
-            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
-            canvas.name = "Base";
-            var links = new List<Link> { Connect(NewSlot(canvas, Slot.Type.IN), menu), On<ToGame>(menu, game) };
-            Set(canvas, "nodes", new[] { menu, game }.Select(n => new NodeCanvas.NodeEntry(n, Vector2.zero)).ToList());
-            Set(canvas, "links", links.Select(l => new NodeCanvas.LinkEntry(l)).ToList());
-            var stack = Make<FlowLayerStack>();
-            Set(stack, "baseLayer", canvas);
-            FrameLoop.Run(3);
-            return stack.Peek();
+            var game = State("Game");
+            return Stack(Canvas("Base", new Node[] { menu, game }, On<ToGame>(menu, game))).Peek();
         }
 
         private static (string Title, string Message, DateTime FireDate) Pending(string title)

@@ -127,44 +127,9 @@ namespace MazeRunner.Tests
             return element;
         }
 
-        private static FlowState State(string name, Type[] actions = null, params Type[] services)
-        {
-            var state = ScriptableObject.CreateInstance<FlowState>();
-            Set(state, "stateName", name);
-            Set(state, "prefabs", new List<string>());
-            Set(state, "actions", (actions ?? new Type[0]).Select(a => a.AssemblyQualifiedName).ToArray());
-            Set(state, "runnableServices", services.Select(s => s.AssemblyQualifiedName).ToArray());
-            return state;
-        }
-
-        // The first node is entered from the canvas's input slot.
-        private static FlowCanvas Canvas(string name, Node[] nodes, params Link[] transitions)
-        {
-            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
-            canvas.name = name;
-            var links = new List<Link> { Connect(NewSlot(canvas, Slot.Type.IN), nodes[0]) };
-            links.AddRange(transitions);
-            Set(canvas, "nodes", nodes.Select(n => new NodeCanvas.NodeEntry(n, Vector2.zero)).ToList());
-            Set(canvas, "links", links.Select(l => new NodeCanvas.LinkEntry(l)).ToList());
-            return canvas;
-        }
-
-        private static FlowLayerStack Stack(FlowCanvas baseLayer)
-        {
-            var stack = Make<FlowLayerStack>();
-            Set(stack, "baseLayer", baseLayer);
-            FrameLoop.Run(3);
-            return stack;
-        }
-
         private static bool Active(FlowLayerStack stack, string state)
         {
             return stack.Peek().ActiveNodes.OfType<FlowState>().Any(s => s.DisplayName() == state);
-        }
-
-        private static FlowCanvas Popup(string name)
-        {
-            return Canvas(name, new Node[] { State(name) });
         }
 
         private static SettingsMenuFacebookHandler SettingsMenu(FlowLayerStack stack)
@@ -178,7 +143,7 @@ namespace MazeRunner.Tests
             }
             Set(menu, "loginButton", Element("Button"));
             Set(menu, "logoutButton", Element("Button"));
-            Set(menu, "dimCanvas", Popup("Dim"));
+            Set(menu, "dimCanvas", Canvas("Dim"));
             menu.RegisterFlowLayerStack(stack);
             go.SetActive(true);
             return menu;
@@ -213,7 +178,7 @@ namespace MazeRunner.Tests
         public void SignInThroughFacebookAndTheBackendIsResumedAtTheNextStartUntilSignedOut()
         {
             UILibrary();
-            var stack = Stack(Popup("Base"));
+            var stack = Stack(Canvas("Base"));
             var menu = SettingsMenu(stack);
             RunUntil(() => Shows(menu, "loginArea"));
             Assert.False(Area(menu, "logoutArea").activeSelf);
@@ -227,7 +192,7 @@ namespace MazeRunner.Tests
             StartGame();
             Assert.Equal(id, ServiceLocator.Instance.Get<PELSARAUserService>().GetCachedCurrentUser().ID);
             UILibrary();
-            menu = SettingsMenu(Stack(Popup("Base")));
+            menu = SettingsMenu(Stack(Canvas("Base")));
             RunUntil(() => Shows(menu, "logoutArea"));
             Assert.True(ServiceLocator.Instance.Get<PELSARALoginService>().IsLoggedIn);
 
@@ -248,7 +213,7 @@ namespace MazeRunner.Tests
         {
             server.Stop();
             UILibrary();
-            var menu = SettingsMenu(Stack(Popup("Base")));
+            var menu = SettingsMenu(Stack(Canvas("Base")));
             RunUntil(() => !Area(menu, "loadingArea").activeSelf && Area(menu, "noInternetText").activeSelf);
             Assert.False(Area(menu, "loginArea").activeSelf);
             Assert.False(Area(menu, "logoutArea").activeSelf);
@@ -403,7 +368,7 @@ namespace MazeRunner.Tests
         {
             UILibrary();
             var adReward = ResourceHandle.Load<FlowCanvas>("AdReward");
-            Set(adReward, "value", Popup("AdReward"));
+            Set(adReward, "value", Canvas("AdReward"));
             ServiceLocator.Instance.TrySet(new RewardHandler(adReward, ServiceLocator.Instance.Get<Wallet>()));
             var run = State("Run", null, typeof(AdLimiter), typeof(RewardHandler));
             var menu = State("Menu");
@@ -432,8 +397,8 @@ namespace MazeRunner.Tests
             var video = go.AddComponent<IncentivisedVideoButton>();
             var button = Element("Button");
             Set(video, "button", button);
-            Set(video, "dimCanvas", Popup("Dim"));
-            Set(video, "noVideoCanvas", Popup("NoVideo"));
+            Set(video, "dimCanvas", Canvas("Dim"));
+            Set(video, "noVideoCanvas", Canvas("NoVideo"));
             video.RegisterFlowLayerStack(stack);
             go.SetActive(true);
             var ads = ServiceLocator.Instance.Get<AdManager>();
@@ -514,7 +479,7 @@ namespace MazeRunner.Tests
             var offers = go.AddComponent<OfferwallButton>();
             var button = Element("Button");
             Set(offers, "button", button);
-            Set(offers, "dimCanvas", Popup("Dim"));
+            Set(offers, "dimCanvas", Canvas("Dim"));
             offers.RegisterFlowLayerStack(stack);
             go.SetActive(true);
             FrameLoop.Step();
@@ -534,7 +499,7 @@ namespace MazeRunner.Tests
             Set(trailer, "hideRoot", new GameObject("reward"));
             Set(trailer, "button", new GameObject("button").AddComponent<Button>());
             Set(trailer, "rewardText", new GameObject("rewardText").AddComponent<LocalizedText>());
-            Set(trailer, "errorCanvas", Popup("NoInternet"));
+            Set(trailer, "errorCanvas", Canvas("NoInternet"));
             trailer.RegisterFlowLayerStack(stack);
             go.SetActive(true);
             return trailer;
@@ -548,7 +513,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void WatchingTheTrailerCreditsItsGemsOnceAndOfflineShowsTheErrorPopup()
         {
-            var trailer = Trailer(Stack(Popup("Base")));
+            var trailer = Trailer(Stack(Canvas("Base")));
             var reward = Field<GameObject>(trailer, "hideRoot");
             Assert.True(reward.activeSelf);
             Assert.Equal("+5", Field<LocalizedText>(trailer, "rewardText").text);
@@ -562,7 +527,7 @@ namespace MazeRunner.Tests
             Assert.Equal(5f, HardCurrency());
 
             StartGame();
-            var stack = Stack(Popup("Base"));
+            var stack = Stack(Canvas("Base"));
             trailer = Trailer(stack);
             Assert.False(Field<GameObject>(trailer, "hideRoot").activeSelf);
             server.Stop();

@@ -9,7 +9,6 @@ using System.Reflection;
 using GalvaVik;
 using Sticky.Utils;
 using Sticky.Utils.Flow;
-using Sticky.Utils.Nodes;
 using Sticky.Utils.Services;
 using Store;
 using UnityEngine;
@@ -178,28 +177,6 @@ namespace MazeRunner.Tests
             ServiceLocator.Instance.TrySet(new UIElementBuilderService(shelf.GetComponentsInChildren<UIElementPrefab>(true)));
         }
 
-        private static FlowCanvas Screen(string name)
-        {
-            var state = ScriptableObject.CreateInstance<FlowState>();
-            Set(state, "stateName", name);
-            Set(state, "prefabs", new List<string>());
-            Set(state, "actions", new string[0]);
-            Set(state, "runnableServices", new string[0]);
-            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
-            canvas.name = name;
-            Set(canvas, "nodes", new List<NodeCanvas.NodeEntry> { new NodeCanvas.NodeEntry(state, Vector2.zero) });
-            Set(canvas, "links", new List<NodeCanvas.LinkEntry> { new NodeCanvas.LinkEntry(Connect(NewSlot(canvas, Sticky.Utils.Nodes.Slot.Type.IN), state)) });
-            return canvas;
-        }
-
-        private static FlowLayerStack Stack()
-        {
-            var stack = Make<FlowLayerStack>();
-            Set(stack, "baseLayer", Screen("Camp"));
-            FrameLoop.Run(3);
-            return stack;
-        }
-
         private static void Press(Component button)
         {
             ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
@@ -281,7 +258,7 @@ namespace MazeRunner.Tests
             }
             Set(screen, "tileButtonPrefab", "Tile");
             Set(screen, "buybutton", Element("BuyButton", Field<Transform>(screen, "buyCharacterArea")));
-            Set(screen, "boughtCharacterLayer", Screen("BoughtRunner"));
+            Set(screen, "boughtCharacterLayer", Canvas("BoughtRunner"));
             Set(screen, "doneButton", Element("Button", screen));
             Set(screen, "cancelButton", Element("Button", screen));
             screen.RegisterCommunicationChannel(channel);
@@ -311,7 +288,7 @@ namespace MazeRunner.Tests
             Set(table, "enableOnUnlocked", Child<Transform>(table, "unlocked").gameObject);
             Set(table, "enableOnLocked", Child<Transform>(table, "locked").gameObject);
             Set(table, "lockedAtStageText", Text(table, "lockedAt", "Stage {value}"));
-            Set(table, "boughtItemLayer", Screen("Crafted"));
+            Set(table, "boughtItemLayer", Canvas("Crafted"));
             var parts = catalog.FindTransactions(Tags.OutfitTag).SelectMany(t => t.GetCosts(wallet)).OfType<CommodityCost>().Select(c => c.CommodityType.Identifier).ToList();
             Set(table, "costDisplaySettings", Entry(typeof(OutfitCrafting), "PartDisplaySetting", "DisplayPrefab", "Cost", "PickupTypes", parts, "DisplayArea", Field<Transform>(table, "partCostArea")));
             table.RegisterCommunicationChannel(channel);
@@ -359,7 +336,7 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void AnOwnedRunnerPickedInTheOverviewTakesTheSlotAndWearsTheOutfitPickedForIt()
+        public void AnOwnedRunnerPickedInTheOverviewTakesTheSlotAndTheOutfitAndTheOneLeavingGetsItsOwnBack()
         {
             wallet.AddCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 250));
             var brenda = Buy("brenda");
@@ -368,7 +345,7 @@ namespace MazeRunner.Tests
             var thomas = party[0];
             overview.SetRenderFromCharacter(thomas);
             overview.CurrentSlot = PartyService.Slots.Slot1;
-            var screen = Overview(Stack());
+            var screen = Overview(Stack(Canvas("Camp")));
 
             Assert.Equal(new[] { "Thomas", "Brenda" }, Tiles(screen, "partyButtonArea").Select(t => Field<LocalizedText>(t, "nameText").text));
             Assert.True(Highlighted(Tile(screen, "partyButtonArea", "Thomas")));
@@ -388,6 +365,12 @@ namespace MazeRunner.Tests
             Assert.Equal(outfit.InstanceIdentifier, brenda.CustomData.GetString(Character.OUTFIT_DATA, null));
             Assert.Equal("outfit_runner", overview.CurrentOutfitType.Identifier);
             Assert.Equal("Runner", Field<LocalizedText>(screen, "outfitName").text);
+            var runner = party[0];
+            Press(Tile(screen, "partyButtonArea", "Thomas"));
+            FrameLoop.Step();
+
+            Assert.Equal(Commodities.OutfitDefault, runner.OutfitInstance.CommodityType);
+            Assert.Same(outfit, party[0].OutfitInstance);
             Click(Field<UIElement>(screen, "doneButton").Get<StickyButton>());
             Assert.IsType<ToPartySelect>(Assert.Single(raised));
         }
@@ -400,7 +383,7 @@ namespace MazeRunner.Tests
             var slot = Slot(PartyService.Slots.Slot2);
             Click(slot);
             slot.gameObject.SetActive(false);
-            var stack = Stack();
+            var stack = Stack(Canvas("Camp"));
             var screen = Overview(stack);
             var buy = Field<UIElement>(screen, "buybutton").Get<WalletTransactionButton>().Button;
 
@@ -476,7 +459,7 @@ namespace MazeRunner.Tests
             var picked = new PaletteService.PaletteColor(Buy("color_brenda"));
             wallet.AddCommodityQuantity(new CommodityQuantity(new CommodityType("part_common_1"), 3));
             wallet.AddCommodityQuantity(new CommodityQuantity(new CommodityType("part_common_2"), 1));
-            var stack = Stack();
+            var stack = Stack(Canvas("Camp"));
             var table = Crafting(stack);
             var colour = Field<UIElement>(table, "colorButton");
 

@@ -15,7 +15,6 @@ using MazeRunner.Server;
 using PopRunner;
 using Sticky.Utils;
 using Sticky.Utils.Flow;
-using Sticky.Utils.Nodes;
 using Sticky.Utils.Services;
 using Store;
 using Store.IAP;
@@ -142,30 +141,6 @@ namespace MazeRunner.Tests
         private static CommodityType Type(string identifier)
         {
             return new CommodityType(identifier);
-        }
-
-        // A screen's canvas with a single state, entered from its input slot.
-        private static FlowCanvas Canvas(string name)
-        {
-            var state = ScriptableObject.CreateInstance<FlowState>();
-            Set(state, "stateName", name);
-            Set(state, "prefabs", new List<string>());
-            Set(state, "actions", new string[0]);
-            Set(state, "runnableServices", new string[0]);
-            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
-            canvas.name = name;
-            var link = Connect(NewSlot(canvas, Slot.Type.IN), state);
-            Set(canvas, "nodes", new List<NodeCanvas.NodeEntry> { new NodeCanvas.NodeEntry(state, Vector2.zero) });
-            Set(canvas, "links", new List<NodeCanvas.LinkEntry> { new NodeCanvas.LinkEntry(link) });
-            return canvas;
-        }
-
-        private static FlowLayerStack Stack()
-        {
-            var stack = Make<FlowLayerStack>();
-            Set(stack, "baseLayer", Canvas("Base"));
-            FrameLoop.Run(2);
-            return stack;
         }
 
         [Fact]
@@ -348,7 +323,7 @@ namespace MazeRunner.Tests
             try
             {
                 var service = ServiceLocator.Instance.Get<SupplyCrateService>();
-                var crate = Keypad(Stack());
+                var crate = Keypad(Stack(Canvas("Base")));
 
                 Press(crate, "1234?");
                 AwaitAnswer(service);
@@ -373,7 +348,7 @@ namespace MazeRunner.Tests
         {
             var server = StartBackend();
             var service = ServiceLocator.Instance.Get<SupplyCrateService>();
-            var crate = Keypad(Stack());
+            var crate = Keypad(Stack(Canvas("Base")));
             Press(crate, "301947?");
             AwaitAnswer(service);
             Assert.Equal(SupplyCrateService.State.LOST_KEY_FINE, service.LastKeyState);

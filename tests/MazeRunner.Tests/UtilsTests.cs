@@ -1,7 +1,6 @@
 // The framework utilities as the game's own classes use them: a button sending the flow event its
 // SerializedType names, an eased width animation, the masked tuning numbers of the maze, and a flow
 // layer removed when its outro ends within the frame.
-using System.Collections.Generic;
 using MazeRunner;
 using Sticky.Utils;
 using Sticky.Utils.Flow;
@@ -73,18 +72,9 @@ namespace MazeRunner.Tests
         public void RemovingALayerWhoseOutroEndsAtOncePopsAndDestroysIt()
         {
             ServiceLocator.Instance = new ServiceLocator();
-            var go = new GameObject("flow");
-            go.SetActive(false);
-            var stack = go.AddComponent<FlowLayerStack>();
             var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
-            var entry = ScriptableObject.CreateInstance<Slot>();
-            Set(entry, "_owner", canvas);
-            Set(canvas, "inputSlots", new List<Slot> { entry });
-            Set(stack, "baseLayer", canvas);
-            Set(stack, "createUnityEventSystem", false);
-            Set(stack, "createBackgroundCamera", false);
-            go.SetActive(true);
-            FrameLoop.Step();
+            NewSlot(canvas, Slot.Type.IN);
+            var stack = Stack(canvas);
             var layer = stack.Peek();
 
             stack.RemoveLayer(layer);
