@@ -5,12 +5,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 using GalvaVik;
-using MazeRunner.Server;
 using Sticky.GameServices;
 using Sticky.Utils;
 using Sticky.Utils.Config;
@@ -92,17 +88,11 @@ namespace MazeRunner.Tests
         [Fact]
         public void SyncedConfigReplacesTheShippedCopyAndAFileTheBackendLacksKeepsIt()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
             string folder = Path.Combine(Path.GetTempPath(), "mazerunner-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "GameSettings.json"), "{\"maxDifficulty\": 3}");
-            var server = new Backend(port, folder);
-            _ = Task.Run(server.Run);
             string serverUrl = Configuration.ServerUrl;
-            Configuration.ServerUrl = "http://127.0.0.1:" + port + "/";
+            var server = StartBackend(folder);
             try
             {
                 ServiceLocator.Instance = new ServiceLocator();

@@ -1,19 +1,13 @@
 // The debug menu and playtest tools: DebugMenuStarterAction opening the DebugMenuLayer, the IMGUI pages of
 // the debug menu pressed through the IMGUI stand-in, and the PlaytestRuntime of the playtest scene.
 // Assets the editor would hold (canvases, databases, hazards, prefabs) are made here and shipped to Resources.
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using MazeEngine;
-using MazeMovement;
-using MazeRuntime;
 using Objectives;
 using Player;
 using Sticky.Utils;
-using Sticky.Utils.Curves;
 using Sticky.Utils.Data;
-using Sticky.Utils.Flow;
 using Sticky.Utils.Localization;
 using Sticky.Utils.Services;
 using UnityEngine;
@@ -22,38 +16,16 @@ using Object = UnityEngine.Object;
 
 namespace MazeRunner.Tests
 {
-    public class DebugMenuTests : TestScene, IDisposable
+    public class DebugMenuTests : TestScene
     {
         private readonly ServiceLocator locator;
         private readonly EventDispatcher channel = new EventDispatcher("debug");
         private readonly List<object> raised = new List<object>();
-        private readonly List<string> shipped = new List<string>();
-        private readonly Transform shelf;
 
         public DebugMenuTests()
         {
             ServiceLocator.Instance = locator = new ServiceLocator();
             channel.SubscribeToAll(raised.Add);
-            shelf = new GameObject("prefabs").transform;
-            shelf.gameObject.SetActive(false);
-        }
-
-        // What a test ships leaves Resources with it, so that the shipped data loads again for the next test.
-        void IDisposable.Dispose()
-        {
-            shipped.ForEach(key => Loaded.Remove(key));
-            Dispose();
-        }
-
-        private static Dictionary<string, Object> Loaded
-        {
-            get { return (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
-        }
-
-        private void Ship(string path, Object asset)
-        {
-            shipped.Add(path + "|" + asset.GetType().FullName);
-            Loaded[shipped.Last()] = asset;
         }
 
         // A debug page as its prefab is instantiated by the menu's flow state, on that state's channel.
@@ -189,58 +161,10 @@ namespace MazeRunner.Tests
             NarrativeCutsceneLoader.DebugOverrideCutscene = -1;
         }
 
-        // A prefab shipped to Resources: kept off the running scene, so that only its clones wake.
-        private GameObject Prefab(string path)
-        {
-            var prefab = new GameObject(path.Split('/').Last());
-            prefab.transform.SetParent(shelf);
-            Ship(path, prefab);
-            return prefab;
-        }
-
-        // The runner prefab's parts that the run drives, linked as the prefab links them.
-        private void ShipRunner()
-        {
-            var runner = Prefab("Runner");
-            runner.tag = "Runner";
-            var view = runner.AddComponent<MazeView>();
-            var physics = runner.AddComponent<CharacterControllerMazePhysics>();
-            var configuration = runner.AddComponent<RunnerConfiguration>();
-            Set(view, "configuration", configuration);
-            Set(physics, "targetPosition", view);
-            Set(physics, "verticalInput", runner.AddComponent<VerticalInput>());
-            Set(physics, "horInput", runner.AddComponent<HorizontalInput>());
-            Set(physics, "horAnalogInput", runner.AddComponent<HorizontalAnalogInput>());
-            Set(physics, "configuration", configuration);
-            Set(physics, "view", view);
-            Set(configuration, "graphics", runner.AddComponent<RunnerGraphics>());
-            Set(configuration, "localEventSystem", runner.AddComponent<LocalEventSystem>());
-            Set(runner.AddComponent<RunnerDeath>(), "view", view);
-        }
-
-        // A hazard of one straight segment, as the level editor saves it.
-        private Hazard ShipHazard(string name, float length)
-        {
-            var segment = Prefab(name + "Segment").AddComponent<Segment>();
-            var curve = new CompoundCurve();
-            Set(curve, "_name", "main");
-            Set(curve, "_points", Enumerable.Range(0, 4).Select(i => Vector3.forward * (length * i / 3f)).ToArray());
-            segment.PathContainer = segment.gameObject.AddComponent<SegmentPathContainer>();
-            segment.PathContainer.mainPath = new SegmentPath(segment.transform, curve, false);
-            segment.PathContainer.sidePaths = new SideSegmentPath[0];
-            segment.ObstacleManager = segment.gameObject.AddComponent<ObstacleManager>();
-            segment.LaneRange = new LaneRange(-1, 1);
-            var hazard = Hazard.Create();
-            hazard.name = name;
-            hazard.SerializedSegment = SerializedSegmentData.Create(segment);
-            Ship(name, hazard);
-            return hazard;
-        }
-
         [Fact]
         public void APlaytestRunsTheSceneHazardWithTheRunnerAtTheSpeedSetOnIt()
         {
-            ShipRunner();
+            RunnerPrefab();
             Prefab("HUD");
             Prefab("GameCamera");
             Prefab("Effects/ShieldEffect");

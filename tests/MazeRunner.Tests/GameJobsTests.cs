@@ -7,11 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using GalvaVik;
-using MazeRunner;
 using Sticky.Utils;
-using Sticky.Utils.Data;
-using Sticky.Utils.Flow;
-using Sticky.Utils.Nodes;
 using Sticky.Utils.Services;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,63 +19,9 @@ namespace MazeRunner.Tests
 {
     public class GameJobsTests : TestScene
     {
-        private readonly Transform shelf;
-
         public GameJobsTests()
         {
             ServiceLocator.Instance = new ServiceLocator();
-            var holder = new GameObject("prefabs");
-            holder.SetActive(false);
-            shelf = holder.transform;
-        }
-
-        private static void Ship(string path, Object asset)
-        {
-            var loaded = (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            loaded[path + "|" + asset.GetType().FullName] = asset;
-        }
-
-        // A prefab shipped to Resources under its name: a tree outside the running scene, so that only its clones wake.
-        private GameObject Prefab(string name, Transform parent = null)
-        {
-            var prefab = new GameObject(name);
-            prefab.transform.SetParent(parent ?? shelf);
-            if (parent == null)
-            {
-                Ship(name, prefab);
-            }
-            return prefab;
-        }
-
-        private static SerializedType TypeOf<T>()
-        {
-            var type = new SerializedType();
-            Set(type, "typeName", typeof(T).FullName);
-            return type;
-        }
-
-        private static FlowState State(string name, params string[] prefabs)
-        {
-            var state = TestScene.State(name);
-            Set(state, "prefabs", prefabs.ToList());
-            return state;
-        }
-
-        // A screen that closes its layer on T and hands T to the layer below.
-        private static FlowCanvas Canvas<T>(string name, FlowState state) where T : FlowEvent
-        {
-            var close = ScriptableObject.CreateInstance<Sticky.Utils.Flow.Close>();
-            var canvas = Canvas(name, new Node[] { state, close }, On<T>(state, close));
-            var entry = new FlowEventRemapper.Filter.FilterEntry { from = TypeOf<T>(), to = TypeOf<T>() };
-            Set(canvas.Filter, "mapping", new List<FlowEventRemapper.Filter.FilterEntry> { entry });
-            return canvas;
-        }
-
-        private static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go.AddComponent<T>();
         }
 
         [Fact]
@@ -128,8 +70,8 @@ namespace MazeRunner.Tests
             Set(quitScreen, "rightButton", Child<Button>(quitPopup, "Quit"));
             var back = Prefab("MainMenu").AddComponent<AndroidBackButtonNavigation>();
             Set(back, "behaviour", AndroidBackButtonNavigation.Behaviour.PopupLayer);
-            Set(back, "popupLayer", Canvas<Quit>("QuitLayer", State("AreYouSure", "QuitPopup")));
-            var stack = Stack(Canvas<Quit>("Base", State("MainMenu", "MainMenu")));
+            Set(back, "popupLayer", Closing("QuitLayer", Showing(State("AreYouSure"), "QuitPopup"), TypeOf<Quit>()));
+            var stack = Stack(Closing("Base", Showing(State("MainMenu"), "MainMenu"), TypeOf<Quit>()));
 
             try
             {
@@ -158,10 +100,10 @@ namespace MazeRunner.Tests
             var sounds = new List<UIAudioType>();
             ServiceLocator.Instance.Get<GlobalEvents>().Subscribe<UIAudioEvent>(e => sounds.Add(e.UIAudioType));
             Prefab("NoInternet").AddComponent<ErrorNoInternetScreen>();
-            var stack = Stack(Canvas<Quit>("Base", State("MainMenu")));
+            var stack = Stack(Closing("Base", State("MainMenu"), TypeOf<Quit>()));
             var baseLayer = stack.Peek();
 
-            var error = stack.PushLayer(Canvas<Close>("ErrorLayer", State("NoInternet", "NoInternet")));
+            var error = stack.PushLayer(Closing("ErrorLayer", Showing(State("NoInternet"), "NoInternet"), TypeOf<Close>()));
             FrameLoop.Run(3);
             Assert.Equal(new[] { UIAudioType.Error }, sounds);
 
@@ -216,8 +158,8 @@ namespace MazeRunner.Tests
         [Fact]
         public void AHelpPopupOpensOnceAndItsStepIsDoneWhenItCloses()
         {
-            var stack = Stack(Canvas<Quit>("Base", State("MainMenu")));
-            Ship("MainMenuHelp", Canvas<Close>("MainMenuHelp", State("Help")));
+            var stack = Stack(Closing("Base", State("MainMenu"), TypeOf<Quit>()));
+            Ship("MainMenuHelp", Closing("MainMenuHelp", State("Help"), TypeOf<Close>()));
             var tutorial = ServiceLocator.Instance.Get<TutorialStateService>();
             var popups = ServiceLocator.Instance.Get<StartTutorialPopupService>();
             popups.RegisterFlowLayerStack(stack);
@@ -336,8 +278,8 @@ namespace MazeRunner.Tests
             var share = button.AddComponent<ShareButtonHandler>();
             Set(share, "button", button.AddComponent<Button>());
             Set(share, "screenshotTakerPrefab", photo);
-            Set(share, "dimCanvas", Canvas<Close>("Dim", State("Dim")));
-            var stack = Stack(Canvas<Quit>("Base", State("CampFire", "ShareButton")));
+            Set(share, "dimCanvas", Closing("Dim", State("Dim"), TypeOf<Close>()));
+            var stack = Stack(Closing("Base", Showing(State("CampFire"), "ShareButton"), TypeOf<Quit>()));
             string saved = Path.Combine(Application.temporaryCachePath, "GalvaVikRunner.jpg");
             File.Delete(saved);
             var log = new List<string>();

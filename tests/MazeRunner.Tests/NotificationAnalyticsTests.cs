@@ -7,11 +7,8 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using MazeRunner.Server;
 using MelriLor.CrossPromo;
 using Sticky.Utils;
@@ -72,13 +69,7 @@ namespace MazeRunner.Tests
             {
                 File.WriteAllText(Path.Combine(folder, file.Key), file.Value);
             }
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new Backend(port, folder);
-            _ = Task.Run(server.Run);
-            Configuration.ServerUrl = "http://127.0.0.1:" + port + "/";
+            server = StartBackend(folder);
             var config = ServiceLocator.Instance.Get<ConfigDataManager>();
             RunUntil(() => !config.IsSyncing);
         }

@@ -6,18 +6,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Boosts;
 using GameCamera;
-using MazeEngine;
 using MazeMovement;
-using MazeRuntime;
 using Objectives;
 using Player;
 using Sticky.Utils;
 using Sticky.Utils.Config;
-using Sticky.Utils.Curves;
-using Sticky.Utils.Data;
 using Sticky.Utils.Score;
 using Sticky.Utils.Services;
 using Sticky.Utils.Users;
@@ -164,21 +159,9 @@ namespace MazeRunner.Tests
             Assert.True(runOver.Completed);
         }
 
-        private CommodityInstance Take(string identifier)
+        private static PartyService Living(params string[] runners)
         {
-            var loot = new Inventory(new DataContainer());
-            loot.AddInstancedTransaction(Get<Catalog>().FindTransactionByIdentfier(identifier));
-            wallet.TakeAllFromInventory(loot);
-            return wallet.GetCommodityInstanceByType(identifier).First();
-        }
-
-        private PartyService Party(params string[] runners)
-        {
-            var party = Get<PartyService>();
-            for (int i = 0; i < runners.Length; i++)
-            {
-                party.AddCharacter(Take(runners[i]), (PartyService.Slots)i);
-            }
+            var party = Party(runners);
             party.ToList().ForEach(runner => runner.Resurrect());
             return party;
         }
@@ -186,7 +169,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void DifficultyObjectivesNeedTheSameRunnerOrAnotherOneAlive()
         {
-            var party = Party("thomas", "brenda");
+            var party = Living("thomas", "brenda");
             var withoutSwitching = Tracked("ReachDifficultyWithoutSwitchingObjective", 3);
             var withLiving = Tracked("ReachDifficultyWithLivingRunnersObjective", 3);
             var difficulty = Get<DifficultyService>();
@@ -211,7 +194,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void RunDistanceVariantsCountOnlyWithTheirRunnerAndUntilTheirCommodityIsPicked()
         {
-            var party = Party("thomas", "brenda");
+            var party = Living("thomas", "brenda");
             var withBrenda = Tracked("RunDistanceWithCharacterObjective", 100, new Hashtable { { "character", "brenda" } });
             var withoutParts = Tracked("RunDistanceWithoutCommodityObjective", 100);
 
@@ -229,44 +212,17 @@ namespace MazeRunner.Tests
         }
 
         // The smallest run: one straight segment, and a runner that only stands on it.
-        private class Corridor : ILevel
-        {
-            public Segment Prefab;
-            public string Identifier { get { return "corridor"; } }
-            public WorldBendingAnimation WorldBendingAnimation { get { return null; } }
-            public CutsceneSequence IntroCutscene { get { return null; } }
-            public YieldInstruction PreLoadAsync() { return null; }
-            public void LoadSaveData(IDataContainer data) { }
-            public IDataContainer GetSaveData() { return new DataContainer(); }
-            public RuntimeSegmentData InitializeRuntimeSegmentTree(MazeConfiguration configuration) { return new RuntimeSegmentData(SerializedSegmentData.Create(Prefab), MazeTheme.DUNES, 0f, "corridor", 0f); }
-            public void MoveInTree(RuntimeSegmentData newRootSegment) { }
-            public void Dispose() { }
-        }
-
         private SprintAbility StartRun(PartyService party)
         {
-            var prefabs = new GameObject("prefabs");
-            prefabs.SetActive(false);
-            var curve = new CompoundCurve();
-            Set(curve, "_points", new[] { Vector3.zero, Vector3.forward * 20f, Vector3.forward * 40f, Vector3.forward * 60f });
-            var segment = new GameObject("Segment").AddComponent<Segment>();
-            segment.transform.SetParent(prefabs.transform);
-            segment.PathContainer = segment.gameObject.AddComponent<SegmentPathContainer>();
-            segment.PathContainer.mainPath = new SegmentPath(segment.transform, curve, false, "exit");
-            segment.PathContainer.sidePaths = new SideSegmentPath[0];
-            segment.ObstacleManager = segment.gameObject.AddComponent<ObstacleManager>();
-            segment.LaneRange = new LaneRange(-1, 1);
-            var shipped = (Dictionary<string, UnityEngine.Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            shipped["Segment|" + typeof(GameObject).FullName] = segment.gameObject;
-            var runner = new GameObject("Runner").AddComponent<MazeView>();
-            runner.transform.SetParent(prefabs.transform);
+            var segment = StraightSegment("Segment", 60f);
+            var runner = Prefab("Runner").AddComponent<MazeView>();
             var configuration = runner.gameObject.AddComponent<RunnerConfiguration>();
             Set(configuration, "graphics", runner.gameObject.AddComponent<RunnerGraphics>());
 
             ServiceLocator.Instance.TrySet(new CameraService(new GameObject("Camera")));
             ServiceLocator.Instance.TrySet(new PlayerService(runner.gameObject, party, Get<CommodityGraphicLibrary>(),
                 Get<ConfigDataManager>().GetHashtableForFileName("GameSettings.json"), events));
-            Get<StageSelectorService>().OverrideLevel = new Corridor { Prefab = segment };
+            Get<StageSelectorService>().OverrideLevel = new Corridor(segment);
             var sprint = Get<SprintAbility>();
             var game = Get<GameService>();
             game.Start();
@@ -278,7 +234,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void CoinsPickedWhileSprintingAdvanceTheSprintObjective()
         {
-            var party = Party("thomas");
+            var party = Living("thomas");
             party.CurrentSelection.AssignOutfit(Take("outfit_runner"));
             var sprint = StartRun(party);
             var objective = Tracked("SprintDistanceObjective", 2);

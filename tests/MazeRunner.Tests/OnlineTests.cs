@@ -1,16 +1,12 @@
 // Outside services as the game joins them: sign-in through Facebook and the backend stand-in
 // (stubs/Server, started here on a free port), the session across starts, rename, the leaderboard,
-// rewarded videos, interstitials, the banner, the offer wall, the trailer reward, the support and
+// the tournament panel, rewarded videos, interstitials, the banner, the offer wall, the trailer reward, the support and
 // rate-the-app links and run tracking, on the SDK stand-ins.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using Ads;
 using Facebook.Unity;
 using GalvaVik;
@@ -28,7 +24,6 @@ using Sticky.Utils.Services;
 using Sticky.Utils.UI;
 using Store;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using WebService;
 using Xunit;
@@ -41,13 +36,7 @@ namespace MazeRunner.Tests
 
         public OnlineTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new Backend(port, ".");
-            _ = Task.Run(server.Run);
-            Configuration.ServerUrl = "http://127.0.0.1:" + port + "/";
+            server = StartBackend(".");
             FB.LogOut();
             StartGame();
         }
@@ -82,11 +71,6 @@ namespace MazeRunner.Tests
             Click(element.Get<StickyButton>());
         }
 
-        private static void Click(Button button)
-        {
-            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        }
-
         // The UI element library as the editor keeps it (prefabs outside the scene, built by id): a
         // button, and the leaderboard's table and entry.
         private static void UILibrary()
@@ -117,16 +101,6 @@ namespace MazeRunner.Tests
             ServiceLocator.Instance.TrySet(new UIElementBuilderService(shelf.GetComponentsInChildren<UIElementPrefab>(true)));
         }
 
-        private static UIElement Element(string id)
-        {
-            var go = new GameObject(id);
-            go.SetActive(false);
-            var element = go.AddComponent<UIElement>();
-            Set(element, "id", id);
-            go.SetActive(true);
-            return element;
-        }
-
         private static bool Active(FlowLayerStack stack, string state)
         {
             return stack.Peek().ActiveNodes.OfType<FlowState>().Any(s => s.DisplayName() == state);
@@ -147,11 +121,6 @@ namespace MazeRunner.Tests
             menu.RegisterFlowLayerStack(stack);
             go.SetActive(true);
             return menu;
-        }
-
-        private static T Field<T>(object target, string field)
-        {
-            return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
         }
 
         private static GameObject Area(SettingsMenuFacebookHandler menu, string area)
@@ -240,12 +209,9 @@ namespace MazeRunner.Tests
             Assert.Equal("**** Runner", onServer);
         }
 
-        [Fact]
-        public void APostedScoreShowsOnTheLeaderboardPageAndInThePlayersRank()
+        // Another player signed in on the backend, with the score posted on the board; the player's id.
+        private static string Rival(string board, int score)
         {
-            var leaderboards = ServiceLocator.Instance.Get<LeaderboardService>();
-            string board = leaderboards.CurrentLeaderboardID;
-            string scores = "apps/" + Configuration.ApiAppId + "/leaderboards/" + board + "/scores";
             string rivalSession = null, rivalId = null;
             Web.Invoke<PELSARAApiResponse<PELSARAAuthenticationData>>("players", new Dictionary<string, object> { { "type", "facebook" }, { "data", "rival-token" } }, (code, response) =>
             {
@@ -254,8 +220,17 @@ namespace MazeRunner.Tests
             }, Web.RequestMethod.POST);
             RunUntil(() => rivalSession != null);
             bool rivalPosted = false;
-            Web.Invoke<object>(scores, new Dictionary<string, object> { { "player_id", rivalId }, { "score", 500 } }, (code, response) => rivalPosted = code == Web.ResponseCode.OK, Web.RequestMethod.POST, new Dictionary<string, string> { { "X-Session", rivalSession } });
+            Web.Invoke<object>("apps/" + Configuration.ApiAppId + "/leaderboards/" + board + "/scores", new Dictionary<string, object> { { "player_id", rivalId }, { "score", score } }, (code, response) => rivalPosted = code == Web.ResponseCode.OK, Web.RequestMethod.POST, new Dictionary<string, string> { { "X-Session", rivalSession } });
             RunUntil(() => rivalPosted);
+            return rivalId;
+        }
+
+        [Fact]
+        public void APostedScoreShowsOnTheLeaderboardPageAndInThePlayersRank()
+        {
+            var leaderboards = ServiceLocator.Instance.Get<LeaderboardService>();
+            string board = leaderboards.CurrentLeaderboardID;
+            string rivalId = Rival(board, 500);
 
             string me = SignedInPlayer();
             var tracker = ServiceLocator.Instance.Get<ScoreTrackerService>();
@@ -306,6 +281,52 @@ namespace MazeRunner.Tests
             Assert.False(rows.Single(row => row != mine).transform.Find("highlight").gameObject.activeSelf);
         }
 
+        // One row of the tournament panel, its widgets as the scene holds them.
+        private static TournamentScore Row(string name)
+        {
+            var row = Make<TournamentScore>(name);
+            foreach (var text in new[] { "rank", "userName", "score" })
+            {
+                Set(row, text, new GameObject(text).AddComponent<LocalizedText>());
+            }
+            Set(row, "scoreImage", new GameObject("scoreImage").AddComponent<Image>());
+            Set(row, "scoreRewardImage", new GameObject("scoreRewardImage").AddComponent<Image>());
+            return row;
+        }
+
+        private static string Text(TournamentScore row, string field)
+        {
+            return Field<LocalizedText>(row, field).text;
+        }
+
+        [Fact]
+        public void ThePanelShowsTheSignedInPlayersNameAndYouWhenSignInFails()
+        {
+            bool renamed = false;
+            ServiceLocator.Instance.Get<PELSARAUserService>().RenameCurrentUser("Ana", success => renamed = success);
+            RunUntil(() => renamed);
+            var go = new GameObject("Tournament");
+            go.SetActive(false);
+            var panel = go.AddComponent<TournamentUI>();
+            var you = Row("You");
+            var friends = Enumerable.Range(0, 4).Select(i => Row("Friend" + i)).ToArray();
+            Set(panel, "yourScore", you);
+            Set(panel, "scores", friends);
+
+            go.SetActive(true);
+            RunUntil(() => Text(you, "userName") == "Ana");
+            // The backend keeps no friends lists, so no standings are asked for and the rows stay as they were.
+            FrameLoop.Run(3);
+            Assert.True(string.IsNullOrEmpty(Text(you, "rank")));
+            Assert.All(friends, row => Assert.True(row.gameObject.activeSelf));
+
+            ServiceLocator.Instance.Get<PELSARALoginService>().Logout((success, error, data) => { });
+            server.Stop();
+            go.SetActive(false);
+            go.SetActive(true);
+            RunUntil(() => Text(you, "userName") == "You");
+        }
+
         // The result screen's rank panel, its widgets as the scene holds them.
         private static RankDisplay RankPanel()
         {
@@ -329,16 +350,7 @@ namespace MazeRunner.Tests
         public void ARunsScoreSubmittedOnTheResultScreenShowsInTheStandings()
         {
             string board = ServiceLocator.Instance.Get<LeaderboardService>().CurrentLeaderboardID;
-            string rivalSession = null, rivalId = null;
-            Web.Invoke<PELSARAApiResponse<PELSARAAuthenticationData>>("players", new Dictionary<string, object> { { "type", "facebook" }, { "data", "rival-token" } }, (code, response) =>
-            {
-                rivalSession = response.Data.AccessToken;
-                rivalId = response.Data.UserID;
-            }, Web.RequestMethod.POST);
-            RunUntil(() => rivalSession != null);
-            bool rivalPosted = false;
-            Web.Invoke<object>("apps/" + Configuration.ApiAppId + "/leaderboards/" + board + "/scores", new Dictionary<string, object> { { "player_id", rivalId }, { "score", 900 } }, (code, response) => rivalPosted = code == Web.ResponseCode.OK, Web.RequestMethod.POST, new Dictionary<string, string> { { "X-Session", rivalSession } });
-            RunUntil(() => rivalPosted);
+            Rival(board, 900);
             string me = SignedInPlayer();
             UILibrary();
             var tracker = ServiceLocator.Instance.Get<ScoreTrackerService>();

@@ -20,7 +20,6 @@ namespace MazeRunner.Tests
 {
     public class PartyTests : TestScene
     {
-        private readonly Transform shelf;
         private readonly Wallet wallet;
         private readonly Catalog catalog;
         private readonly PartyService party;
@@ -31,9 +30,6 @@ namespace MazeRunner.Tests
         public PartyTests()
         {
             ServiceLocator.Instance = new ServiceLocator();
-            var holder = new GameObject("UIElements");
-            holder.SetActive(false);
-            shelf = holder.transform;
             UILibrary();
             ServiceLocator.Instance.Get<AssignDefaultWalletContentService>();
             wallet = ServiceLocator.Instance.Get<Wallet>();
@@ -41,18 +37,6 @@ namespace MazeRunner.Tests
             party = ServiceLocator.Instance.Get<PartyService>();
             overview = ServiceLocator.Instance.Get<OverviewRendererService>();
             channel.SubscribeToAll(raised.Add);
-        }
-
-        private static T Child<T>(Component parent, string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
-        }
-
-        private static T Field<T>(object target, string field)
-        {
-            return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
         }
 
         private static SerializedString Literal(string text)
@@ -71,17 +55,6 @@ namespace MazeRunner.Tests
             return label;
         }
 
-        private static UIElement Element(string id, Component parent)
-        {
-            var go = new GameObject(id);
-            go.SetActive(false);
-            go.transform.SetParent(parent.transform);
-            var element = go.AddComponent<UIElement>();
-            Set(element, "id", id);
-            go.SetActive(true);
-            return element;
-        }
-
         // An entry of a component's private serializable class, and a one-entry array of it, as the inspector keeps them.
         private static object Entry(Type owner, string nested, params object[] fieldsAndValues)
         {
@@ -93,12 +66,6 @@ namespace MazeRunner.Tests
             var array = Array.CreateInstance(entry.GetType(), 1);
             array.SetValue(entry, 0);
             return array;
-        }
-
-        private static void Ship(string path, UnityEngine.Object asset)
-        {
-            var loaded = (Dictionary<string, UnityEngine.Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            loaded[path + "|" + asset.GetType().FullName] = asset;
         }
 
         // The camp as the editor ships it, started: its camera looking down the z axis at a place for each party slot.
@@ -116,18 +83,10 @@ namespace MazeRunner.Tests
                 places.Add(place);
             }
             Set(site, "characterDisplays", places);
-            Ship("Camp", site.gameObject);
             var library = ScriptableObject.CreateInstance<CampSiteLibrary>();
             Set(library, "campGraphics", Entry(typeof(CampSiteLibrary), "ChapterCamps", "prefabs", new[] { "Camp" }));
             Ship("CampSiteLibrary", library);
             ServiceLocator.Instance.Get<CampSiteService>().Start();
-        }
-
-        private GameObject Prefab(string id)
-        {
-            var prefab = new GameObject(id);
-            prefab.transform.SetParent(shelf);
-            return prefab;
         }
 
         // The UI element library: a commodity tile, a colour swatch, a button, a part cost, the buy button and the
@@ -145,7 +104,7 @@ namespace MazeRunner.Tests
                 Set(tile, "highlight", Child<Transform>(tile, "highlight").gameObject);
                 Set(tile, "overlay", Child<Image>(tile, "overlay"));
             }
-            shelf.Find("Swatch").gameObject.AddComponent<UIElementSpriteColorSetting>();
+            Shelf.Find("Swatch").gameObject.AddComponent<UIElementSpriteColorSetting>();
             var button = Prefab("Button");
             button.AddComponent<StickyButton>();
             button.AddComponent<UIElementSpriteColorSetting>();
@@ -170,21 +129,16 @@ namespace MazeRunner.Tests
             }
             Set(info, "hasAbilityVisible", Child<Transform>(info, "ability").gameObject);
             Set(info, "hasNoAbilityVisible", Child<Transform>(info, "none").gameObject);
-            foreach (Transform prefab in shelf)
+            foreach (Transform prefab in Shelf)
             {
                 prefab.gameObject.AddComponent<UIElementPrefab>();
             }
-            ServiceLocator.Instance.TrySet(new UIElementBuilderService(shelf.GetComponentsInChildren<UIElementPrefab>(true)));
+            ServiceLocator.Instance.TrySet(new UIElementBuilderService(Shelf.GetComponentsInChildren<UIElementPrefab>(true)));
         }
 
         private static void Press(Component button)
         {
             ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
-        }
-
-        private static void Click(Component button)
-        {
-            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
         private static UIElementCommodityInstanceButton[] Tiles(object screen, string area)

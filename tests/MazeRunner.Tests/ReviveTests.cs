@@ -6,14 +6,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using MazeEngine;
 using MazeMovement;
 using MazeRunner.AdActions;
-using MazeRuntime;
 using Player;
 using Sticky.Utils;
-using Sticky.Utils.Curves;
-using Sticky.Utils.Data;
 using Sticky.Utils.Flow;
 using Sticky.Utils.Nodes;
 using Sticky.Utils.Services;
@@ -28,108 +24,21 @@ namespace MazeRunner.Tests
     public class ReviveTests : TestScene
     {
         private readonly ServiceLocator locator;
-        private readonly Transform shelf;
         private GameService game;
         private PlayerService player;
 
         public ReviveTests()
         {
             ServiceLocator.Instance = locator = new ServiceLocator();
-            var holder = new GameObject("prefabs");
-            holder.SetActive(false);
-            shelf = holder.transform;
             // The revive action keeps its layer in a static; a new start of the game finds it empty.
             typeof(StartReviveLayerOnLoseAction).GetField("currentPrefab", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
-
-        private class Corridor : ILevel
-        {
-            public Segment Prefab;
-            public string Identifier { get { return "corridor"; } }
-            public WorldBendingAnimation WorldBendingAnimation { get { return null; } }
-            public CutsceneSequence IntroCutscene { get { return null; } }
-            public YieldInstruction PreLoadAsync() { return null; }
-            public void LoadSaveData(IDataContainer data) { }
-            public IDataContainer GetSaveData() { return new DataContainer(); }
-            public RuntimeSegmentData InitializeRuntimeSegmentTree(MazeConfiguration configuration) { return new RuntimeSegmentData(SerializedSegmentData.Create(Prefab), MazeTheme.DUNES, 0f, "corridor", 0f); }
-            public void MoveInTree(RuntimeSegmentData newRootSegment) { }
-            public void Dispose() { }
-        }
-
-        private static void Ship(string path, Object asset)
-        {
-            var loaded = (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            loaded[path + "|" + asset.GetType().FullName] = asset;
-        }
-
-        // A prefab shipped to Resources under its name, or a part of one.
-        private GameObject Prefab(string name, GameObject parent = null)
-        {
-            var prefab = new GameObject(name);
-            prefab.transform.SetParent(parent ? parent.transform : shelf);
-            if (parent == null)
-            {
-                Ship(name, prefab);
-            }
-            return prefab;
-        }
-
-        private static SerializedType TypeOf<T>()
-        {
-            var type = new SerializedType();
-            Set(type, "typeName", typeof(T).FullName);
-            return type;
-        }
-
-        private static FlowState State(string name, string prefab = null, Type[] actions = null, params Type[] services)
-        {
-            var state = ScriptableObject.CreateInstance<FlowState>();
-            Set(state, "stateName", name);
-            Set(state, "prefabs", prefab == null ? new List<string>() : new List<string> { prefab });
-            Set(state, "actions", (actions ?? new Type[0]).Select(a => a.AssemblyQualifiedName).ToArray());
-            Set(state, "runnableServices", services.Select(s => s.AssemblyQualifiedName).ToArray());
-            return state;
-        }
-
-        // A canvas entered at its state; each of the events closes it and is handed to the layer below.
-        private static FlowCanvas Canvas(string name, FlowState state, params SerializedType[] closingEvents)
-        {
-            var close = ScriptableObject.CreateInstance<Sticky.Utils.Flow.Close>();
-            var canvas = ScriptableObject.CreateInstance<FlowCanvas>();
-            canvas.name = name;
-            var links = new List<Link> { Connect(NewSlot(canvas, Slot.Type.IN), state) };
-            var mapping = new List<FlowEventRemapper.Filter.FilterEntry>();
-            foreach (var type in closingEvents)
-            {
-                var condition = ScriptableObject.CreateInstance<EventTriggeredCondition>();
-                Set(condition, "type", type);
-                links.Add(Connect(NewSlot(state, Slot.Type.OUT), close, condition));
-                mapping.Add(new FlowEventRemapper.Filter.FilterEntry { from = type, to = type });
-            }
-            Set(canvas, "nodes", new Node[] { state, close }.Select(n => new NodeCanvas.NodeEntry(n, Vector2.zero)).ToList());
-            Set(canvas, "links", links.Select(l => new NodeCanvas.LinkEntry(l)).ToList());
-            Set(canvas.Filter, "mapping", mapping);
-            return canvas;
         }
 
         // A party of one, a maze of one segment, and the game state that runs the game with the given actions.
         private FlowLayerStack StartRun(params Type[] actions)
         {
-            var loot = new Inventory(new DataContainer());
-            loot.AddInstancedTransaction(locator.Get<Catalog>().FindTransactionByIdentfier("thomas"));
-            var wallet = locator.Get<Wallet>();
-            wallet.TakeAllFromInventory(loot);
-            locator.Get<PartyService>().AddCharacter(wallet.GetCommodityInstanceByType("thomas").First(), PartyService.Slots.Slot1);
-
-            var curve = new CompoundCurve();
-            Set(curve, "_points", new[] { Vector3.zero, Vector3.forward * 20f, Vector3.forward * 40f, Vector3.forward * 60f });
-            var segment = Prefab("Segment").AddComponent<Segment>();
-            segment.PathContainer = segment.gameObject.AddComponent<SegmentPathContainer>();
-            segment.PathContainer.mainPath = new SegmentPath(segment.transform, curve, false, "exit");
-            segment.PathContainer.sidePaths = new SideSegmentPath[0];
-            segment.ObstacleManager = segment.gameObject.AddComponent<ObstacleManager>();
-            segment.LaneRange = new LaneRange(-1, 1);
-            locator.Get<StageSelectorService>().OverrideLevel = new Corridor { Prefab = segment };
+            Party("thomas");
+            locator.Get<StageSelectorService>().OverrideLevel = new Corridor(StraightSegment("Segment", 60f));
             var runner = Prefab("Runner");
             var view = runner.AddComponent<MazeView>();
             Set(runner.AddComponent<RunnerConfiguration>(), "graphics", runner.AddComponent<RunnerGraphics>());
@@ -142,7 +51,7 @@ namespace MazeRunner.Tests
             Ship("Effects/Materials/Mat_ShieldCharacterMaterial", new Material(Shader.Find("Standard")));
 
             var stack = Make<FlowLayerStack>();
-            Set(stack, "baseLayer", Canvas("Base", State("Game", null, actions, typeof(GameService), typeof(Ads.RewardHandler))));
+            Set(stack, "baseLayer", Canvas("Base", new Node[] { State("Game", actions, typeof(GameService), typeof(Ads.RewardHandler)) }));
             game = locator.Get<GameService>();
             player = locator.Get<PlayerService>();
             FrameLoop.Run(3);
@@ -166,15 +75,15 @@ namespace MazeRunner.Tests
 
             var screen = Prefab("ReviveScreen");
             screen.AddComponent<CanvasGroup>();
-            var timer = Prefab("Timer", screen).AddComponent<CountDownRadialTimer>();
-            Set(timer, "progressBarFill", Prefab("Fill", timer.gameObject).AddComponent<Image>());
+            var timer = Child<CountDownRadialTimer>(screen, "Timer");
+            Set(timer, "progressBarFill", Child<Image>(timer, "Fill"));
             Set(timer, "eventOnCountDownComplete", TypeOf<ReviveTimeoutEvent>());
             var video = screen.AddComponent<IncentivisedReviveButtonHandler>();
-            var element = Prefab("Video", screen).AddComponent<UIElement>();
+            var element = Child<UIElement>(screen, "Video");
             Set(element, "id", "Button");
             Set(video, "button", element);
-            Set(video, "dimCanvas", Canvas("Dim", State("Dim")));
-            Ship("ReviveLayer", Canvas("ReviveLayer", State("Revive", "ReviveScreen", null, typeof(GalvaVik.GameOverResolutionService)),
+            Set(video, "dimCanvas", Canvas("Dim"));
+            Ship("ReviveLayer", Closing("ReviveLayer", Showing(State("Revive", null, typeof(GalvaVik.GameOverResolutionService)), "ReviveScreen"),
                 TypeOf<CharacterSelected>(), TypeOf<ReviveTimeoutEvent>()));
         }
 
@@ -214,7 +123,7 @@ namespace MazeRunner.Tests
         {
             var stack = StartRun(typeof(CheckAdAvailabilityAction), typeof(StartReviveLayerOnLoseAction), typeof(RespawnOnCharacterSelectedAction));
             ReviveLayer();
-            Ship("AdReward", Canvas("AdReward", State("Reward")));
+            Ship("AdReward", Canvas("AdReward"));
             var dead = Die();
 
             Object.FindObjectsOfType<StickyButton>().Single(b => b.gameObject.activeInHierarchy && b.interactable).onClick.Invoke();
@@ -237,7 +146,7 @@ namespace MazeRunner.Tests
         public void WithNoLivingRunnerLeftTheGameOverLayerEndsTheRun()
         {
             var stack = StartRun(typeof(StartGameoverLayerOnLoseAction), typeof(RespawnOnCharacterSelectedAction));
-            Ship("GameOverLayer", Canvas("GameOverLayer", State("GameOver")));
+            Ship("GameOverLayer", Canvas("GameOverLayer"));
 
             Die();
             FrameLoop.Run(60);

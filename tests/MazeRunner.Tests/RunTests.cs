@@ -4,18 +4,13 @@
 // and pickups.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Boosts;
-using GameCamera;
-using MazeEngine;
 using MazeMovement;
 using MazeRuntime;
 using Pickups;
 using Player;
 using GalvaVik;
 using Sticky.Utils;
-using Sticky.Utils.Config;
-using Sticky.Utils.Curves;
 using Sticky.Utils.Data;
 using Sticky.Utils.Services;
 using Store;
@@ -32,7 +27,6 @@ namespace MazeRunner.Tests
         private readonly GlobalEvents events;
         private readonly EventDispatcher channel = new EventDispatcher("game");
         private readonly List<object> raised = new List<object>();
-        private readonly Transform prefabs;
         private GameService game;
         private PlayerService player;
         private PartyService party;
@@ -43,149 +37,16 @@ namespace MazeRunner.Tests
             events = locator.Get<GlobalEvents>();
             events.SubscribeToAll(raised.Add);
             channel.SubscribeToAll(raised.Add);
-            var holder = new GameObject("prefabs");
-            holder.SetActive(false);
-            prefabs = holder.transform;
-        }
-
-        private class TestLevel : ILevel
-        {
-            private readonly SerializedSegmentData root;
-
-            public TestLevel(SerializedSegmentData root)
-            {
-                this.root = root;
-            }
-
-            public string Identifier { get { return "test"; } }
-            public WorldBendingAnimation WorldBendingAnimation { get { return null; } }
-            public CutsceneSequence IntroCutscene { get { return null; } }
-            public YieldInstruction PreLoadAsync() { return null; }
-            public void LoadSaveData(IDataContainer data) { }
-            public IDataContainer GetSaveData() { return new DataContainer(); }
-            public RuntimeSegmentData InitializeRuntimeSegmentTree(MazeConfiguration configuration) { return new RuntimeSegmentData(root, MazeTheme.DUNES, 0f, "test", 0f); }
-            public void MoveInTree(RuntimeSegmentData newRootSegment) { }
-            public void Dispose() { }
-        }
-
-        private static void Ship(string path, Object asset)
-        {
-            var loaded = (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            loaded[path + "|" + asset.GetType().FullName] = asset;
-        }
-
-        private GameObject Prefab(string name)
-        {
-            var prefab = new GameObject(name);
-            prefab.transform.SetParent(prefabs);
-            return prefab;
-        }
-
-        private Segment SegmentPrefab()
-        {
-            var prefab = Prefab("Segment");
-            var curve = new CompoundCurve();
-            Set(curve, "_name", "main");
-            Set(curve, "_points", new[] { Vector3.zero, Vector3.forward * (SEGMENT_LENGTH / 3f), Vector3.forward * (SEGMENT_LENGTH * 2f / 3f), Vector3.forward * SEGMENT_LENGTH });
-            var paths = prefab.AddComponent<SegmentPathContainer>();
-            paths.mainPath = new SegmentPath(prefab.transform, curve, false, "exit");
-            paths.sidePaths = new SideSegmentPath[0];
-            var segment = prefab.AddComponent<Segment>();
-            segment.PathContainer = paths;
-            segment.ObstacleManager = prefab.AddComponent<ObstacleManager>();
-            segment.LaneRange = new LaneRange(-1, 1);
-            var floor = prefab.AddComponent<BoxCollider>();
-            floor.center = new Vector3(0f, -0.5f, SEGMENT_LENGTH * 0.5f);
-            floor.size = new Vector3(10f, 1f, SEGMENT_LENGTH);
-            Ship("Segment", prefab);
-            return segment;
-        }
-
-        private GameObject RunnerPrefab()
-        {
-            var runner = Prefab("Runner");
-            runner.tag = "Runner";
-            var view = runner.AddComponent<MazeView>();
-            var horizontal = runner.AddComponent<HorizontalInput>();
-            var vertical = runner.AddComponent<VerticalInput>();
-            var local = runner.AddComponent<LocalEventSystem>();
-            var graphics = runner.AddComponent<RunnerGraphics>();
-            var physics = runner.AddComponent<CharacterControllerMazePhysics>();
-            var configuration = runner.AddComponent<RunnerConfiguration>();
-            var death = runner.AddComponent<RunnerDeath>();
-            Set(view, "configuration", configuration);
-            Set(physics, "targetPosition", view);
-            Set(physics, "verticalInput", vertical);
-            Set(physics, "horInput", horizontal);
-            Set(physics, "horAnalogInput", runner.AddComponent<HorizontalAnalogInput>());
-            Set(physics, "configuration", configuration);
-            Set(physics, "view", view);
-            Set(configuration, "graphics", graphics);
-            Set(configuration, "localEventSystem", local);
-            Set(death, "view", view);
-            return runner;
-        }
-
-        private SerializedSegmentData Maze(Segment prefab, int segments)
-        {
-            SerializedSegmentData next = null;
-            for (int i = 0; i < segments; i++)
-            {
-                var data = SerializedSegmentData.Create(prefab);
-                data.connections[0].node = next;
-                next = data;
-            }
-            return next;
-        }
-
-        private void Party(params string[] runners)
-        {
-            var wallet = locator.Get<Wallet>();
-            var catalog = locator.Get<Catalog>();
-            var loot = new Inventory(new DataContainer());
-            foreach (var runner in runners)
-            {
-                loot.AddInstancedTransaction(catalog.FindTransactionByIdentfier(runner));
-            }
-            wallet.TakeAllFromInventory(loot);
-            party = locator.Get<PartyService>();
-            for (int i = 0; i < runners.Length; i++)
-            {
-                party.AddCharacter(wallet.GetCommodityInstanceByType(runners[i]).First(), (PartyService.Slots)i);
-            }
         }
 
         private SprintAbility StartRun(params string[] runners)
         {
-            Party(runners);
-
-            var ragdolls = ScriptableObject.CreateInstance<RagdollCreationService>();
-            Set(ragdolls, "ragdoll", Prefab("Ragdoll"));
-            locator.TrySet(ragdolls);
-            locator.TrySet(new CameraService(Prefab("Camera")));
-            locator.TrySet(new CompletedObjectiveService());
-            player = new PlayerService(RunnerPrefab(), party, locator.Get<CommodityGraphicLibrary>(),
-                locator.Get<ConfigDataManager>().GetHashtableForFileName("GameSettings.json"), events);
-            locator.TrySet(player);
-            var selector = new StageSelectorService(Resources.Load<ChapterDatabase>("ChapterDatabase"),
-                locator.Get<LocalDataManager>().GetDataPacket("perleveldata", true), null, null);
-            selector.OverrideLevel = new TestLevel(Maze(SegmentPrefab(), 3));
-            locator.TrySet(selector);
-            locator.TrySet(new ShieldAbility(locator.Get<GameService>(), player, locator.Get<CoroutineService>(), events, party,
-                Prefab("ShieldEffect"), new Material(Shader.Find("Standard")), locator.Get<SwipeManager>()));
-            Ship("Effects/CoinMagnetEffect", Prefab("CoinMagnetEffect"));
-            locator.Get<CoinMagnetAbility>();
-
-            game = locator.Get<GameService>();
-            locator.Get<CharacterHealthInstantService>();
-            game.RegisterCommunicationChannel(channel);
-            game.Start();
-            while (game.IsLoading)
-            {
-                FrameLoop.Step();
-            }
-            game.EnableInteraction();
-            FrameLoop.Step();
+            var floor = StraightSegment("Segment", SEGMENT_LENGTH).gameObject.AddComponent<BoxCollider>();
+            floor.center = new Vector3(0f, -0.5f, SEGMENT_LENGTH * 0.5f);
+            floor.size = new Vector3(10f, 1f, SEGMENT_LENGTH);
+            game = RunLevel(new Corridor(floor.GetComponent<Segment>(), 3), Prefab("Camera"), channel, runners);
+            player = locator.Get<PlayerService>();
+            party = locator.Get<PartyService>();
             return locator.Get<SprintAbility>();
         }
 
@@ -210,7 +71,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void ThePartyKeepsItsRunnersAndSelectionInItsPacket()
         {
-            Party("thomas", "brenda");
+            party = Party("thomas", "brenda");
             var brenda = party.GetCharacterAtSlot(PartyService.Slots.Slot2);
             party.CurrentSelection = brenda;
             var data = locator.Get<LocalDataManager>();
@@ -435,11 +296,7 @@ namespace MazeRunner.Tests
         }
         private void GiveOutfit(string outfit)
         {
-            var loot = new Inventory(new DataContainer());
-            loot.AddInstancedTransaction(locator.Get<Catalog>().FindTransactionByIdentfier(outfit));
-            var wallet = locator.Get<Wallet>();
-            wallet.TakeAllFromInventory(loot);
-            party.CurrentSelection.AssignOutfit(wallet.GetCommodityInstanceByType(outfit).First());
+            party.CurrentSelection.AssignOutfit(Take(outfit));
         }
 
         [Fact]
@@ -571,12 +428,9 @@ namespace MazeRunner.Tests
         public void ThePickupSelectorSpawnsFromTheValidControllerAndTheDoublerDoublesCoins()
         {
             StartRun("thomas");
-            var coins = Prefab("Pickup_SoftCurrency");
-            var doubled = Prefab("Pickup_DoubleSoftCurrency");
-            var gem = Prefab("Pickup_HardCurrency");
-            Ship("Pickup_SoftCurrency", coins);
-            Ship("Pickup_DoubleSoftCurrency", doubled);
-            Ship("Pickup_HardCurrency", gem);
+            Prefab("Pickup_SoftCurrency");
+            Prefab("Pickup_DoubleSoftCurrency");
+            Prefab("Pickup_HardCurrency");
             var selector = locator.Get<PickupSelectorService>();
 
             Assert.StartsWith("Pickup_SoftCurrency", selector.GetSpecialPickup(typeof(SoftCurrencyPickupController)).name);

@@ -6,12 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using ErrorHandling;
-using GalvaVik;
-using MazeRunner.Server;
 using PopRunner;
 using Sticky.Utils;
 using Sticky.Utils.Flow;
@@ -19,7 +14,6 @@ using Sticky.Utils.Services;
 using Store;
 using Store.IAP;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -27,7 +21,6 @@ namespace MazeRunner.Tests
 {
     public class StoreServicesTests : TestScene
     {
-        private readonly GameObject shelf;
         private readonly List<UIElementPrefab> prefabs = new List<UIElementPrefab>();
         private readonly Wallet wallet;
         private readonly Catalog catalog;
@@ -37,8 +30,6 @@ namespace MazeRunner.Tests
         public StoreServicesTests()
         {
             ServiceLocator.Instance = new ServiceLocator();
-            shelf = new GameObject("prefabs");
-            shelf.SetActive(false);
             wallet = ServiceLocator.Instance.Get<Wallet>();
             catalog = ServiceLocator.Instance.Get<Catalog>();
             failures = ServiceLocator.Instance.Get<TransactionFailedService>();
@@ -50,7 +41,7 @@ namespace MazeRunner.Tests
         // The UI elements the screens build by id, as the game's prefabs hold them.
         private void BuildPrefabs()
         {
-            var quantity = Prefab("commodityquantity");
+            var quantity = UIPrefab("commodityquantity");
             quantity.AddComponent<RectTransform>();
             var field = quantity.AddComponent<CommodityQuantityField>();
             var count = Child<LocalizedText>(quantity, "count");
@@ -62,17 +53,17 @@ namespace MazeRunner.Tests
             Set(field, "nameField", Child<LocalizedText>(quantity, "name"));
             quantity.AddComponent<UIElementTransformSetting>();
 
-            Prefab("button").AddComponent<StickyButton>();
+            UIPrefab("button").AddComponent<StickyButton>();
 
-            var key = Prefab("keypadkey");
+            var key = UIPrefab("keypadkey");
             Child<UIElementTextSetting>(key, "number");
             Child<UIElementTextSetting>(key, "letters");
             key.AddComponent<StickyButton>();
 
-            var buy = Prefab("wallettransaction");
+            var buy = UIPrefab("wallettransaction");
             TransactionButton(buy.AddComponent<WalletTransactionButton>());
 
-            var row = Prefab("currencystoretransaction");
+            var row = UIPrefab("currencystoretransaction");
             var ui = row.AddComponent<CurrencyStoreTransactionUI>();
             Set(ui, "button", TransactionButton(Child<TransactionButton>(row, "buy")));
             Set(ui, "icon", Child<Image>(row, "icon"));
@@ -89,10 +80,9 @@ namespace MazeRunner.Tests
             return button;
         }
 
-        private GameObject Prefab(string id)
+        private GameObject UIPrefab(string id)
         {
-            var prefab = new GameObject(id);
-            prefab.transform.SetParent(shelf.transform);
+            var prefab = Prefab(id);
             prefabs.Add(prefab.AddComponent<UIElementPrefab>());
             return prefab;
         }
@@ -104,11 +94,6 @@ namespace MazeRunner.Tests
             return child;
         }
 
-        private static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            return Node(parent, name).AddComponent<T>();
-        }
-
         private static LocalizedText Text(GameObject parent, string name, string template)
         {
             var text = Child<LocalizedText>(parent, name);
@@ -116,21 +101,6 @@ namespace MazeRunner.Tests
             Set(serialized, "text", template);
             Set(text, "locText", serialized);
             return text;
-        }
-
-        private static UIElement Element(string id)
-        {
-            var go = new GameObject(id);
-            go.SetActive(false);
-            var element = go.AddComponent<UIElement>();
-            Set(element, "id", id);
-            go.SetActive(true);
-            return element;
-        }
-
-        private static void Click(Component target)
-        {
-            ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
         private float Held(CommodityType type)
@@ -295,18 +265,6 @@ namespace MazeRunner.Tests
             }
         }
 
-        private static Backend StartBackend()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var server = new Backend(port, Path.Combine(Resources.Root, "Config"));
-            Task.Run(server.Run);
-            Configuration.ServerUrl = "http://127.0.0.1:" + port + "/";
-            return server;
-        }
-
         private static void AwaitAnswer(SupplyCrateService service)
         {
             for (int frame = 0; frame < 500 && service.IsAwaitingLostKeyResponse(); frame++)
@@ -319,7 +277,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void TheCratesSecretCodeAwardsItsRunnerOnceAndAWrongCodeIsRefused()
         {
-            var server = StartBackend();
+            var server = StartBackend(Path.Combine(Resources.Root, "Config"));
             try
             {
                 var service = ServiceLocator.Instance.Get<SupplyCrateService>();
@@ -346,7 +304,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void ALostCodeTheBackendKnowsGivesItsGemsOnceAndNoAnswerIsAFailure()
         {
-            var server = StartBackend();
+            var server = StartBackend(Path.Combine(Resources.Root, "Config"));
             var service = ServiceLocator.Instance.Get<SupplyCrateService>();
             var crate = Keypad(Stack(Canvas("Base")));
             Press(crate, "301947?");

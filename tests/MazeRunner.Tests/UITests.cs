@@ -18,40 +18,6 @@ namespace MazeRunner.Tests
 {
     public class UITests : TestScene
     {
-        // A prefab as the game keeps one: a tree outside the running scene, so that only its clones wake.
-        private static GameObject Prefab(string name)
-        {
-            var shelf = new GameObject("prefabs");
-            shelf.SetActive(false);
-            var prefab = new GameObject(name);
-            prefab.transform.SetParent(shelf.transform);
-            return prefab;
-        }
-
-        // A UI element of the scene or of a prefab, built from the prefab of its id when it wakes.
-        private static UIElement Element(string id, Transform parent)
-        {
-            var go = new GameObject(id);
-            go.SetActive(false);
-            go.transform.SetParent(parent);
-            var element = go.AddComponent<UIElement>();
-            Set(element, "id", id);
-            go.SetActive(true);
-            return element;
-        }
-
-        private static T Child<T>(Transform parent) where T : Component
-        {
-            var go = new GameObject(typeof(T).Name);
-            go.transform.SetParent(parent);
-            return go.AddComponent<T>();
-        }
-
-        private static void Click(Component target)
-        {
-            ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        }
-
         private static AudioAsset Sound(bool loop = false)
         {
             var asset = ScriptableObject.CreateInstance<AudioAsset>();

@@ -3,21 +3,15 @@
 // Segment, hazard and camera prefabs are made in the test and shipped to Resources as the editor would.
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
-using Boosts;
 using GameCamera;
 using MazeEngine;
-using MazeMovement;
 using MazeRuntime;
 using Objectives;
 using Player;
 using SLinq;
 using Sticky.Utils;
-using Sticky.Utils.Config;
 using Sticky.Utils.Curves;
-using Sticky.Utils.Data;
 using Sticky.Utils.Services;
-using Store;
 using UnityEngine;
 using Xunit;
 
@@ -26,27 +20,10 @@ namespace MazeRunner.Tests
     public class WorldTests : TestScene
     {
         private readonly ServiceLocator locator;
-        private readonly Transform prefabs;
 
         public WorldTests()
         {
             ServiceLocator.Instance = locator = new ServiceLocator();
-            var holder = new GameObject("prefabs");
-            holder.SetActive(false);
-            prefabs = holder.transform;
-        }
-
-        private static void Ship(string path, Object asset)
-        {
-            var loaded = (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            loaded[path + "|" + asset.GetType().FullName] = asset;
-        }
-
-        private T Prefab<T>(string name, Transform parent = null) where T : Component
-        {
-            var prefab = new GameObject(name);
-            prefab.transform.SetParent(parent ?? prefabs);
-            return prefab.AddComponent<T>();
         }
 
         private static CompoundCurve Curve(string name, params Vector3[] points)
@@ -93,18 +70,11 @@ namespace MazeRunner.Tests
 
         private HazardHandle MakeHazard(string name, float length, params SerializedObstacleData[] obstacles)
         {
-            var segment = MakeSegment(name + "Segment", Curve("main", Straight(Vector3.zero, Vector3.forward * length)));
-            segment.transform.SetParent(prefabs);
-            segment.LaneRange = new LaneRange(-1, 1);
-            Ship(segment.name, segment.gameObject);
-            var hazard = Hazard.Create();
-            hazard.name = name;
-            hazard.SerializedSegment = SerializedSegmentData.Create(segment);
+            var hazard = ShipHazard(name, length);
             foreach (var obstacle in obstacles)
             {
                 hazard.SerializedSegment.AddObstacle(obstacle);
             }
-            Ship(name, hazard);
             var handle = ScriptableObject.CreateInstance<HazardHandle>();
             handle.UpdateHazardHandleStats(hazard);
             return handle;
@@ -120,8 +90,8 @@ namespace MazeRunner.Tests
         private StageLevel Stage()
         {
             locator.TrySet(new CampSpawnService(new NoObjectives()));
-            var rocks = Prefab<CameraShakeBehaviour>("Rocks").gameObject;
-            Ship("Rocks", rocks);
+            var rocks = Prefab("Rocks");
+            rocks.AddComponent<CameraShakeBehaviour>();
             var level = ScriptableObject.CreateInstance<StageLevel>();
             Set(level, "startingHazards", new[] { MakeHazard("Start", 20f) });
             Set(level, "pools", new[] { Pool(MakeHazard("Corridor", 25f, new SerializedObstacleData(rocks, new Vector3(0, 0, 12.5f), Quaternion.identity, Vector3.one))) });
@@ -158,61 +128,10 @@ namespace MazeRunner.Tests
 
         private PlayerService player;
 
-        private GameObject RunnerPrefab()
-        {
-            var runner = Prefab<MazeView>("Runner");
-            runner.tag = "Runner";
-            var physics = runner.gameObject.AddComponent<CharacterControllerMazePhysics>();
-            var configuration = runner.gameObject.AddComponent<RunnerConfiguration>();
-            var death = runner.gameObject.AddComponent<RunnerDeath>();
-            Set(runner, "configuration", configuration);
-            Set(physics, "targetPosition", runner);
-            Set(physics, "verticalInput", runner.gameObject.AddComponent<VerticalInput>());
-            Set(physics, "horInput", runner.gameObject.AddComponent<HorizontalInput>());
-            Set(physics, "horAnalogInput", runner.gameObject.AddComponent<HorizontalAnalogInput>());
-            Set(physics, "configuration", configuration);
-            Set(physics, "view", runner);
-            Set(configuration, "graphics", runner.gameObject.AddComponent<RunnerGraphics>());
-            Set(configuration, "localEventSystem", runner.gameObject.AddComponent<LocalEventSystem>());
-            Set(death, "view", runner);
-            return runner.gameObject;
-        }
-
         private GameService RunStage(ILevel level, GameObject cameraRig)
         {
-            var events = locator.Get<GlobalEvents>();
-            var wallet = locator.Get<Wallet>();
-            var loot = new Inventory(new DataContainer());
-            loot.AddInstancedTransaction(locator.Get<Catalog>().FindTransactionByIdentfier("thomas"));
-            wallet.TakeAllFromInventory(loot);
-            var party = locator.Get<PartyService>();
-            party.AddCharacter(wallet.GetCommodityInstanceByType("thomas").First(), PartyService.Slots.Slot1);
-
-            var ragdolls = ScriptableObject.CreateInstance<RagdollCreationService>();
-            Set(ragdolls, "ragdoll", Prefab<Transform>("Ragdoll").gameObject);
-            locator.TrySet(ragdolls);
-            locator.TrySet(new CameraService(cameraRig));
-            locator.TrySet(new CompletedObjectiveService());
-            player = new PlayerService(RunnerPrefab(), party, locator.Get<CommodityGraphicLibrary>(), locator.Get<ConfigDataManager>().GetHashtableForFileName("GameSettings.json"), events);
-            locator.TrySet(player);
-            var selector = new StageSelectorService(Resources.Load<ChapterDatabase>("ChapterDatabase"), locator.Get<LocalDataManager>().GetDataPacket("perleveldata", true), null, null);
-            selector.OverrideLevel = level;
-            locator.TrySet(selector);
-            locator.TrySet(new ShieldAbility(locator.Get<GameService>(), player, locator.Get<CoroutineService>(), events, party,
-                Prefab<Transform>("ShieldEffect").gameObject, new Material(Shader.Find("Standard")), locator.Get<SwipeManager>()));
-            Ship("Effects/CoinMagnetEffect", Prefab<Transform>("CoinMagnetEffect").gameObject);
-            locator.Get<CoinMagnetAbility>();
-
-            var game = locator.Get<GameService>();
-            locator.Get<CharacterHealthInstantService>();
-            game.RegisterCommunicationChannel(new EventDispatcher("game"));
-            game.Start();
-            while (game.IsLoading)
-            {
-                FrameLoop.Step();
-            }
-            game.EnableInteraction();
-            FrameLoop.Step();
+            var game = RunLevel(level, cameraRig, new EventDispatcher("game"), "thomas");
+            player = locator.Get<PlayerService>();
             return game;
         }
 
@@ -221,7 +140,7 @@ namespace MazeRunner.Tests
         {
             var shakes = new List<float>();
             locator.Get<GlobalEvents>().Subscribe<CameraShakeEvent>(e => shakes.Add(player.PlayerGameObject.transform.position.z));
-            var game = RunStage(Stage(), Prefab<Transform>("Camera").gameObject);
+            var game = RunStage(Stage(), Prefab("Camera"));
 
             var segments = new List<Segment>();
             for (var segment = game.mazeCreator.RootSegment; segment != null; segment = segment.Exits.First().connectedSegment)
@@ -243,14 +162,15 @@ namespace MazeRunner.Tests
 
         private GameObject CameraRig()
         {
-            var rig = Prefab<CameraController>("Camera").transform;
-            Prefab<Camera>("Lens", rig);
-            var follow = Prefab<CameraFollowPlayer>("Follow", rig);
-            var gameLayer = Prefab<GameCameraLayer>("GameLayer", rig);
+            var rig = Prefab("Camera");
+            rig.AddComponent<CameraController>();
+            Child<Camera>(rig, "Lens");
+            var follow = Child<CameraFollowPlayer>(rig, "Follow");
+            var gameLayer = Child<GameCameraLayer>(rig, "GameLayer");
             Set(gameLayer, "defaultBehaviour", follow);
-            Set(gameLayer, "additiveBehaviour", Prefab<TargettedFovCameraBehaviour>("Additive", rig));
-            Prefab<CutsceneCameraLayer>("CutsceneLayer", rig);
-            return rig.gameObject;
+            Set(gameLayer, "additiveBehaviour", Child<TargettedFovCameraBehaviour>(rig, "Additive"));
+            Child<CutsceneCameraLayer>(rig, "CutsceneLayer");
+            return rig;
         }
 
         [Fact]
@@ -297,7 +217,8 @@ namespace MazeRunner.Tests
         public void AnObstacleTimedToTheRunnerActsOnceInRangeAndAgainAfterTheMazeResetsIt()
         {
             var segment = MakeSegment("Segment", Curve("main", Straight(Vector3.zero, Vector3.forward * 10f)));
-            var prefab = Prefab<CameraShakeBehaviour>("Falling rocks").gameObject;
+            var prefab = Prefab("Falling rocks");
+            prefab.AddComponent<CameraShakeBehaviour>();
             var placement = new SerializedObstacleData(prefab, new Vector3(0, 0, 5), Quaternion.identity, Vector3.one).Clone();
             placement.behaviourData.SetData("intensity", 3f);
             var obstacle = Object.Instantiate(prefab);
@@ -387,7 +308,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void ACutsceneRunsItsElementsInTimeAndEnds()
         {
-            var cutscene = Prefab<CutsceneSequence>("Cutscene_Test");
+            var cutscene = Prefab("Cutscene_Test").AddComponent<CutsceneSequence>();
             Set(cutscene, "eventElements", new[] { Cue<SecondCue>(0.5f), Cue<FirstCue>(0.2f) });
             Set(cutscene, "outroTime", 0.25f);
             var holder = new GameObject("runner").transform;
@@ -426,10 +347,10 @@ namespace MazeRunner.Tests
         {
             RunStage(Stage(), CameraRig());
             var lens = locator.Get<CameraService>().CameraInstance.GetComponentInChildren<CameraController>().currentCamera.transform;
-            var cutscene = Prefab<CutsceneSequence>("Cutscene_Camera");
-            var shot = Prefab<StaticCameraBehaviour>("Shot", cutscene.transform);
+            var cutscene = Prefab("Cutscene_Camera").AddComponent<CutsceneSequence>();
+            var shot = Child<StaticCameraBehaviour>(cutscene, "Shot");
             shot.transform.localPosition = new Vector3(0, 50, 0);
-            Set(Prefab<RunnerCutsceneCameraController>("CutsceneCamera", cutscene.transform), "behaviour", shot);
+            Set(Child<RunnerCutsceneCameraController>(cutscene, "CutsceneCamera"), "behaviour", shot);
             Set(cutscene, "eventElements", new[] { Cue<FirstCue>(1f) });
             Set(cutscene, "outroTime", 1.5f);
             var start = player.PlayerGameObject.transform.position;
