@@ -64,22 +64,25 @@ namespace UnityEngine
         {
             float near = float.NegativeInfinity;
             float far = float.PositiveInfinity;
-            float[] o = { origin.x, origin.y, origin.z }, d = { dir.x, dir.y, dir.z };
-            float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
-            for (int axis = 0; axis < 3; axis++)
-            {
-                if (d[axis] == 0f)
-                {
-                    far = o[axis] < lo[axis] || o[axis] > hi[axis] ? float.NegativeInfinity : far;
-                    continue;
-                }
-                float t1 = (lo[axis] - o[axis]) / d[axis];
-                float t2 = (hi[axis] - o[axis]) / d[axis];
-                near = Mathf.Max(near, Mathf.Min(t1, t2));
-                far = Mathf.Min(far, Mathf.Max(t1, t2));
-            }
+            Slab(origin.x, dir.x, min.x, max.x, ref near, ref far);
+            Slab(origin.y, dir.y, min.y, max.y, ref near, ref far);
+            Slab(origin.z, dir.z, min.z, max.z, ref near, ref far);
             distance = near;
             return near >= 0f && near <= far;
+        }
+
+        // Narrows the stretch of the ray inside the box to where it lies between the box's faces across one axis.
+        private static void Slab(float origin, float dir, float min, float max, ref float near, ref float far)
+        {
+            if (dir == 0f)
+            {
+                far = origin < min || origin > max ? float.NegativeInfinity : far;
+                return;
+            }
+            float t1 = (min - origin) / dir;
+            float t2 = (max - origin) / dir;
+            near = Mathf.Max(near, Mathf.Min(t1, t2));
+            far = Mathf.Min(far, Mathf.Max(t1, t2));
         }
     }
 }
