@@ -78,8 +78,11 @@ namespace MazeEngine
 				node.hazardHandle.Dispose();
 			}
 			
-			firstSegment.Dispose();
-			firstSegment = null;
+			if (firstSegment != null)
+			{
+				firstSegment.Dispose();
+				firstSegment = null;
+			}
 		}
 
 		public YieldInstruction PreLoadAsync()

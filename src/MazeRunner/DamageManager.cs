@@ -41,6 +41,21 @@ namespace MazeRunner
 			this.stateProvider = stateProvider;
 		}
 
+		// Running into an obstacle kills, at most once in the time between damage.
+		private void Start()
+		{
+			stateProvider.Collision += OnCollision;
+		}
+
+		private void OnCollision(CollisionFlags flags, Collider collider)
+		{
+			if (!hitTimer)
+			{
+				hitTimer = new Timer(MIN_TIME_BETWEEN_DAMAGE);
+				Kill(DamageReason.Collision);
+			}
+		}
+
 		public bool DealDamage(DamageReason reason, DamageType type)
 		{
 			stateProvider.SignalStumble();

@@ -1,7 +1,7 @@
 /*
  * Swaps a character for a physics ragdoll: a prefab copy is made, its bone tree is posed to match
  * the character, the skinned meshes are merged from the character, every rigidbody is launched
- * forward at 4 units per second, and the character is destroyed.
+ * forward at 4 units per second, and the character is destroyed. The service is an asset loaded from Resources.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,5 +49,10 @@ namespace MazeRunner {
                 CopyTransformTree(child, graphic.Find(child.name));
             }
         }
+    }
+
+    public class RagdollCreationServiceFactory : ResourceServiceFactory<RagdollCreationService>
+    {
+        protected override string AssetPath { get { return "RagdollCreationService"; } }
     }
 }

@@ -1,7 +1,10 @@
 /*
  * Flow action of the game: when the next living runner has been selected after a lost run
- * (CharacterSelected on the layer's channel), the game respawns with that runner.
+ * (CharacterSelected on the layer's channel), the game respawns with that runner. It does so on the
+ * next frame, as the canvas follows a link on an event, so that the Lose the selection answers is
+ * handled to its end (GameService keeps the result) before the respawn clears it.
  */
+using System.Collections;
 using Sticky.Utils;
 using Sticky.Utils.Flow;
 using Sticky.Utils.Services;
@@ -27,10 +30,17 @@ namespace MazeRunner
 		{
 			base.OnDeactivate();
 			eventDispatcher.Unsubscribe<CharacterSelected>(OnCharacterSelected);
+			ServiceLocator.Instance.Get<CoroutineService>().StopContext(this);
 		}
 
 		private void OnCharacterSelected(CharacterSelected evt)
 		{
+			ServiceLocator.Instance.Get<CoroutineService>().StartCoroutine(Respawn(), this);
+		}
+
+		private IEnumerator Respawn()
+		{
+			yield return null;
 			ServiceLocator.Instance.Get<GameService>().Respawn(true);
 		}
 	}

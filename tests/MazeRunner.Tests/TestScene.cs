@@ -35,8 +35,6 @@ namespace MazeRunner.Tests
 {
     public abstract class TestScene : IDisposable
     {
-        // What a test ships leaves Resources with it, so that the shipped data loads again for the next test.
-        private static readonly List<string> shipped = new List<string>();
         private Transform shelf;
 
         protected TestScene()
@@ -54,8 +52,9 @@ namespace MazeRunner.Tests
 
         public void Dispose()
         {
-            shipped.ForEach(key => Loaded.Remove(key));
-            shipped.Clear();
+            // What a test ships leaves Resources with it, and so do the assets loaded while it ran, which may refer to what
+            // it shipped: the shipped data loads again for the next test.
+            Loaded.Clear();
             FrameLoop.Reset();
         }
 
@@ -86,8 +85,7 @@ namespace MazeRunner.Tests
         // An asset put into Resources under its path, as the editor's build would put it there.
         protected static void Ship(string path, Object asset)
         {
-            shipped.Add(path + "|" + asset.GetType().FullName);
-            Loaded[shipped.Last()] = asset;
+            Loaded[path + "|" + asset.GetType().FullName] = asset;
         }
 
         // Where the prefabs are kept: off the running scene, so that only their clones wake.
@@ -303,6 +301,16 @@ namespace MazeRunner.Tests
             return hazard;
         }
 
+        // A box collider placed on a segment prefab (or any part), as the level editor places floors, obstacles and triggers.
+        protected static BoxCollider Box(Component segment, string name, Vector3 position, Vector3 size, bool trigger = false)
+        {
+            var box = Child<BoxCollider>(segment, name);
+            box.transform.localPosition = position;
+            box.size = size;
+            box.isTrigger = trigger;
+            return box;
+        }
+
         // A level of segments of one prefab, one after the other.
         protected class Corridor : ILevel
         {
@@ -334,6 +342,7 @@ namespace MazeRunner.Tests
         {
             var runner = Prefab("Runner");
             runner.tag = "Runner";
+            runner.layer = LayerMask.NameToLayer("Player");
             var view = runner.AddComponent<MazeView>();
             var horizontal = runner.AddComponent<HorizontalInput>();
             var vertical = runner.AddComponent<VerticalInput>();
@@ -362,9 +371,7 @@ namespace MazeRunner.Tests
             var locator = ServiceLocator.Instance;
             var events = locator.Get<GlobalEvents>();
             var party = Party(runners);
-            var ragdolls = ScriptableObject.CreateInstance<RagdollCreationService>();
-            Set(ragdolls, "ragdoll", Prefab("Ragdoll"));
-            locator.TrySet(ragdolls);
+            Prefab("Ragdoll");
             locator.TrySet(new CameraService(cameraRig));
             locator.TrySet(new CompletedObjectiveService());
             var player = new PlayerService(RunnerPrefab(), party, locator.Get<CommodityGraphicLibrary>(),

@@ -1,14 +1,18 @@
 // Stand-in for Unity's Collider, BoxCollider and SphereCollider: shape data. Physics collides only with box colliders:
 // an enabled, non-trigger BoxCollider of an active object is a solid box, axis-aligned (its rotation is not applied).
+// Triggers overlap as the axis-aligned boxes around the shapes (see CharacterController.cs).
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
+
+        // The axis-aligned box around the shape in the world.
+        internal abstract Bounds WorldBounds { get; }
     }
 
     public class BoxCollider : Collider
@@ -16,7 +20,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
-        internal Bounds WorldBounds
+        internal override Bounds WorldBounds
         {
             get
             {
@@ -38,5 +42,15 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public float radius { get; set; } = 0.5f;
+
+        internal override Bounds WorldBounds
+        {
+            get
+            {
+                var scale = transform.lossyScale;
+                float size = radius * 2f * Mathf.Max(Mathf.Abs(scale.x), Mathf.Max(Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
+                return new Bounds(transform.position, Vector3.one * size);
+            }
+        }
     }
 }
