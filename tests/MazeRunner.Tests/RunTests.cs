@@ -1,7 +1,7 @@
 // The run: the first commit's GameService starts a maze of straight segments with a floor box, shipped as Resources
-// prefabs, the PlayerService spawns a runner made like its prefab, and the tests steer it through HorizontalInput,
-// VerticalInput and the SwipeManager, hurt it through DamageManager, bring it to camp and drive score, pause, boosts
-// and pickups.
+// prefabs on which a test places coins, crates, rocks, checkpoints and camp as the level editor would, the PlayerService
+// spawns a runner made like its prefab, and the tests steer it through HorizontalInput, VerticalInput and the
+// SwipeManager and let it run into what lies ahead, and drive score, pause, boosts and pickups.
 using System.Collections.Generic;
 using System.Linq;
 using Boosts;
@@ -39,12 +39,31 @@ namespace MazeRunner.Tests
             channel.SubscribeToAll(raised.Add);
         }
 
+        private Segment stage;
+
+        // The segment prefab of the stage, with its floor; a test places its parts on it before the run starts.
+        private Segment Stage
+        {
+            get
+            {
+                if (stage == null)
+                {
+                    stage = StraightSegment("Segment", SEGMENT_LENGTH);
+                    Box(stage, "Floor", new Vector3(0f, -0.5f, SEGMENT_LENGTH * 0.5f), new Vector3(10f, 1f, SEGMENT_LENGTH));
+                }
+                return stage;
+            }
+        }
+
+        // A rock in the middle lane, which kills the runner that runs into it.
+        private void Rock(float z)
+        {
+            Box(Stage, "Rock", new Vector3(0f, 1f, z), new Vector3(1.5f, 2f, 1f));
+        }
+
         private SprintAbility StartRun(params string[] runners)
         {
-            var floor = StraightSegment("Segment", SEGMENT_LENGTH).gameObject.AddComponent<BoxCollider>();
-            floor.center = new Vector3(0f, -0.5f, SEGMENT_LENGTH * 0.5f);
-            floor.size = new Vector3(10f, 1f, SEGMENT_LENGTH);
-            game = RunLevel(new Corridor(floor.GetComponent<Segment>(), 3), Prefab("Camera"), channel, runners);
+            game = RunLevel(new Corridor(Stage, 3), Prefab("Camera"), channel, runners);
             player = locator.Get<PlayerService>();
             party = locator.Get<PartyService>();
             return locator.Get<SprintAbility>();
@@ -181,16 +200,16 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void AHitStumblesTheRunningRunnerAndAKillEndsTheRunInLose()
+        public void RunningThroughACrateBreaksItAndStumblesTheRunner()
         {
+            Box(Stage, "Crate", new Vector3(0f, 0.5f, 8f), Vector3.one).gameObject.AddComponent<Breakable>();
             var sprint = StartRun("thomas");
-            var damage = player.PlayerGameObject.GetComponent<DamageManager>();
             var physics = player.PlayerController;
-            FrameLoop.Run(5);
+            FrameLoop.Run(20);
             Assert.Equal(CharacterState.Running, physics.State);
 
-            Assert.True(damage.DealDamage(DamageReason.Collision, DamageType.Physical));
-            FrameLoop.Step();
+            FrameLoop.Run(15);
+            Assert.Equal(1, Count<CameraShakeEvent>());
             Assert.Equal(1, Count<RunnerStumbledEvent>());
             Assert.Equal(CharacterState.Stumbling, physics.State);
             Assert.Equal(0.4f, player.PlayerConfiguration.StumbleSpeedMultiplier, 3);
@@ -198,12 +217,22 @@ namespace MazeRunner.Tests
             FrameLoop.Run(100);
             Assert.Equal(CharacterState.Running, physics.State);
             Assert.Equal(1f, player.PlayerConfiguration.StumbleSpeedMultiplier);
+            Assert.True(player.CurrentCharacter.IsAlive);
+        }
 
-            damage.Kill(DamageReason.Collision);
+        [Fact]
+        public void RunningIntoARockKillsTheRunnerAndEndsTheRunInOneLose()
+        {
+            Rock(12f);
+            StartRun("thomas");
+            FrameLoop.Run(30);
+            Assert.True(player.CurrentCharacter.IsAlive);
+
+            FrameLoop.Run(20);
             Assert.False(player.CurrentCharacter.IsAlive);
             Assert.Equal(DamageReason.Collision, raised.OfType<RunnerDiedEvent>().Single().reason);
             Assert.Equal(1, Count<DeathModelSpawnedEvent>());
-            FrameLoop.Run(3);
+            FrameLoop.Run(30);
             Assert.False(player.IsSpawned);
             Assert.Equal(RunnerEndEvent.Result.LOSE, raised.OfType<RunnerEndEvent>().Single().result);
             Assert.Equal(1, Count<Lose>());
@@ -212,6 +241,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void AfterALossTheNextLivingRunnerRespawns()
         {
+            Rock(12f);
             StartRun("thomas", "brenda");
             var gameover = new StartGameoverLayerOnLoseAction();
             gameover.RegisterCommunicationChannel(channel);
@@ -221,8 +251,7 @@ namespace MazeRunner.Tests
             respawn.Activate();
             var first = player.PlayerGameObject;
 
-            player.PlayerGameObject.GetComponent<DamageManager>().Kill(DamageReason.Fall);
-            FrameLoop.Run(3);
+            FrameLoop.Run(50);
 
             Assert.Equal(1, Count<CharacterSelected>());
             Assert.Equal(1, game.Respawns);
@@ -235,17 +264,16 @@ namespace MazeRunner.Tests
         [Fact]
         public void ReachingCampWinsOnceTheRunnerIsBackOnTheGroundAndStopsIt()
         {
-            StartRun("thomas");
             Ship("Cutscene_ReachedCampTutorial", Prefab("Cutscene").AddComponent<CutsceneSequence>());
-            var camp = Make<GameEndTrigger>("Camp");
-            camp.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            Box(Stage, "Camp", new Vector3(0f, 1.5f, 5f), new Vector3(6f, 3f, 1f), true).gameObject.AddComponent<GameEndTrigger>();
+            StartRun("thomas");
 
             Press(KeyCode.UpArrow);
-            camp.SendMessage("OnTriggerEnter", player.PlayerController.Controller, SendMessageOptions.RequireReceiver);
-            FrameLoop.Step();
+            FrameLoop.Run(15);
+            Assert.True(player.PlayerGameObject.transform.position.z > 4.2f);
             Assert.True(player.PlayerGameObject.transform.position.y > 0f);
             Assert.Equal(0, Count<RunnerEndEvent>());
-            FrameLoop.Run(20);
+            FrameLoop.Run(50);
 
             Assert.Equal(2, Count<CutsceneEvent>());
             Assert.Equal(RunnerEndEvent.Result.WIN, raised.OfType<RunnerEndEvent>().Single().result);
@@ -354,6 +382,7 @@ namespace MazeRunner.Tests
         [Fact]
         public void TheShieldSavesTheRunnerFromDeathAndPutsItBackOnTheTrack()
         {
+            Rock(12f);
             StartRun("thomas");
             GiveOutfit("outfit_guard");
             var shield = locator.Get<ShieldAbility>();
@@ -364,8 +393,7 @@ namespace MazeRunner.Tests
             Assert.True(shield.AbilityActive);
             var first = player.PlayerGameObject;
 
-            first.GetComponent<DamageManager>().Kill(DamageReason.Collision);
-            FrameLoop.Run(40);
+            FrameLoop.Run(80);
 
             Assert.True(player.CurrentCharacter.IsAlive);
             Assert.Equal(0, Count<DeathModelSpawnedEvent>());
@@ -392,18 +420,42 @@ namespace MazeRunner.Tests
             Assert.Same(shield, raised.OfType<AbilityChargedEvent>().Single().Boost);
         }
 
-        private CommodityPickup Coin(Vector3 position)
+        // A coin on the stage's segment.
+        private void Coin(float x, float z)
         {
-            var coin = new GameObject("coin").AddComponent<CommodityPickup>();
+            var coin = Child<CommodityPickup>(Stage, "Coin");
             Set(coin, "commodityIdentifier", "softcurrency");
-            coin.gameObject.AddComponent<SphereCollider>();
-            coin.transform.position = position;
-            return coin;
+            coin.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            coin.transform.localPosition = new Vector3(x, 1f, z);
+        }
+
+        [Fact]
+        public void CoinsRunThroughGoIntoTheRunInventoryAndACheckpointBanksThem()
+        {
+            Coin(0f, 8f);
+            Coin(0f, 10f);
+            Coin(Lane.LANE_SIZE, 10f);
+            Box(Stage, "Checkpoint", new Vector3(0f, 1.5f, 20f), new Vector3(6f, 3f, 1f), true).gameObject.AddComponent<CheckpointTrigger>();
+            StartRun("thomas");
+            var run = locator.Get<CheckpointService>();
+            var wallet = locator.Get<Wallet>();
+            float held = wallet.GetCommodityQuantity(Commodities.SoftCurrency).Quantity;
+
+            FrameLoop.Run(45);
+            Assert.Equal(2f, run.GetCommodityQuantity(Commodities.SoftCurrency).Quantity);
+            Assert.Equal(2, Count<CommodityPickupEvent>());
+            Assert.Equal(held, wallet.GetCommodityQuantity(Commodities.SoftCurrency).Quantity);
+
+            FrameLoop.Run(30);
+            Assert.Equal(0f, run.GetCommodityQuantity(Commodities.SoftCurrency).Quantity);
+            // The two coins and the first checkpoint's reward in GameSettings.
+            Assert.Equal(held + 2f + 25f, wallet.GetCommodityQuantity(Commodities.SoftCurrency).Quantity);
         }
 
         [Fact]
         public void TheCoinMagnetPullsCoinsInAndACollectedCoinGoesIntoTheRunInventory()
         {
+            Coin(8f, 8f);
             StartRun("thomas");
             GiveOutfit("outfit_magnet");
             var magnet = locator.Get<CoinMagnetAbility>();
@@ -413,14 +465,11 @@ namespace MazeRunner.Tests
             FrameLoop.Step();
             Assert.True(magnet.AbilityActive);
 
-            var coin = Coin(player.PlayerGameObject.transform.position + Vector3.forward * 5f);
-            player.PlayerGameObject.transform.Find("MagnetCollider").SendMessage("OnTriggerEnter", coin.GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
             FrameLoop.Run(20);
 
-            Assert.True(coin.Pickedup);
             Assert.Equal(1f, locator.Get<CheckpointService>().GetCommodityQuantity(Commodities.SoftCurrency).Quantity);
             var pickup = raised.OfType<CommodityPickupEvent>().Single();
-            Assert.Same(coin, pickup.pickup);
+            Assert.True(pickup.pickup.Pickedup);
             Assert.Equal(Commodities.SoftCurrency, pickup.type);
         }
 
