@@ -1,7 +1,7 @@
 // Death, revive and game over through the first commit's own classes as the game joins them: the game state runs the
 // GameService and the lose actions, the revive screen holds the CountDownRadialTimer and the IncentivisedReviveButtonHandler,
-// and the rewarded video plays on the SDK stand-in. Canvases, the screen and a one-segment maze are made here as the editor
-// would make them.
+// and the rewarded video plays on the SDK stand-in. Canvases, the screen and a one-segment maze with a rock ahead, which
+// the runner dies on, are made here as the editor would make them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,14 +38,12 @@ namespace MazeRunner.Tests
         private FlowLayerStack StartRun(params Type[] actions)
         {
             Party("thomas");
-            locator.Get<StageSelectorService>().OverrideLevel = new Corridor(StraightSegment("Segment", 60f));
-            var runner = Prefab("Runner");
-            var view = runner.AddComponent<MazeView>();
-            Set(runner.AddComponent<RunnerConfiguration>(), "graphics", runner.AddComponent<RunnerGraphics>());
-            Set(runner.AddComponent<RunnerDeath>(), "view", view);
-            var ragdolls = ScriptableObject.CreateInstance<RagdollCreationService>();
-            Set(ragdolls, "ragdoll", Prefab("Ragdoll"));
-            locator.TrySet(ragdolls);
+            var segment = StraightSegment("Segment", 60f);
+            Box(segment, "Floor", new Vector3(0f, -0.5f, 30f), new Vector3(10f, 1f, 60f));
+            Box(segment, "Rock", new Vector3(0f, 1f, 12f), new Vector3(1.5f, 2f, 1f));
+            locator.Get<StageSelectorService>().OverrideLevel = new Corridor(segment);
+            RunnerPrefab();
+            Prefab("Ragdoll");
             Prefab("GameCamera");
             Prefab("Effects/ShieldEffect");
             Ship("Effects/Materials/Mat_ShieldCharacterMaterial", new Material(Shader.Find("Standard")));
@@ -54,6 +52,7 @@ namespace MazeRunner.Tests
             Set(stack, "baseLayer", Canvas("Base", new Node[] { State("Game", actions, typeof(GameService), typeof(Ads.RewardHandler)) }));
             game = locator.Get<GameService>();
             player = locator.Get<PlayerService>();
+            locator.Get<CharacterHealthInstantService>();
             FrameLoop.Run(3);
             while (game.IsLoading)
             {
@@ -87,12 +86,17 @@ namespace MazeRunner.Tests
                 TypeOf<CharacterSelected>(), TypeOf<ReviveTimeoutEvent>()));
         }
 
+        // The runner runs into the rock.
         private GameObject Die()
         {
             var runner = player.PlayerGameObject;
-            runner.GetComponent<DamageManager>().Kill(DamageReason.Collision);
+            var character = player.CurrentCharacter;
+            for (int i = 0; i < 60 && character.IsAlive; i++)
+            {
+                FrameLoop.Step();
+            }
             FrameLoop.Run(3);
-            Assert.False(player.CurrentCharacter.IsAlive);
+            Assert.False(character.IsAlive);
             return runner;
         }
 
@@ -140,6 +144,27 @@ namespace MazeRunner.Tests
             Assert.NotSame(dead, player.PlayerGameObject);
             Assert.True(player.CurrentCharacter.IsAlive);
             Assert.Equal(5f, locator.Get<Wallet>().GetCommodityQuantity(Commodities.HardCurrency).Quantity);
+        }
+
+        [Fact]
+        public void OneDeathGivesOneLoseThoughTheNextRunnerTakesOverAtOnceAndALayerComesAndGoes()
+        {
+            locator.Get<PartyService>().AddCharacter(Take("brenda"), PartyService.Slots.Slot2);
+            var stack = StartRun(typeof(StartGameoverLayerOnLoseAction), typeof(RespawnOnCharacterSelectedAction));
+            var heard = new List<object>();
+            stack.Peek().RootCommunicationChannel.SubscribeToAll(heard.Add);
+            var first = player.CurrentCharacter;
+
+            Die();
+            stack.PushLayer(Canvas("Pause"));
+            FrameLoop.Run(3);
+            stack.RemoveLayer(stack.Peek());
+            FrameLoop.Run(3);
+
+            Assert.Single(heard.OfType<Lose>());
+            Assert.Equal(1, game.Respawns);
+            Assert.NotSame(first, player.CurrentCharacter);
+            Assert.True(player.CurrentCharacter.IsAlive);
         }
 
         [Fact]
