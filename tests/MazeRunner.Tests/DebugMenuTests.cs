@@ -161,8 +161,8 @@ namespace MazeRunner.Tests
             NarrativeCutsceneLoader.DebugOverrideCutscene = -1;
         }
 
-        [Fact]
-        public void APlaytestRunsTheSceneHazardWithTheRunnerAtTheSpeedSetOnIt()
+        // The playtest scene on a hazard of the length, started with its button.
+        private GameService Playtest(float length, string button)
         {
             RunnerPrefab();
             Prefab("HUD");
@@ -172,18 +172,25 @@ namespace MazeRunner.Tests
             Ship("Effects/Materials/Mat_ShieldCharacterMaterial", new Material(Shader.Find("Standard")));
             var scene = new GameObject("Playtest");
             scene.SetActive(false);
-            scene.AddComponent<PlaytestRuntime>().Initialize(ShipHazard("Ramp", 300f), false);
+            scene.AddComponent<PlaytestRuntime>().Initialize(ShipHazard("Ramp", length), false);
             scene.SetActive(true);
             var game = locator.Get<GameService>();
             FrameLoop.Step();
 
-            Press("Playtest single");
+            Press(button);
             for (int i = 0; i < 600 && game.IsLoading; i++)
             {
                 FrameLoop.Step();
             }
             Assert.False(game.IsLoading);
             FrameLoop.Step();
+            return game;
+        }
+
+        [Fact]
+        public void APlaytestRunsTheSceneHazardWithTheRunnerAtTheSpeedSetOnIt()
+        {
+            var game = Playtest(300f, "Playtest single");
             var player = locator.Get<PlayerService>();
             Assert.True(player.IsSpawned);
             Assert.Equal("Ramp", game.mazeCreator.RootSegment.RuntimeHazardIdentifier);
@@ -194,6 +201,20 @@ namespace MazeRunner.Tests
             FrameLoop.Run(60);
             Assert.Equal(30f, player.PlayerConfiguration.RunningSpeed);
             Assert.InRange(player.PlayerGameObject.transform.position.z - z, 29f, 31f);
+        }
+
+        [Fact]
+        public void ValidatingAHazardRunsItsEndingLevelToTheEndAndStopsTheGame()
+        {
+            var game = Playtest(30f, "Validate hazard");
+            var stops = new List<RunnerEndEvent.Result?>();
+            game.GameStopped += stops.Add;
+            Assert.IsType<EndingLevel>(game.CurrentLevel);
+
+            FrameLoop.Run(150);
+            Assert.Single(stops);
+            Assert.False(game.IsRunning);
+            Assert.False(locator.Get<PlayerService>().IsSpawned);
         }
     }
 }
