@@ -330,19 +330,14 @@ namespace MazeRunner.Tests
         [Fact]
         public void TheWallRunBoostLetsTheRunnerRunAlongAWall()
         {
+            var area = Box(Stage, "Wall", new Vector3(2f, 1f, 15f), new Vector3(4f, 2f, 30f), true).gameObject.AddComponent<WallrunArea>();
+            Set(area, "origin", Child<Transform>(area, "from"));
+            Set(area, "destination", Child<Transform>(area, "to"));
+            area.transform.Find("from").position = new Vector3(3f, 1f, 0f);
+            area.transform.Find("to").position = new Vector3(3f, 1f, 30f);
             StartRun("thomas");
-            var area = Prefab("Wall").AddComponent<WallrunArea>();
-            var from = new GameObject("from").transform;
-            var to = new GameObject("to").transform;
-            float z = player.PlayerGameObject.transform.position.z;
-            from.position = new Vector3(3f, 1f, z);
-            to.position = new Vector3(3f, 1f, z + 30f);
-            Set(area, "origin", from);
-            Set(area, "destination", to);
-            var local = player.PlayerGameObject.GetComponent<LocalEventSystem>().Dispatcher;
             var physics = player.PlayerController;
 
-            local.Invoke(new WallrunAreaEntered(area));
             Press(KeyCode.RightArrow);
             Assert.False(physics.WallrunPhysics.Active);
 
@@ -355,7 +350,7 @@ namespace MazeRunner.Tests
             Assert.Equal(3f, player.PlayerGameObject.transform.position.x, 2);
             Assert.Equal(1f, player.PlayerGameObject.transform.position.y, 2);
 
-            local.Invoke(new WallrunAreaLeft(area));
+            FrameLoop.Run(120);
             Assert.False(physics.WallrunPhysics.Active);
         }
 
