@@ -79,6 +79,7 @@ namespace GalvaVik
             }
             stateLookup[state] = State.DONE;
             data.Set(state.ToString(), State.DONE.ToString());
+            ServiceLocator.Instance.Get<LocalDataManager>().Save();
         }
 
         public bool IsActive(TutorialState state)
@@ -95,6 +96,7 @@ namespace GalvaVik
             }
             stateLookup[state] = State.STARTED;
             data.Set(state.ToString(), State.DONE.ToString());
+            ServiceLocator.Instance.Get<LocalDataManager>().Save();
         }
     }
 

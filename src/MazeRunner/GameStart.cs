@@ -1,7 +1,8 @@
 /*
  * The main scene's root: builds the service locator before any component asks for a service, and builds the
- * services that do their work in their constructor and that nothing asks for, or that must listen from the start
- * (the timed events once the config sync has ended, as they read its schedule when built).
+ * services that do their work in their constructor and that nothing asks for (the default runners, the saved
+ * options), or that must listen from the start; those that read the config (the game and what hangs on it, the
+ * timed events) once the config sync has ended, so that they read the synced copy.
  */
 using GalvaVik;
 using Sticky.Utils.Analytics;
@@ -19,13 +20,18 @@ namespace MazeRunner
             var services = ServiceLocator.Instance = new ServiceLocator();
             services.Get<ReinitializeStoreOnErrorService>();
             services.Get<AmazonFlowStateTrackerService>();
-            services.Get<AmazonTransactionTrackerService>();
-            services.Get<GamePlayTutorialService>();
-            services.Get<CharacterHealthInstantService>();
-            services.Get<GameModeSelectorService>();
-            services.Get<TutorialAnalyticsService>();
             services.Get<Store.TransactionFailedService>();
-            services.Get<ConfigDataManager>().ServerSyncCompletedEvent += synced => services.Get<TimedEventService>();
+            services.Get<AssignDefaultWalletContentService>();
+            services.Get<Options.OptionManager>().Get<Options.AudioMode>();
+            services.Get<ConfigDataManager>().ServerSyncCompletedEvent += synced =>
+            {
+                services.Get<AmazonTransactionTrackerService>();
+                services.Get<GamePlayTutorialService>();
+                services.Get<CharacterHealthInstantService>();
+                services.Get<GameModeSelectorService>();
+                services.Get<TutorialAnalyticsService>();
+                services.Get<TimedEventService>();
+            };
         }
     }
 }

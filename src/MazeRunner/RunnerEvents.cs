@@ -1,7 +1,8 @@
 /*
  * The events of a run that the game services, objectives, audio and analytics listen to on
- * GlobalEvents: the end of a run and its result, the runner's death, slide and destruction, its
- * progress through the maze, obstacles passed or hit, the death model, the score and UI messages.
+ * GlobalEvents: the end of a run and its result (reaching camp is WIN, also named SUCCESS), the runner's
+ * death, slide and destruction, its progress through the maze, obstacles passed or hit, the death model,
+ * the score and UI messages.
  */
 using System.Collections.Generic;
 using Sticky.Utils;
@@ -16,7 +17,7 @@ namespace MazeRunner
 			NONE,
 			WIN,
 			LOSE,
-			SUCCESS
+			SUCCESS = WIN
 		}
 
 		public readonly Result result;

@@ -83,10 +83,10 @@ namespace MazeRunner.Tests
             get { return (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         }
 
-        // An asset put into Resources under its path, as the editor's build would put it there.
-        protected static void Ship(string path, Object asset)
+        // An asset put into Resources under its path, as the editor's build would put it there (for loads of the type given).
+        protected static void Ship(string path, Object asset, Type type = null)
         {
-            shipped.Add(path + "|" + asset.GetType().FullName);
+            shipped.Add(path + "|" + (type ?? asset.GetType()).FullName);
             Loaded[shipped.Last()] = asset;
         }
 
