@@ -82,10 +82,10 @@ namespace MazeRunner.Tests
             get { return (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         }
 
-        // An asset put into Resources under its path, as the editor's build would put it there.
-        protected static void Ship(string path, Object asset)
+        // An asset put into Resources under its path, as the editor's build would put it there (for loads of the type given).
+        protected static void Ship(string path, Object asset, Type type = null)
         {
-            Loaded[path + "|" + asset.GetType().FullName] = asset;
+            Loaded[path + "|" + (type ?? asset.GetType()).FullName] = asset;
         }
 
         // Where the prefabs are kept: off the running scene, so that only their clones wake.
