@@ -164,6 +164,7 @@ namespace MazeRunner.Tests
             var floor = StraightSegment("Segment", 60f).gameObject.AddComponent<BoxCollider>();
             floor.center = new Vector3(0f, -0.5f, 30f);
             floor.size = new Vector3(10f, 1f, 60f);
+            Box(floor, "Camp", new Vector3(0f, 1.5f, 12f), new Vector3(6f, 3f, 1f), true).gameObject.AddComponent<GameEndTrigger>();
             RunnerPrefab();
             Prefab("GameCamera");
             Ship("Cutscene_ReachedCampTutorial", Prefab("Cutscene").AddComponent<CutsceneSequence>());
@@ -182,11 +183,7 @@ namespace MazeRunner.Tests
             FrameLoop.Run(10);
             Assert.True(player.IsSpawned);
             Assert.True(Tutorial.IsActive(TutorialStateService.TutorialState.GameplayTutorial));
-            // The stand-in sends no trigger messages yet: the runner enters the camp's trigger as Unity would tell it.
-            var camp = Make<GameEndTrigger>("Camp");
-            camp.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-            camp.SendMessage("OnTriggerEnter", player.PlayerController.Controller, SendMessageOptions.RequireReceiver);
-            FrameLoop.Run(20);
+            FrameLoop.Run(90);
 
             Assert.True(Tutorial.IsComplete(TutorialStateService.TutorialState.GameplayTutorial));
             BaseLayer(Canvas("BaseLayer"));
