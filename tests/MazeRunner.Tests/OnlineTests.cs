@@ -20,6 +20,7 @@ using Sticky.Utils.Flow;
 using Sticky.Utils.Nodes;
 using Sticky.Utils.PELSARA;
 using Sticky.Utils.Score;
+using Sticky.Utils.Server;
 using Sticky.Utils.Services;
 using Sticky.Utils.UI;
 using Store;
@@ -48,11 +49,15 @@ namespace MazeRunner.Tests
             base.Dispose();
         }
 
-        // A start of the game: the scene gone, fresh services over what was saved.
+        // A start of the game: the scene gone, the main scene's start building fresh services over what was saved, until
+        // the timed events it builds after the config sync have had the backend's clock.
         private static void StartGame()
         {
             FrameLoop.Reset();
-            ServiceLocator.Instance = new ServiceLocator();
+            Make<GameStart>();
+            bool pinged = false;
+            ServiceLocator.Instance.Get<PingServer>().PingCompletedEvent += (ping, success, time) => pinged = true;
+            RunUntil(() => pinged);
         }
 
         private static void RunUntil(Func<bool> done)
@@ -160,6 +165,7 @@ namespace MazeRunner.Tests
 
             StartGame();
             Assert.Equal(id, ServiceLocator.Instance.Get<PELSARAUserService>().GetCachedCurrentUser().ID);
+            StartGame();
             UILibrary();
             menu = SettingsMenu(Stack(Canvas("Base")));
             RunUntil(() => Shows(menu, "logoutArea"));
