@@ -300,10 +300,16 @@ namespace MazeRunner.Tests
             }
 
             Assert.Equal("Base", stack.Peek().name);
-            Assert.False(camp.CurrentCampSite.CharacterDisplays[0].gameObject.activeSelf);
+            Assert.True(camp.CurrentCampSite.CharacterDisplays[0].gameObject.activeSelf);
             byte[] jpeg = File.ReadAllBytes(saved);
             Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpeg.Take(2));
-            Assert.Contains(log, l => l.Contains("android.net.Uri") && l.Contains("not running on Android"));
+            var chooser = AndroidJavaObject.StartedActivity;
+            Assert.Equal("android.intent.action.CHOOSER", chooser.Action);
+            var intent = (AndroidJavaObject)chooser.Extras["android.intent.extra.INTENT"];
+            Assert.Equal("android.intent.action.SEND", intent.Action);
+            Assert.Equal("image/jpeg", intent.Type);
+            Assert.Equal("file://" + saved, intent.Extras["android.intent.extra.STREAM"].ToString());
+            Assert.Contains(log, l => l.StartsWith("[AndroidJavaObject] startActivity: "));
         }
     }
 }

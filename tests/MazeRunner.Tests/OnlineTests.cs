@@ -1,7 +1,7 @@
 // Outside services as the game joins them: sign-in through Facebook and the backend stand-in
 // (stubs/Server, started here on a free port), the session across starts, rename, the leaderboard,
-// the tournament panel, rewarded videos, interstitials, the banner, the offer wall, the trailer reward, the support and
-// rate-the-app links and run tracking, on the SDK stand-ins.
+// the tournament panel, rewarded videos, interstitials, the banner, the offer wall, the trailer reward, the support link and
+// page, rate-the-app and run tracking, on the SDK stand-ins.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -555,7 +555,7 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void TheSupportPagesLinkOpensAndTheRatePopupMovesOnAfterRatingOrNever()
+        public void TheSupportPagesLinkAndCustomerSupportOpenAndTheRatePopupMovesOnAfterRatingOrNever()
         {
             UILibrary();
             var go = new GameObject("Support");
@@ -568,6 +568,15 @@ namespace MazeRunner.Tests
             FrameLoop.Step();
             Click(linkButton);
             Assert.Equal("http://support.studio.example/faq.html", Application.OpenedURL);
+
+            go = new GameObject("CustomerSupport");
+            go.SetActive(false);
+            var supportButton = Element("Button");
+            Set(go.AddComponent<UIElementButtonCustomerSupport>(), "button", supportButton);
+            go.SetActive(true);
+            Click(supportButton);
+            Assert.StartsWith("http://support.studio.example/landing_page.html?os=LinuxPlayer&", Application.OpenedURL);
+            Assert.EndsWith("&device=" + WWW.EscapeURL(System.Environment.MachineName + " - " + System.Runtime.InteropServices.RuntimeInformation.OSDescription), Application.OpenedURL);
 
             go = new GameObject("Rate");
             var rate = go.AddComponent<RateThisApp>();

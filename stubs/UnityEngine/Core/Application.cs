@@ -31,7 +31,7 @@ namespace UnityEngine
 
         public static string temporaryCachePath
         {
-            get { return Path.Combine(Path.GetTempPath()); }
+            get { return Path.GetTempPath().TrimEnd(Path.DirectorySeparatorChar); }
         }
 
         public static bool isPlaying
