@@ -1,5 +1,5 @@
 // UI and audio building blocks, through the first-commit components that use them: buttons and
-// their flow events, world anchors, dimmers, the UI and effect sounds and the chapter list.
+// their flow events, world anchors, dimmers, the UI and effect sounds, the chapter list and the loading hints.
 using System.Collections.Generic;
 using System.Linq;
 using GalvaVik;
@@ -228,6 +228,30 @@ namespace MazeRunner.Tests
             Click(tiles.GetChild(1).GetComponent<UIElementPrefab>().Get<ChapterTile>().GetComponentInChildren<StickyButton>());
             Assert.Equal("chapter_2", chapters.CurrentChapter.identifier);
             Assert.True(toGame);
+        }
+
+        [Fact]
+        public void TheHintCarouselShowsAShippedHintAndAnotherOneFiveSecondsLater()
+        {
+            ServiceLocator.Instance = new ServiceLocator();
+            var hint = Child<LocalizedText>(Shelf, "Hint");
+            hint.gameObject.AddComponent<UIElementTransformSetting>();
+            hint.gameObject.AddComponent<UIElementTextAlignmentSetting>();
+            ServiceLocator.Instance.TrySet(new UIElementBuilderService(new[] { hint.gameObject.AddComponent<UIElementPrefab>() }));
+            var go = new GameObject("Hints");
+            go.SetActive(false);
+            var carousel = go.AddComponent<HintCarousel>();
+            Set(carousel, "hintElement", "Hint");
+            go.SetActive(true);
+            FrameLoop.Run(20);
+            var first = carousel.GetComponentInChildren<LocalizedText>().text;
+            Assert.StartsWith("Swipe ", first);
+
+            FrameLoop.Run(1, 5f);
+            FrameLoop.Run(30);
+            var second = Assert.Single(carousel.GetComponentsInChildren<LocalizedText>()).text;
+            Assert.StartsWith("Swipe ", second);
+            Assert.NotEqual(first, second);
         }
     }
 }
