@@ -2,11 +2,14 @@
  * Stands in for the game's backend (PELSARA API and web service): listens on 127.0.0.1 on the port
  * given first on the command line, keeps everything it is sent in memory and answers from it.
  *   dotnet run --project stubs/Server -- <port> [config folder, default ../../src/Resources/Config beside this file]
+ *                                              [folder of sheets, default ../../src/Resources/Localization]
  * Paths are relative to http://127.0.0.1:<port>/. GET parameters go in the query string, POST and PUT
  * bodies are JSON objects. Answers are { "data": ... } or { "error": { type, code, message } } with the
  * HTTP status, as PELSARAApiResponse<T> reads them.
  *   GET  ping                                         data: server time, Unix seconds (double)
  *   GET  config/{fileName}                            the config file's JSON as it is, 404 if absent
+ *   GET  localization/{locale}/{sheet}.json           the sheet's JSON as it is from the locale's folder of the
+ *                                                     sheets folder, 404 if absent
  *   POST players {type, data: token}                  signs in (creates or finds the player):
  *                                                     data: {player: {id, name, picture}, session_id}
  *   GET  players/me             (header X-Session)    data: the session's player
@@ -44,6 +47,7 @@ namespace MazeRunner.Server
 
         readonly HttpListener listener = new HttpListener();
         readonly string configFolder;
+        readonly string localizationFolder;
         readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
         readonly Dictionary<string, Player> playersByToken = new Dictionary<string, Player>();
         readonly Dictionary<string, Player> sessions = new Dictionary<string, Player>();
@@ -54,16 +58,18 @@ namespace MazeRunner.Server
         static void Main(string[] args)
         {
             string folder = Path.GetFullPath(args.Length > 1 ? args[1] : Path.Combine(Path.GetDirectoryName(SourcePath()), "../../src/Resources/Config"));
-            var backend = new Backend(int.Parse(args[0]), folder);
-            Console.WriteLine("Backend stand-in on http://127.0.0.1:" + args[0] + "/, config from " + folder);
+            string sheets = Path.GetFullPath(args.Length > 2 ? args[2] : Path.Combine(Path.GetDirectoryName(SourcePath()), "../../src/Resources/Localization"));
+            var backend = new Backend(int.Parse(args[0]), folder, sheets);
+            Console.WriteLine("Backend stand-in on http://127.0.0.1:" + args[0] + "/, config from " + folder + ", sheets from " + sheets);
             backend.Run();
         }
 
         static string SourcePath([CallerFilePath] string path = null) => path;
 
-        public Backend(int port, string configFolder)
+        public Backend(int port, string configFolder, string localizationFolder)
         {
             this.configFolder = configFolder;
+            this.localizationFolder = localizationFolder;
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
         }
@@ -111,6 +117,9 @@ namespace MazeRunner.Server
                 case ["config", var fileName]:
                     string file = Path.Combine(configFolder, Path.GetFileName(fileName));
                     return File.Exists(file) ? (200, File.ReadAllText(file)) : Fail(404, "not_found", "No config file " + fileName);
+                case ["localization", var locale, var sheet]:
+                    string sheetFile = Path.Combine(localizationFolder, Path.GetFileName(locale), Path.GetFileName(sheet));
+                    return File.Exists(sheetFile) ? (200, File.ReadAllText(sheetFile)) : Fail(404, "not_found", "No sheet " + locale + "/" + sheet);
                 case ["players"] when method == "POST":
                     string token = (string)body["type"] + ":" + (string)body["data"];
                     if (!playersByToken.TryGetValue(token, out Player player))

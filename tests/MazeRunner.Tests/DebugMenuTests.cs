@@ -1,8 +1,12 @@
 // The debug menu and playtest tools: DebugMenuStarterAction opening the DebugMenuLayer, the IMGUI pages of
 // the debug menu pressed through the IMGUI stand-in, and the PlaytestRuntime of the playtest scene.
 // Assets the editor would hold (canvases, databases, hazards, prefabs) are made here and shipped to Resources.
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using MazeEngine;
 using Objectives;
 using Player;
@@ -116,7 +120,7 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void TheLocalizationPageSwitchesTheLanguageAndRevertsToTheSystemOne()
+        public void TheLocalizationPageSwitchesTheLanguageRevertsToTheSystemOneAndDownloadsTheSheets()
         {
             var localization = locator.Get<LocalizationService>();
             var dutch = localization.CurrentIndex.locales.Single(l => l.language == Sticky.GameLocalizer.Language.Dutch);
@@ -128,6 +132,26 @@ namespace MazeRunner.Tests
 
             Press("Revert to default (" + system.language + " (" + system.country + "))");
             Assert.Equal("Colour", new LocalizedStringItem("game", "outfitstore_color_button").Value);
+
+            string sheets = Path.Combine(Path.GetTempPath(), "mazerunner-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(sheets, system.Name));
+            File.WriteAllText(Path.Combine(sheets, system.Name, "game.json"), "{\"outfitstore_color_button\": \"Color\"}");
+            var server = StartBackend(".", sheets);
+            try
+            {
+                Press("Download from Game Localizer");
+                var clock = Stopwatch.StartNew();
+                while (new LocalizedStringItem("game", "outfitstore_color_button").Value != "Color" && clock.Elapsed.TotalSeconds < 10)
+                {
+                    FrameLoop.Step();
+                    Thread.Sleep(1);
+                }
+                Assert.Equal("Color", new LocalizedStringItem("game", "outfitstore_color_button").Value);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
 
         [Fact]

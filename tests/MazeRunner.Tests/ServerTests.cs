@@ -20,7 +20,7 @@ namespace MazeRunner.Tests
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            var server = new Backend(port, ".");
+            var server = new Backend(port, ".", ".");
             _ = Task.Run(server.Run);
             var http = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + port + "/") };
 

@@ -146,14 +146,15 @@ namespace MazeRunner.Tests
             ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
-        // The backend stand-in on a free port, serving the config files of the folder, and the game pointed at it.
-        protected static Backend StartBackend(string configFolder)
+        // The backend stand-in on a free port, serving the config files of the folder and the localization sheets of the
+        // other (the shipped ones unless given), and the game pointed at it.
+        protected static Backend StartBackend(string configFolder, string localizationFolder = null)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            var server = new Backend(port, configFolder);
+            var server = new Backend(port, configFolder, localizationFolder ?? Path.Combine(Resources.Root, "Localization"));
             _ = Task.Run(server.Run);
             Configuration.ServerUrl = "http://127.0.0.1:" + port + "/";
             return server;
