@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using MazeRunner.Host;
 using Sticky.Utils.Dailies;
+using Sticky.Utils.Flow;
 using Sticky.Utils.Services;
 using UnityEngine;
 using Xunit;
@@ -20,14 +21,16 @@ namespace MazeRunner.Tests
             var log = new List<string>();
             Application.LogCallback record = (text, trace, type) => log.Add(text);
             Application.logMessageReceived += record;
+            FlowLayerStack stack;
             string server = Configuration.ServerUrl;
             Configuration.ServerUrl = "http://127.0.0.1:9/";
             try
             {
                 ServiceLocator.Instance = new ServiceLocator();
-                MainScene.Load();
+                Ship("BaseLayer", Canvas("BaseLayer"));
+                stack = MainScene.Load();
                 var clock = Stopwatch.StartNew();
-                while (!log.Contains("[FlowLayerStack] 'fl' is null!") && clock.ElapsedMilliseconds < 10000)
+                while (stack.Peek()?.name != "BaseLayer" && clock.ElapsedMilliseconds < 10000)
                 {
                     FrameLoop.Step();
                     Thread.Sleep(2);
@@ -42,7 +45,7 @@ namespace MazeRunner.Tests
             int complete = log.FindIndex(l => l.EndsWith("Initialization complete!"));
             Assert.Contains(log, l => l.StartsWith("[ConfigDataManager] Sync of GameSettings.json failed, the shipped copy stays"));
             Assert.InRange(synced, 0, complete);
-            Assert.True(complete < log.IndexOf("[FlowLayerStack] 'fl' is null!"), "BaseLayer is pushed after the sync");
+            Assert.Equal("BaseLayer", stack.Peek().name);
             var built = (IDictionary)typeof(ServiceLocator).GetField("services", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ServiceLocator.Instance);
             Assert.True(built.Contains(typeof(TimedEventService)), "the start builds the timed events when the sync ends");
         }
