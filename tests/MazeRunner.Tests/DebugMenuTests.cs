@@ -175,7 +175,6 @@ namespace MazeRunner.Tests
         [Fact]
         public void TheNarrativeCutscenePageQueuesTheChosenCutsceneForTheNextScreen()
         {
-            Ship("NarrativeCutscenes", new TextAsset("{\"cutscenes\":[{\"chapter\":1,\"stage\":1,\"narratives\":[]},{\"chapter\":1,\"stage\":2,\"narratives\":[]}]}"));
             Page<DebugMenuNarrativeCutsceneTestingGUIAction>();
 
             Press("Play");

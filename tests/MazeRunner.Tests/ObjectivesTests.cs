@@ -293,7 +293,7 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void TheLastStageOfAChapterUnlocksTheNextChapterAndEndsItsObjectives()
+        public void TheLastStageOfAChapterUnlocksTheNextChapterNamedOnTheUnlockSlideAndEndsItsObjectives()
         {
             var chapters = Get<ChapterService>();
             var next = chapters.GetChapter(1);
@@ -311,6 +311,23 @@ namespace MazeRunner.Tests
             Assert.False(next.isLocked);
             Assert.Equal("1 unlock_chapter_2", Assert.Single(Get<LastCompletedStageUnlocksService>().Unlocks).ToString());
             Assert.Equal(1f, ((StageProgressionObjectiveScheduler)service.CurrentScheduler).PercentComplete);
+
+            // The unlock slide, as the result screen holds it, names what was unlocked.
+            var go = new GameObject("Unlock");
+            go.SetActive(false);
+            var slide = go.AddComponent<MazeRunner.ResultScreen.StageUnlockDisplay>();
+            Set(slide, "startOnEnable", true);
+            Set(slide, "showPreviousUnlock", true);
+            Set(slide, "rewardImage", Child<UnityEngine.UI.Image>(go));
+            var name = Child<LocalizedText>(go);
+            Set(slide, "rewardDescription", name);
+            Set(slide, "multiplierText", Child<LocalizedText>(go));
+            foreach (var unlock in new[] { "defaultUnlockObject", "outfitUnlockObject", "slotUnlockObject" })
+            {
+                Set(slide, unlock, Child<Transform>(go, unlock).gameObject);
+            }
+            go.SetActive(true);
+            Assert.Equal("Chapter 2", name.text);
 
             chapters.CurrentChapter = next;
             Assert.Equal(new[] { 2000f, 40f, 120f }, service.CurrentObjectives.Select(o => o.TotalValue));
