@@ -95,6 +95,20 @@ namespace MazeRunner.Tests
             Assert.True(done);
         }
 
+        [Fact]
+        public void AnAnimationPrefabPlayerPlaysItsInstantiatedPrefabsClipToTheEndThenRemovesIt()
+        {
+            var prefab = Child<Animation>(Shelf, "Flash");
+            prefab.clip = new AnimationClip { name = "flash", length = 1f };
+            var player = Make<CoroutineAnimationPrefabPlayer>();
+            Set(player, "prefab", prefab.gameObject);
+            player.Run();
+            FrameLoop.Run(30);
+            Assert.True(player.GetComponentInChildren<Animation>(true).IsPlaying("flash"));
+            FrameLoop.Run(35);
+            Assert.Equal(0, player.transform.childCount);
+        }
+
         private static IEnumerator Await(YieldInstruction instruction, System.Action then)
         {
             yield return instruction;

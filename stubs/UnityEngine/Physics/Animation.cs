@@ -12,7 +12,8 @@ namespace UnityEngine
 
     public class Animation : Behaviour, IEnumerable
     {
-        readonly List<AnimationState> states = new List<AnimationState>();
+        // Not readonly: the clips are serialized with their states, so that Instantiate copies them to the clone.
+        List<AnimationState> states = new List<AnimationState>();
         readonly List<(AnimationState state, float fade)> queued = new List<(AnimationState, float)>();
         AnimationClip defaultClip;
 
