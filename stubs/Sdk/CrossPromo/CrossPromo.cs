@@ -1,6 +1,6 @@
 /*
- * The cross-promotion widget, showing the studio's other games while its object is active: Pause
- * hides it, Resume shows it again.
+ * Stand-in for the cross-promotion SDK's widget: no other games are fetched or shown; the widget is
+ * shown while its object is active. Pause hides it, Resume shows it again.
  */
 using UnityEngine;
 
