@@ -1,7 +1,7 @@
 // Outside services as the game joins them: sign-in through Facebook and the backend stand-in
 // (stubs/Server, started here on a free port), the session across starts, rename, the leaderboard,
-// the tournament panel, rewarded videos, interstitials, the banner, the offer wall, the trailer reward, the support and
-// rate-the-app links and run tracking, on the SDK stand-ins.
+// the tournament panel, rewarded videos, interstitials, the banner, the offer wall, the trailer reward, the support link and
+// page, rate-the-app and run tracking, on the SDK stand-ins.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -20,6 +20,7 @@ using Sticky.Utils.Flow;
 using Sticky.Utils.Nodes;
 using Sticky.Utils.PELSARA;
 using Sticky.Utils.Score;
+using Sticky.Utils.Server;
 using Sticky.Utils.Services;
 using Sticky.Utils.UI;
 using Store;
@@ -48,11 +49,15 @@ namespace MazeRunner.Tests
             base.Dispose();
         }
 
-        // A start of the game: the scene gone, fresh services over what was saved.
+        // A start of the game: the scene gone, the main scene's start building fresh services over what was saved, until
+        // the timed events it builds after the config sync have had the backend's clock.
         private static void StartGame()
         {
             FrameLoop.Reset();
-            ServiceLocator.Instance = new ServiceLocator();
+            Make<GameStart>();
+            bool pinged = false;
+            ServiceLocator.Instance.Get<PingServer>().PingCompletedEvent += (ping, success, time) => pinged = true;
+            RunUntil(() => pinged);
         }
 
         private static void RunUntil(Func<bool> done)
@@ -160,6 +165,7 @@ namespace MazeRunner.Tests
 
             StartGame();
             Assert.Equal(id, ServiceLocator.Instance.Get<PELSARAUserService>().GetCachedCurrentUser().ID);
+            StartGame();
             UILibrary();
             menu = SettingsMenu(Stack(Canvas("Base")));
             RunUntil(() => Shows(menu, "logoutArea"));
@@ -549,7 +555,7 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void TheSupportPagesLinkOpensAndTheRatePopupMovesOnAfterRatingOrNever()
+        public void TheSupportPagesLinkAndCustomerSupportOpenAndTheRatePopupMovesOnAfterRatingOrNever()
         {
             UILibrary();
             var go = new GameObject("Support");
@@ -562,6 +568,15 @@ namespace MazeRunner.Tests
             FrameLoop.Step();
             Click(linkButton);
             Assert.Equal("http://support.studio.example/faq.html", Application.OpenedURL);
+
+            go = new GameObject("CustomerSupport");
+            go.SetActive(false);
+            var supportButton = Element("Button");
+            Set(go.AddComponent<UIElementButtonCustomerSupport>(), "button", supportButton);
+            go.SetActive(true);
+            Click(supportButton);
+            Assert.StartsWith("http://support.studio.example/landing_page.html?os=LinuxPlayer&", Application.OpenedURL);
+            Assert.EndsWith("&device=" + WWW.EscapeURL(System.Environment.MachineName + " - " + System.Runtime.InteropServices.RuntimeInformation.OSDescription), Application.OpenedURL);
 
             go = new GameObject("Rate");
             var rate = go.AddComponent<RateThisApp>();

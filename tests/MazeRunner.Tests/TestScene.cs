@@ -82,10 +82,10 @@ namespace MazeRunner.Tests
             get { return (Dictionary<string, Object>)typeof(Resources).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         }
 
-        // An asset put into Resources under its path, as the editor's build would put it there (for loads of the type given).
-        protected static void Ship(string path, Object asset, Type type = null)
+        // An asset put into Resources under its path, as the editor's build would put it there.
+        protected static void Ship(string path, Object asset)
         {
-            Loaded[path + "|" + (type ?? asset.GetType()).FullName] = asset;
+            Loaded[path + "|" + asset.GetType().FullName] = asset;
         }
 
         // Where the prefabs are kept: off the running scene, so that only their clones wake.
@@ -144,14 +144,15 @@ namespace MazeRunner.Tests
             ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
-        // The backend stand-in on a free port, serving the config files of the folder, and the game pointed at it.
-        protected static Backend StartBackend(string configFolder)
+        // The backend stand-in on a free port, serving the config files of the folder and the localization sheets of the
+        // other (the shipped ones unless given), and the game pointed at it.
+        protected static Backend StartBackend(string configFolder, string localizationFolder = null)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            var server = new Backend(port, configFolder);
+            var server = new Backend(port, configFolder, localizationFolder ?? Path.Combine(Resources.Root, "Localization"));
             _ = Task.Run(server.Run);
             Configuration.ServerUrl = "http://127.0.0.1:" + port + "/";
             return server;
