@@ -1,7 +1,7 @@
 // The party screens and buying runners, and outfit crafting and colours, through the first commit's screens: the
 // party's slots, the runner overview with its runner, outfit and buy tiles, the main menu's runner buttons and the
-// crafting table with its part costs and colour swatches. The UI element library and the screens' fields are made
-// here as the editor's prefabs would hold them.
+// crafting table with its part costs and colour swatches, and the popups a shortfall there opens. The UI element
+// library and the screens' fields are made here as the editor's prefabs would hold them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +29,7 @@ namespace MazeRunner.Tests
 
         public PartyTests()
         {
-            ServiceLocator.Instance = new ServiceLocator();
+            Make<GameStart>();
             UILibrary();
             ServiceLocator.Instance.Get<AssignDefaultWalletContentService>();
             wallet = ServiceLocator.Instance.Get<Wallet>();
@@ -89,8 +89,8 @@ namespace MazeRunner.Tests
             ServiceLocator.Instance.Get<CampSiteService>().Start();
         }
 
-        // The UI element library: a commodity tile, a colour swatch, a button, a part cost, the buy button and the
-        // outfit's ability panel.
+        // The UI element library: a commodity tile, a colour swatch, a button, a part cost, the buy button, a store offer
+        // and the outfit's ability panel.
         private void UILibrary()
         {
             foreach (var id in new[] { "Tile", "Swatch" })
@@ -121,6 +121,17 @@ namespace MazeRunner.Tests
             var price = Child<UIElement>(buy, "Cost");
             Set(price, "id", "Cost");
             Set(buy, "commodityQuantityField", price);
+            cost.gameObject.AddComponent<UIElementTransformSetting>();
+            var offer = Prefab("Offer").AddComponent<CurrencyStoreTransactionUI>();
+            var pay = Child<TransactionButton>(offer, "buy");
+            Set(pay, "button", pay.gameObject.AddComponent<StickyButton>());
+            var payPrice = Child<UIElement>(pay, "Cost");
+            Set(payPrice, "id", "Cost");
+            Set(pay, "commodityQuantityField", payPrice);
+            Set(offer, "button", pay);
+            Set(offer, "icon", Child<Image>(offer, "icon"));
+            Set(offer, "benefit", Text(offer, "benefit"));
+            Set(offer, "highlight", Child<Transform>(offer, "highlight").gameObject);
             var info = Prefab("Info").AddComponent<OutfitInfo>();
             Set(info, "abilityIcon", Child<Image>(info, "icon"));
             foreach (var text in new[] { "abilityName", "abilityDescription", "activationDescription" })
@@ -447,6 +458,80 @@ namespace MazeRunner.Tests
             FrameLoop.Step();
             Assert.True(Field<GameObject>(table, "enableOnLocked").activeSelf);
             Assert.Equal("Stage 3", Field<LocalizedText>(table, "lockedAtStageText").text);
+        }
+
+        // The popups a shortfall opens, as the editor ships their canvases: a state showing the popup, closed by a retry or
+        // a close.
+        private void ShortfallPopups()
+        {
+            var popup = Prefab("NotEnoughCurrency");
+            var store = Child<CurrencyStoreUI>(popup, "store");
+            Set(store, "containerRoot", store.transform);
+            Set(store, "backButtonElement", Element("Button", store));
+            Set(store, "transactionUIPrefab", "Offer");
+            Set(store, "dimCanvas", Canvas("Dim"));
+            var screen = popup.AddComponent<PopRunner.PopupNotEnoughCurrency>();
+            Set(screen, "currencyStoreUI", store);
+            Set(screen, "missingCurrencyField", Text(popup.transform, "missing", "{value}"));
+            Set(screen, "missingCurrencyIcon", Child<Image>(popup, "icon"));
+            var buyout = Prefab("Buyout").AddComponent<BuyoutWithGemsScreen>();
+            Set(buyout, "commodityDisplayPrefab", "Cost");
+            Set(buyout, "commodityArea", Child<Transform>(buyout, "area"));
+            Set(buyout, "buyButton", Element("BuyButton", buyout));
+            Set(buyout, "transactionIcon", Child<Image>(buyout, "icon"));
+            Ship("PopupNotEnoughCurrency", Closing("PopupNotEnoughCurrency", Showing(State("NotEnoughCurrency"), "NotEnoughCurrency"), TypeOf<PopupRetry>(), TypeOf<Close>()));
+            Ship("BuyoutWithGemsScreen", Closing("BuyoutWithGemsScreen", Showing(State("Buyout"), "Buyout"), TypeOf<PopupRetry>(), TypeOf<Close>()));
+        }
+
+        [Fact]
+        public void GemsFallingShortOpenThePopupSellingThemAndPartsFallingShortTheBuyOutThatLetsTheCraftingThrough()
+        {
+            ShortfallPopups();
+            wallet.AddCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 120f - Held("hardcurrency")));
+            wallet.AddCommodityQuantity(new CommodityQuantity(new CommodityType("part_common_1"), 1));
+            wallet.AddCommodityQuantity(new CommodityQuantity(new CommodityType("part_common_2"), 2));
+            overview.SetRenderFromCharacter(null);
+            overview.CurrentSlot = PartyService.Slots.Slot2;
+            var stack = Stack(Canvas("Camp"));
+            var screen = Overview(stack);
+            Click(Field<UIElement>(screen, "buybutton").Get<WalletTransactionButton>().Button);
+            FrameLoop.Run(3);
+
+            Assert.Equal("PopupNotEnoughCurrency", stack.Peek().name);
+            var popup = UnityEngine.Object.FindObjectOfType<PopRunner.PopupNotEnoughCurrency>();
+            Assert.Equal("130", Field<LocalizedText>(popup, "missingCurrencyField").text);
+            var offers = popup.GetComponentsInChildren<CurrencyStoreTransactionUI>();
+            Assert.Equal(new[] { "50", "300" }, offers.Select(o => Field<LocalizedText>(o, "benefit").text));
+            Assert.Equal(new[] { false, true }, offers.Select(o => Field<GameObject>(o, "highlight").activeSelf));
+            // The in-app offer is left unpaid, which no popup helps.
+            Click(Field<TransactionButton>(offers[1], "button").Button);
+            FrameLoop.Run(3);
+            Assert.Equal("PopupNotEnoughCurrency", stack.Peek().name);
+            Click(Field<UIElement>(popup.GetComponentInChildren<CurrencyStoreUI>(), "backButtonElement").Get<StickyButton>());
+            FrameLoop.Run(3);
+            Assert.Equal("Camp", stack.Peek().name);
+
+            var table = Crafting(stack);
+            Click(Field<UIElement>(table, "craftButton").Get<StickyButton>());
+            FrameLoop.Run(3);
+            Assert.Equal("BuyoutWithGemsScreen", stack.Peek().name);
+            var buyout = UnityEngine.Object.FindObjectOfType<BuyoutWithGemsScreen>().GetComponentInChildren<WalletTransactionButton>();
+            Assert.Equal("8", buyout.GetComponentInChildren<ProgressionCommodityQuantityField>().GetComponentInChildren<LocalizedText>().text);
+            Click(buyout.Button);
+            FrameLoop.Run(3);
+            Assert.Equal("Camp", stack.Peek().name);
+            Click(Field<UIElement>(table, "craftButton").Get<StickyButton>());
+            FrameLoop.Run(3);
+
+            Assert.Equal(120f - 2 * 4, Held("hardcurrency"));
+            Assert.Single(wallet.GetCommodityInstanceByType("outfit_runner"));
+            Assert.Equal("Crafted", stack.Peek().name);
+            // Nor does any help a locked outfit's missing unlock.
+            Press(Tile(table, "outfitButtonArea", "Guard"));
+            FrameLoop.Step();
+            Click(Field<UIElement>(table, "craftButton").Get<StickyButton>());
+            FrameLoop.Run(3);
+            Assert.Equal("Crafted", stack.Peek().name);
         }
     }
 }

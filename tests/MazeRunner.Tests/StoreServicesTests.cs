@@ -1,13 +1,11 @@
-// The store's services as the first commit's screens use them: falling short and the popup that sells the
-// shortfall, buying the shortfall out with gems, an in-app purchase the billing stand-in leaves unpaid, the
-// supply crate's keypad codes (the lost-code check against the backend stand-in), the daily gift and the
+// The store's services as the first commit's screens use them: an in-app purchase the billing stand-in leaves
+// unpaid, the supply crate's keypad codes (the lost-code check against the backend stand-in), the daily gift and the
 // revive's rising price.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ErrorHandling;
-using PopRunner;
 using Sticky.Utils;
 using Sticky.Utils.Flow;
 using Sticky.Utils.Services;
@@ -62,13 +60,6 @@ namespace MazeRunner.Tests
 
             var buy = UIPrefab("wallettransaction");
             TransactionButton(buy.AddComponent<WalletTransactionButton>());
-
-            var row = UIPrefab("currencystoretransaction");
-            var ui = row.AddComponent<CurrencyStoreTransactionUI>();
-            Set(ui, "button", TransactionButton(Child<TransactionButton>(row, "buy")));
-            Set(ui, "icon", Child<Image>(row, "icon"));
-            Set(ui, "benefit", Child<LocalizedText>(row, "benefit"));
-            Set(ui, "highlight", Node(row, "highlight"));
         }
 
         private static T TransactionButton<T>(T button) where T : TransactionButton
@@ -94,85 +85,9 @@ namespace MazeRunner.Tests
             return child;
         }
 
-        private static LocalizedText Text(GameObject parent, string name, string template)
-        {
-            var text = Child<LocalizedText>(parent, name);
-            var serialized = new SerializedString();
-            Set(serialized, "text", template);
-            Set(text, "locText", serialized);
-            return text;
-        }
-
         private float Held(CommodityType type)
         {
             return wallet.GetCommodityQuantity(type).Quantity;
-        }
-
-        private static CommodityType Type(string identifier)
-        {
-            return new CommodityType(identifier);
-        }
-
-        [Fact]
-        public void AShortfallIsKeptAndThePopupSellsItHighlightingTheSmallestOfferThatCoversIt()
-        {
-            var brenda = catalog.FindTransactionByIdentfier("brenda");
-            wallet.AttemptBuyNewInstance(brenda, delegate { });
-            Assert.Same(brenda, failures.LastFailedEvent.Transaction);
-
-            var popup = new GameObject("PopupNotEnoughCurrency");
-            popup.SetActive(false);
-            var store = Child<CurrencyStoreUI>(popup, "store");
-            Set(store, "containerRoot", store.transform);
-            Set(store, "backButtonElement", Element("button"));
-            Set(store, "transactionUIPrefab", "currencystoretransaction");
-            var screen = popup.AddComponent<PopupNotEnoughCurrency>();
-            Set(screen, "currencyStoreUI", store);
-            var missing = Text(popup, "missing", "{value}");
-            Set(screen, "missingCurrencyField", missing);
-            Set(screen, "missingCurrencyIcon", Child<Image>(popup, "icon"));
-            popup.SetActive(true);
-            FrameLoop.Run(2);
-
-            Assert.Equal(250f.ToString("N0"), missing.text);
-            var rows = store.GetComponentsInChildren<CurrencyStoreTransactionUI>();
-            Assert.Equal(new[] { "50", "300" }, rows.Select(r => r.GetComponentsInChildren<LocalizedText>().First(t => t.name == "benefit").text));
-            Assert.Equal(new[] { false, true }, rows.Select(r => r.transform.Find("highlight").gameObject.activeSelf));
-        }
-
-        [Fact]
-        public void TheShortfallIsBoughtOutWithGemsAtItsConvertedPriceAndTheScreenAsksForARetry()
-        {
-            wallet.AddCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 30f));
-            wallet.AddCommodityQuantity(new CommodityQuantity(Type("part_common_1"), 1f));
-            var outfit = catalog.FindTransactionByIdentfier("outfit_runner");
-            wallet.AttemptBuyNewInstance(outfit, delegate { });
-
-            var go = new GameObject("BuyoutWithGemsScreen");
-            go.SetActive(false);
-            var screen = go.AddComponent<BuyoutWithGemsScreen>();
-            var area = Node(go, "area").transform;
-            Set(screen, "commodityDisplayPrefab", "commodityquantity");
-            Set(screen, "commodityArea", area);
-            var buyButton = Element("wallettransaction");
-            Set(screen, "buyButton", buyButton);
-            Set(screen, "transactionIcon", Child<Image>(go, "icon"));
-            var channel = new EventDispatcher("layer");
-            PopupRetry retry = null;
-            channel.Subscribe<PopupRetry>(e => retry = e);
-            screen.RegisterCommunicationChannel(channel);
-            go.SetActive(true);
-            FrameLoop.Run(2);
-
-            var shown = area.GetComponentsInChildren<CommodityQuantityField>().Select(f => f.GetComponentsInChildren<LocalizedText>().Select(t => t.text));
-            Assert.Equal(new[] { new[] { "2", "Cloth" }, new[] { "2", "Leather" } }, shown);
-            Click(buyButton.GetComponentInChildren<StickyButton>());
-
-            Assert.NotNull(retry);
-            Assert.Equal(30f - (2 * 4 + 2 * 4), Held(Commodities.HardCurrency));
-            TransactionResult again = null;
-            wallet.AttemptBuyNewInstance(outfit, (i, t, r) => again = r);
-            Assert.False(again.HasErrors);
         }
 
         // A billing that confirms what it is asked to sell, as the platform's would for a paying player.
