@@ -8,6 +8,7 @@ using Sticky.Utils;
 using Sticky.Utils.Config;
 using Sticky.Utils.Services;
 using Sticky.Utils.Services.Internal;
+using Store;
 using UnityEngine;
 
 namespace Boosts
@@ -50,6 +51,18 @@ namespace Boosts
 			}
 
 			boost.Activate();
+		}
+
+		public void ActivateAbilities(Character character)
+		{
+			var abilities = new List<CommodityType>(character.GetAbilities());
+			foreach (var type in typeof(OutfitAbilityBoost).Assembly.GetTypes())
+			{
+				if (type.IsSubclassOf(typeof(OutfitAbilityBoost)) && !type.IsAbstract && abilities.Contains(((OutfitAbilityBoost)this.locator.Get(type)).AbilityCommodity))
+				{
+					this.ActivateBoost(type);
+				}
+			}
 		}
 
 		public bool IsBoostActive<T>() where T : IBoost

@@ -2,11 +2,13 @@
  * Owns the runner in play, a service. Spawning makes a new runner from the runner prefab on a
  * segment, dressed in the graphics of its character and configured with the game settings, in place
  * of any runner still standing; it runs as the party's selected runner unless the spawn keeps the
- * current one (a respawn after the shield saved it) or a cutscene blocks switching runners. Cutscenes
- * can also take the runner out of play for a while.
+ * current one (a respawn after the shield saved it) or a cutscene blocks switching runners, and the
+ * abilities of its outfit are switched on through the boost service. Cutscenes can also take the
+ * runner out of play for a while.
  */
 using System.Collections;
 using System.Collections.Generic;
+using Boosts;
 using MazeMovement;
 using MazeRunner;
 using MazeRuntime;
@@ -70,6 +72,7 @@ namespace Player
 			PlayerController = PlayerGameObject.GetComponent<CharacterControllerMazePhysics>();
 			PlayerMazeView = PlayerGameObject.GetComponent<MazeView>();
 			PlayerConfiguration.Configure(segment, graphicLibrary.InstantiateGraphicsForCharacter(CurrentCharacter), settings, CurrentCharacter);
+			ServiceLocator.Instance.Get<BoostControllerService>().ActivateAbilities(CurrentCharacter);
 
 			globalEvents.Invoke(new RunnerSpawnedEvent(PlayerGameObject));
 			globalEvents.Invoke(new RunnerBeginEvent());

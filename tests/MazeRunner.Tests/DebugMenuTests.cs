@@ -167,9 +167,7 @@ namespace MazeRunner.Tests
             RunnerPrefab();
             Prefab("HUD");
             Prefab("GameCamera");
-            Prefab("Effects/ShieldEffect");
-            Prefab("Effects/CoinMagnetEffect");
-            Ship("Effects/Materials/Mat_ShieldCharacterMaterial", new Material(Shader.Find("Standard")));
+            AbilityEffects();
             var scene = new GameObject("Playtest");
             scene.SetActive(false);
             scene.AddComponent<PlaytestRuntime>().Initialize(ShipHazard("Ramp", 300f), false);

@@ -220,6 +220,7 @@ namespace MazeRunner.Tests
             Set(configuration, "graphics", runner.gameObject.AddComponent<RunnerGraphics>());
 
             ServiceLocator.Instance.TrySet(new CameraService(new GameObject("Camera")));
+            AbilityEffects();
             ServiceLocator.Instance.TrySet(new PlayerService(runner.gameObject, party, Get<CommodityGraphicLibrary>(),
                 Get<ConfigDataManager>().GetHashtableForFileName("GameSettings.json"), events));
             Get<StageSelectorService>().OverrideLevel = new Corridor(segment);
@@ -239,7 +240,6 @@ namespace MazeRunner.Tests
             var sprint = StartRun(party);
             var objective = Tracked("SprintDistanceObjective", 2);
             var coin = new CommodityPickupEvent(null, Commodities.SoftCurrency);
-            Get<BoostControllerService>().ActivateBoost<SprintAbility>();
 
             events.Invoke(coin);
             Assert.Equal(0f, objective.Progress);

@@ -47,8 +47,7 @@ namespace MazeRunner.Tests
             Set(ragdolls, "ragdoll", Prefab("Ragdoll"));
             locator.TrySet(ragdolls);
             Prefab("GameCamera");
-            Prefab("Effects/ShieldEffect");
-            Ship("Effects/Materials/Mat_ShieldCharacterMaterial", new Material(Shader.Find("Standard")));
+            AbilityEffects();
 
             var stack = Make<FlowLayerStack>();
             Set(stack, "baseLayer", Canvas("Base", new Node[] { State("Game", actions, typeof(GameService), typeof(Ads.RewardHandler)) }));

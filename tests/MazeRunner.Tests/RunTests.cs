@@ -41,6 +41,11 @@ namespace MazeRunner.Tests
 
         private SprintAbility StartRun(params string[] runners)
         {
+            return StartRun(Party(runners));
+        }
+
+        private SprintAbility StartRun(PartyService runners)
+        {
             var floor = StraightSegment("Segment", SEGMENT_LENGTH).gameObject.AddComponent<BoxCollider>();
             floor.center = new Vector3(0f, -0.5f, SEGMENT_LENGTH * 0.5f);
             floor.size = new Vector3(10f, 1f, SEGMENT_LENGTH);
@@ -294,9 +299,12 @@ namespace MazeRunner.Tests
             FrameLoop.Run(60);
             Assert.True(player.PlayerGameObject.transform.position.z > z + 5f);
         }
-        private void GiveOutfit(string outfit)
+        // Thomas in the outfit, before the run.
+        private PartyService Dressed(string outfit)
         {
-            party.CurrentSelection.AssignOutfit(Take(outfit));
+            var runners = Party("thomas");
+            runners.CurrentSelection.AssignOutfit(Take(outfit));
+            return runners;
         }
 
         [Fact]
@@ -332,13 +340,12 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void SprintSpeedsTheRunnerUpOnATapAndRunsDownItsStamina()
+        public void ASprintOutfitSpeedsTheRunnerUpOnATapRunningDownItsStaminaWhichThenRecharges()
         {
-            var sprint = StartRun("thomas");
+            var sprint = StartRun(Dressed("outfit_runner"));
             FrameLoop.Run(30);
             float speed = player.PlayerConfiguration.RunningAndSprintSpeed;
 
-            locator.Get<BoostControllerService>().ActivateBoost<SprintAbility>();
             Press(KeyCode.Space);
             Assert.True(sprint.AbilityActive);
             Assert.True(player.PlayerConfiguration.RunningAndSprintSpeed > speed);
@@ -347,17 +354,18 @@ namespace MazeRunner.Tests
             FrameLoop.Run(10);
             Assert.True(sprint.ChargeAmount < charge);
 
-            FrameLoop.Run(120);
+            FrameLoop.Run(60);
             Assert.False(sprint.AbilityActive);
+            charge = sprint.ChargeAmount;
+            FrameLoop.Run(30);
+            Assert.True(sprint.ChargeAmount > charge);
         }
 
         [Fact]
         public void TheShieldSavesTheRunnerFromDeathAndPutsItBackOnTheTrack()
         {
-            StartRun("thomas");
-            GiveOutfit("outfit_guard");
+            StartRun(Dressed("outfit_guard"));
             var shield = locator.Get<ShieldAbility>();
-            locator.Get<BoostControllerService>().ActivateBoost<ShieldAbility>();
             shield.SetChargeForCharacter(player.CurrentCharacter, 1f);
             shield.StartAbilityWithEvent();
             FrameLoop.Step();
@@ -378,10 +386,8 @@ namespace MazeRunner.Tests
         [Fact]
         public void TheShieldChargesWhileNotActiveAndTellsWhenItIsFull()
         {
-            StartRun("thomas");
-            GiveOutfit("outfit_guard");
+            StartRun(Dressed("outfit_guard"));
             var shield = locator.Get<ShieldAbility>();
-            locator.Get<BoostControllerService>().ActivateBoost<ShieldAbility>();
             shield.SetChargeForCharacter(player.CurrentCharacter, 0.99f);
 
             FrameLoop.Run(30);
@@ -404,10 +410,8 @@ namespace MazeRunner.Tests
         [Fact]
         public void TheCoinMagnetPullsCoinsInAndACollectedCoinGoesIntoTheRunInventory()
         {
-            StartRun("thomas");
-            GiveOutfit("outfit_magnet");
+            StartRun(Dressed("outfit_magnet"));
             var magnet = locator.Get<CoinMagnetAbility>();
-            locator.Get<BoostControllerService>().ActivateBoost<CoinMagnetAbility>();
             magnet.SetChargeForCharacter(player.CurrentCharacter, 1f);
             magnet.StartAbilityWithEvent();
             FrameLoop.Step();

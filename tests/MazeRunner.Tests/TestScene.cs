@@ -355,13 +355,20 @@ namespace MazeRunner.Tests
             return runner;
         }
 
-        // A run of the runners on the level as the game state starts it, with the camera rig and what the runners'
+        // The outfit abilities' effects in Resources, as the game ships them: a runner's spawn builds every ability.
+        protected void AbilityEffects()
+        {
+            Prefab("Effects/ShieldEffect");
+            Prefab("Effects/CoinMagnetEffect");
+            Ship("Effects/Materials/Mat_ShieldCharacterMaterial", new Material(Shader.Find("Standard")));
+        }
+
+        // A run of the party on the level as the game state starts it, with the camera rig and what the runners'
         // deaths and outfits use; the game speaks on the channel.
-        protected GameService RunLevel(ILevel level, GameObject cameraRig, EventDispatcher channel, params string[] runners)
+        protected GameService RunLevel(ILevel level, GameObject cameraRig, EventDispatcher channel, PartyService party)
         {
             var locator = ServiceLocator.Instance;
             var events = locator.Get<GlobalEvents>();
-            var party = Party(runners);
             var ragdolls = ScriptableObject.CreateInstance<RagdollCreationService>();
             Set(ragdolls, "ragdoll", Prefab("Ragdoll"));
             locator.TrySet(ragdolls);
@@ -374,10 +381,7 @@ namespace MazeRunner.Tests
                 locator.Get<LocalDataManager>().GetDataPacket("perleveldata", true), null, null);
             selector.OverrideLevel = level;
             locator.TrySet(selector);
-            locator.TrySet(new ShieldAbility(locator.Get<GameService>(), player, locator.Get<CoroutineService>(), events, party,
-                Prefab("ShieldEffect"), new Material(Shader.Find("Standard")), locator.Get<SwipeManager>()));
-            Prefab("Effects/CoinMagnetEffect");
-            locator.Get<CoinMagnetAbility>();
+            AbilityEffects();
 
             var game = locator.Get<GameService>();
             locator.Get<CharacterHealthInstantService>();

@@ -130,7 +130,7 @@ namespace MazeRunner.Tests
 
         private GameService RunStage(ILevel level, GameObject cameraRig)
         {
-            var game = RunLevel(level, cameraRig, new EventDispatcher("game"), "thomas");
+            var game = RunLevel(level, cameraRig, new EventDispatcher("game"), Party("thomas"));
             player = locator.Get<PlayerService>();
             return game;
         }
