@@ -77,6 +77,7 @@ namespace Pickups
         public GameObject SpawnPickup(RarityMetaData rarity)
         {
             GameObject pickup = GameObject.Instantiate(colorPickupPrefab) as GameObject;
+            pickup.GetComponent<ColorPickup>().SetTransaction(colorPickup);
 
             Reset();
 

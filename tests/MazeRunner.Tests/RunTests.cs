@@ -1,7 +1,7 @@
 // The run: the first commit's GameService starts a maze of straight segments with a floor box, shipped as Resources
 // prefabs, the PlayerService spawns a runner made like its prefab, and the tests steer it through HorizontalInput,
-// VerticalInput and the SwipeManager, hurt it through DamageManager, bring it to camp and drive score, pause, boosts
-// and pickups.
+// VerticalInput and the SwipeManager, hurt it through DamageManager, bring it through checkpoints to camp and drive
+// score, pause, boosts and pickups.
 using System.Collections.Generic;
 using System.Linq;
 using Boosts;
@@ -443,6 +443,36 @@ namespace MazeRunner.Tests
 
             locator.Get<BoostControllerService>().ActivateBoost<SoftCurrencyDoublerBoost>();
             Assert.StartsWith("Pickup_DoubleSoftCurrency", selector.GetSpecialPickup(typeof(SoftCurrencyPickupController)).name);
+        }
+
+        // The trigger messages are sent by hand too, until the engine stand-in sends them as the runner runs through.
+        private static T Ahead<T>(T thing, float distance, Collider runner) where T : Component
+        {
+            thing.transform.position = runner.transform.position + Vector3.forward * distance;
+            FrameLoop.Run(Mathf.CeilToInt(distance * 4f));
+            thing.SendMessage("OnTriggerEnter", runner, SendMessageOptions.DontRequireReceiver);
+            return thing;
+        }
+
+        [Fact]
+        public void AColourPickedUpOnTheRunIsBankedOnceAtTheNextCheckpoint()
+        {
+            StartRun("thomas");
+            Prefab("Pickup_Color").AddComponent<ColorPickup>().gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            var runner = player.PlayerController.Controller;
+            var wallet = locator.Get<Wallet>();
+
+            Ahead(locator.Get<PickupSelectorService>().GetSpecialPickup(typeof(ColorPickupController), 0, true).transform, 3f, runner);
+            Assert.Empty(wallet.GetCommodityInstanceByType("color_red"));
+            for (int i = 0; i < 2; i++)
+            {
+                var checkpoint = new GameObject("Checkpoint").AddComponent<BoxCollider>();
+                checkpoint.isTrigger = true;
+                checkpoint.size = new Vector3(10f, 4f, 1f);
+                Ahead(checkpoint.gameObject.AddComponent<CheckpointTrigger>(), 3f, runner);
+            }
+
+            Assert.Single(wallet.GetCommodityInstanceByType("color_red"));
         }
     }
 }

@@ -334,6 +334,7 @@ namespace MazeRunner.Tests
         {
             var runner = Prefab("Runner");
             runner.tag = "Runner";
+            runner.layer = LayerMask.NameToLayer("Player");
             var view = runner.AddComponent<MazeView>();
             var horizontal = runner.AddComponent<HorizontalInput>();
             var vertical = runner.AddComponent<VerticalInput>();
