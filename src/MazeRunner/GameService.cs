@@ -92,6 +92,11 @@ namespace MazeRunner
                 coroutineService.StartCoroutine( UpdateRoutine(), this );
 
                 themeGraphicsService.StartNewEnvironmentSystemFromLevel(level as StageLevel);
+
+                if (level.IntroCutscene != null)
+                {
+                    Sticky.Utils.Services.ServiceLocator.Instance.Get<CutsceneRunnerService>().RunCutscene(level.IntroCutscene, playerService.PlayerGameObject.transform);
+                }
 			
 				Sticky.Utils.Services.ServiceLocator.Instance.Get<PauseService>().RemovePauseTimeModifier(this);
 				Sticky.Utils.Services.ServiceLocator.Instance.Get<GlobalEvents>().Subscribe<RunnerEndEvent>(OnRunnerEndEvent);

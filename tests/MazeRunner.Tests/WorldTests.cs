@@ -336,6 +336,23 @@ namespace MazeRunner.Tests
             Assert.True(instance == null);
         }
 
+        [Fact]
+        public void AStageWithAnIntroCutscenePlaysItWhenTheRunStarts()
+        {
+            var level = Stage();
+            var intro = Prefab("Intro").AddComponent<CutsceneSequence>();
+            Set(intro, "eventElements", new[] { Cue<FirstCue>(0.5f) });
+            Set(level, "introCutscene", intro);
+            var cues = new List<FirstCue>();
+            locator.Get<GlobalEvents>().Subscribe<FirstCue>(cues.Add);
+
+            RunStage(level, CameraRig());
+            Assert.True(locator.Get<CutsceneRunnerService>().IsCutsceneRunning("Intro"));
+            FrameLoop.Run(40);
+            Assert.Single(cues);
+            Assert.False(locator.Get<CutsceneRunnerService>().IsAnyCutsceneRunning());
+        }
+
         private static IEnumerator Await(YieldInstruction instruction, System.Action then)
         {
             yield return instruction;
