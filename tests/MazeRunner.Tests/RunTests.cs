@@ -63,6 +63,11 @@ namespace MazeRunner.Tests
 
         private SprintAbility StartRun(params string[] runners)
         {
+            return StartRun(Party(runners));
+        }
+
+        private SprintAbility StartRun(PartyService runners)
+        {
             game = RunLevel(new Corridor(Stage, 3), Prefab("Camera"), channel, runners);
             player = locator.Get<PlayerService>();
             party = locator.Get<PartyService>();
@@ -322,9 +327,12 @@ namespace MazeRunner.Tests
             FrameLoop.Run(60);
             Assert.True(player.PlayerGameObject.transform.position.z > z + 5f);
         }
-        private void GiveOutfit(string outfit)
+        // Thomas in the outfit, before the run.
+        private PartyService Dressed(string outfit)
         {
-            party.CurrentSelection.AssignOutfit(Take(outfit));
+            var runners = Party("thomas");
+            runners.CurrentSelection.AssignOutfit(Take(outfit));
+            return runners;
         }
 
         [Fact]
@@ -355,13 +363,12 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void SprintSpeedsTheRunnerUpOnATapAndRunsDownItsStamina()
+        public void ASprintOutfitSpeedsTheRunnerUpOnATapRunningDownItsStaminaWhichThenRecharges()
         {
-            var sprint = StartRun("thomas");
+            var sprint = StartRun(Dressed("outfit_runner"));
             FrameLoop.Run(30);
             float speed = player.PlayerConfiguration.RunningAndSprintSpeed;
 
-            locator.Get<BoostControllerService>().ActivateBoost<SprintAbility>();
             Press(KeyCode.Space);
             Assert.True(sprint.AbilityActive);
             Assert.True(player.PlayerConfiguration.RunningAndSprintSpeed > speed);
@@ -370,18 +377,19 @@ namespace MazeRunner.Tests
             FrameLoop.Run(10);
             Assert.True(sprint.ChargeAmount < charge);
 
-            FrameLoop.Run(120);
+            FrameLoop.Run(60);
             Assert.False(sprint.AbilityActive);
+            charge = sprint.ChargeAmount;
+            FrameLoop.Run(30);
+            Assert.True(sprint.ChargeAmount > charge);
         }
 
         [Fact]
         public void TheShieldSavesTheRunnerFromDeathAndPutsItBackOnTheTrack()
         {
             Rock(12f);
-            StartRun("thomas");
-            GiveOutfit("outfit_guard");
+            StartRun(Dressed("outfit_guard"));
             var shield = locator.Get<ShieldAbility>();
-            locator.Get<BoostControllerService>().ActivateBoost<ShieldAbility>();
             shield.SetChargeForCharacter(player.CurrentCharacter, 1f);
             shield.StartAbilityWithEvent();
             FrameLoop.Step();
@@ -401,10 +409,8 @@ namespace MazeRunner.Tests
         [Fact]
         public void TheShieldChargesWhileNotActiveAndTellsWhenItIsFull()
         {
-            StartRun("thomas");
-            GiveOutfit("outfit_guard");
+            StartRun(Dressed("outfit_guard"));
             var shield = locator.Get<ShieldAbility>();
-            locator.Get<BoostControllerService>().ActivateBoost<ShieldAbility>();
             shield.SetChargeForCharacter(player.CurrentCharacter, 0.99f);
 
             FrameLoop.Run(30);
@@ -451,10 +457,8 @@ namespace MazeRunner.Tests
         public void TheCoinMagnetPullsCoinsInAndACollectedCoinGoesIntoTheRunInventory()
         {
             Coin(8f, 8f);
-            StartRun("thomas");
-            GiveOutfit("outfit_magnet");
+            StartRun(Dressed("outfit_magnet"));
             var magnet = locator.Get<CoinMagnetAbility>();
-            locator.Get<BoostControllerService>().ActivateBoost<CoinMagnetAbility>();
             magnet.SetChargeForCharacter(player.CurrentCharacter, 1f);
             magnet.StartAbilityWithEvent();
             FrameLoop.Step();
@@ -483,6 +487,36 @@ namespace MazeRunner.Tests
 
             locator.Get<BoostControllerService>().ActivateBoost<SoftCurrencyDoublerBoost>();
             Assert.StartsWith("Pickup_DoubleSoftCurrency", selector.GetSpecialPickup(typeof(SoftCurrencyPickupController)).name);
+        }
+
+        // The trigger messages are sent by hand too, until the engine stand-in sends them as the runner runs through.
+        private static T Ahead<T>(T thing, float distance, Collider runner) where T : Component
+        {
+            thing.transform.position = runner.transform.position + Vector3.forward * distance;
+            FrameLoop.Run(Mathf.CeilToInt(distance * 4f));
+            thing.SendMessage("OnTriggerEnter", runner, SendMessageOptions.DontRequireReceiver);
+            return thing;
+        }
+
+        [Fact]
+        public void AColourPickedUpOnTheRunIsBankedOnceAtTheNextCheckpoint()
+        {
+            StartRun("thomas");
+            Prefab("Pickup_Color").AddComponent<ColorPickup>().gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            var runner = player.PlayerController.Controller;
+            var wallet = locator.Get<Wallet>();
+
+            Ahead(locator.Get<PickupSelectorService>().GetSpecialPickup(typeof(ColorPickupController), 0, true).transform, 3f, runner);
+            Assert.Empty(wallet.GetCommodityInstanceByType("color_red"));
+            for (int i = 0; i < 2; i++)
+            {
+                var checkpoint = new GameObject("Checkpoint").AddComponent<BoxCollider>();
+                checkpoint.isTrigger = true;
+                checkpoint.size = new Vector3(10f, 4f, 1f);
+                Ahead(checkpoint.gameObject.AddComponent<CheckpointTrigger>(), 3f, runner);
+            }
+
+            Assert.Single(wallet.GetCommodityInstanceByType("color_red"));
         }
     }
 }

@@ -168,6 +168,7 @@ namespace MazeRunner.Tests
             floor.size = new Vector3(10f, 1f, 60f);
             Box(floor, "Camp", new Vector3(0f, 1.5f, 12f), new Vector3(6f, 3f, 1f), true).gameObject.AddComponent<GameEndTrigger>();
             RunnerPrefab();
+            AbilityEffects();
             Prefab("GameCamera");
             Ship("Cutscene_ReachedCampTutorial", Prefab("Cutscene").AddComponent<CutsceneSequence>());
             var run = Prefab("MainMenu").AddComponent<ButtonEventSender>();

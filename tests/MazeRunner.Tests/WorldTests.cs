@@ -130,7 +130,7 @@ namespace MazeRunner.Tests
 
         private GameService RunStage(ILevel level, GameObject cameraRig)
         {
-            var game = RunLevel(level, cameraRig, new EventDispatcher("game"), "thomas");
+            var game = RunLevel(level, cameraRig, new EventDispatcher("game"), Party("thomas"));
             player = locator.Get<PlayerService>();
             return game;
         }
@@ -334,6 +334,23 @@ namespace MazeRunner.Tests
             Assert.True(instance != null);
             FrameLoop.Run(20);
             Assert.True(instance == null);
+        }
+
+        [Fact]
+        public void AStageWithAnIntroCutscenePlaysItWhenTheRunStarts()
+        {
+            var level = Stage();
+            var intro = Prefab("Intro").AddComponent<CutsceneSequence>();
+            Set(intro, "eventElements", new[] { Cue<FirstCue>(0.5f) });
+            Set(level, "introCutscene", intro);
+            var cues = new List<FirstCue>();
+            locator.Get<GlobalEvents>().Subscribe<FirstCue>(cues.Add);
+
+            RunStage(level, CameraRig());
+            Assert.True(locator.Get<CutsceneRunnerService>().IsCutsceneRunning("Intro"));
+            FrameLoop.Run(40);
+            Assert.Single(cues);
+            Assert.False(locator.Get<CutsceneRunnerService>().IsAnyCutsceneRunning());
         }
 
         private static IEnumerator Await(YieldInstruction instruction, System.Action then)
