@@ -3,8 +3,9 @@
  * services and config and shows the button only when the revive cost is between 1 and
  * maxReviveCostForFreeRevive and a rewarded ad is available. A click dims input, hides the screen,
  * disarms the countdown, registers with GameOverResolutionService to hold back game over, and
- * plays the video. The result either resurrects the whole party or unregisters and restarts the
- * countdown. The channel and layer stack must be registered before a video result arrives.
+ * plays the video. The result either raises the next revive's cost and resurrects the whole party,
+ * or unregisters and restarts the countdown. The channel and layer stack must be registered before a
+ * video result arrives.
  */
 using UnityEngine;
 using System.Collections;
@@ -125,6 +126,7 @@ namespace MazeRunner
             if (success)
             {
                 button.Get<StickyButton>(null).SetInteractive(false);
+                ServiceLocator.Instance.Get<ReviveTransactionService>().IncrementCost();
 
                 // Resurrect is called on every party member. This handler stays registered on
                 // success, so RequestGameOver keeps returning false.

@@ -1,7 +1,8 @@
 // Death, revive and game over through the first commit's own classes as the game joins them: the game state runs the
-// GameService and the lose actions, the revive screen holds the CountDownRadialTimer and the IncentivisedReviveButtonHandler,
-// and the rewarded video plays on the SDK stand-in. Canvases, the screen and a one-segment maze are made here as the editor
-// would make them.
+// GameService and the lose actions, the revive screen holds the CountDownRadialTimer, the IncentivisedReviveButtonHandler
+// and the PaidReviveButtonHandler's pay button, and the rewarded video plays on the SDK stand-in. Canvases, the screen and
+// a one-segment maze are made here as the editor would make them. The runner is killed through DamageManager.Kill until
+// running into an obstacle kills it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,7 +51,10 @@ namespace MazeRunner.Tests
             AbilityEffects();
 
             var stack = Make<FlowLayerStack>();
-            Set(stack, "baseLayer", Canvas("Base", new Node[] { State("Game", actions, typeof(GameService), typeof(Ads.RewardHandler)) }));
+            // A revived or next runner plays on in a game state entered anew, its actions active again.
+            var state = State("Game", actions, typeof(GameService), typeof(Ads.RewardHandler));
+            var next = State("Game", actions, typeof(GameService), typeof(Ads.RewardHandler));
+            Set(stack, "baseLayer", Canvas("Base", new Node[] { state, next }, On<CharacterSelected>(state, next), On<CharacterSelected>(next, state)));
             game = locator.Get<GameService>();
             player = locator.Get<PlayerService>();
             FrameLoop.Run(3);
@@ -70,7 +74,17 @@ namespace MazeRunner.Tests
             var button = new GameObject("Button");
             button.transform.SetParent(library.transform);
             button.AddComponent<StickyButton>();
-            locator.TrySet(new UIElementBuilderService(new[] { button.AddComponent<UIElementPrefab>() }));
+            var cost = new GameObject("Cost");
+            cost.transform.SetParent(library.transform);
+            cost.AddComponent<CommodityQuantityField>();
+            var pay = new GameObject("PayButton");
+            pay.transform.SetParent(library.transform);
+            var transaction = pay.AddComponent<WalletTransactionButton>();
+            Set(transaction, "button", pay.AddComponent<StickyButton>());
+            var price = Child<UIElement>(pay, "Cost");
+            Set(price, "id", "Cost");
+            Set(transaction, "commodityQuantityField", price);
+            locator.TrySet(new UIElementBuilderService(new[] { button, cost, pay }.Select(p => p.AddComponent<UIElementPrefab>()).ToArray()));
 
             var screen = Prefab("ReviveScreen");
             screen.AddComponent<CanvasGroup>();
@@ -82,6 +96,9 @@ namespace MazeRunner.Tests
             Set(element, "id", "Button");
             Set(video, "button", element);
             Set(video, "dimCanvas", Canvas("Dim"));
+            var payElement = Child<UIElement>(screen, "Pay");
+            Set(payElement, "id", "PayButton");
+            Set(screen.AddComponent<PaidReviveButtonHandler>(), "button", payElement);
             Ship("ReviveLayer", Closing("ReviveLayer", Showing(State("Revive", null, typeof(GalvaVik.GameOverResolutionService)), "ReviveScreen"),
                 TypeOf<CharacterSelected>(), TypeOf<ReviveTimeoutEvent>()));
         }
@@ -125,7 +142,7 @@ namespace MazeRunner.Tests
             Ship("AdReward", Canvas("AdReward"));
             var dead = Die();
 
-            Object.FindObjectsOfType<StickyButton>().Single(b => b.gameObject.activeInHierarchy && b.interactable).onClick.Invoke();
+            Object.FindObjectsOfType<StickyButton>().Single(b => b.gameObject.activeInHierarchy && b.interactable && b.GetComponent<WalletTransactionButton>() == null).onClick.Invoke();
             FrameLoop.Run(3);
             Assert.Equal("AdReward", stack.Peek().name);
             FrameLoop.Run(6 * 60);
@@ -139,6 +156,37 @@ namespace MazeRunner.Tests
             Assert.NotSame(dead, player.PlayerGameObject);
             Assert.True(player.CurrentCharacter.IsAlive);
             Assert.Equal(5f, locator.Get<Wallet>().GetCommodityQuantity(Commodities.HardCurrency).Quantity);
+        }
+
+        private static void Pay()
+        {
+            Click(Object.FindObjectsOfType<WalletTransactionButton>().Single(b => b.gameObject.activeInHierarchy).Button);
+            FrameLoop.Run(5);
+        }
+
+        [Fact]
+        public void PayingGemsOnTheReviveScreenRespawnsTheRunnerAliveAndRaisesTheNextCostWhichTooFewGemsCannotPay()
+        {
+            var stack = StartRun(typeof(StartReviveLayerOnLoseAction), typeof(RespawnOnCharacterSelectedAction));
+            ReviveLayer();
+            var wallet = locator.Get<Wallet>();
+            wallet.SetCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 2f));
+
+            Die();
+            Pay();
+            Assert.Equal("Base", stack.Peek().name);
+            Assert.Equal(1, game.Respawns);
+            Assert.True(player.CurrentCharacter.IsAlive);
+            Assert.Equal(1f, wallet.GetCommodityQuantity(Commodities.HardCurrency).Quantity);
+
+            Die();
+            Pay();
+            Assert.Equal("ReviveLayer", stack.Peek().name);
+            Assert.Equal(1f, wallet.GetCommodityQuantity(Commodities.HardCurrency).Quantity);
+            FrameLoop.Run(5 * 60);
+            Assert.Equal("Base", stack.Peek().name);
+            Assert.Equal(1, game.Respawns);
+            Assert.False(player.IsSpawned);
         }
 
         [Fact]
