@@ -2,7 +2,8 @@
  * Flow action of the game: when the next living runner has been selected after a lost run
  * (CharacterSelected on the layer's channel), the game respawns with that runner. It does so on the
  * next frame, as the canvas follows a link on an event, so that the Lose the selection answers is
- * handled to its end (GameService keeps the result) before the respawn clears it.
+ * handled to its end (GameService keeps the result) before the respawn clears it. The respawn goes on
+ * when the same link leaves the action's state.
  */
 using System.Collections;
 using Sticky.Utils;
@@ -30,7 +31,6 @@ namespace MazeRunner
 		{
 			base.OnDeactivate();
 			eventDispatcher.Unsubscribe<CharacterSelected>(OnCharacterSelected);
-			ServiceLocator.Instance.Get<CoroutineService>().StopContext(this);
 		}
 
 		private void OnCharacterSelected(CharacterSelected evt)
