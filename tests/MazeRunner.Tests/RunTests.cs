@@ -489,12 +489,11 @@ namespace MazeRunner.Tests
             Assert.StartsWith("Pickup_DoubleSoftCurrency", selector.GetSpecialPickup(typeof(SoftCurrencyPickupController)).name);
         }
 
-        // The trigger messages are sent by hand too, until the engine stand-in sends them as the runner runs through.
+        // The thing put on the track ahead of the runner, which then runs through it.
         private static T Ahead<T>(T thing, float distance, Collider runner) where T : Component
         {
             thing.transform.position = runner.transform.position + Vector3.forward * distance;
             FrameLoop.Run(Mathf.CeilToInt(distance * 4f));
-            thing.SendMessage("OnTriggerEnter", runner, SendMessageOptions.DontRequireReceiver);
             return thing;
         }
 
