@@ -56,9 +56,9 @@ namespace Boosts
 		public void ActivateAbilities(Character character)
 		{
 			var abilities = new List<CommodityType>(character.GetAbilities());
-			foreach (var type in typeof(OutfitAbilityBoost).Assembly.GetTypes())
+			foreach (var type in AbilityTypes)
 			{
-				if (type.IsSubclassOf(typeof(OutfitAbilityBoost)) && !type.IsAbstract && abilities.Contains(((OutfitAbilityBoost)this.locator.Get(type)).AbilityCommodity))
+				if (abilities.Contains(((OutfitAbilityBoost)this.locator.Get(type)).AbilityCommodity))
 				{
 					this.ActivateBoost(type);
 				}
@@ -140,6 +140,10 @@ namespace Boosts
 
 			this.activeBoosts.Clear();
 		}
+
+		// The outfit abilities, found once rather than at every spawn.
+		private static readonly Type[] AbilityTypes = Array.FindAll(typeof(OutfitAbilityBoost).Assembly.GetTypes(),
+			type => type.IsSubclassOf(typeof(OutfitAbilityBoost)) && !type.IsAbstract);
 
 		private readonly IServiceLocator locator;
 		private readonly CoroutineService coroutineService;
