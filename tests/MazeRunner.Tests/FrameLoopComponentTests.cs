@@ -63,11 +63,12 @@ namespace MazeRunner.Tests
             second.seconds = 0.5f;
             Set(sequence, "sequence", new CoroutineSequenceElement[] { first, second });
             sequence.Run();
-            FrameLoop.Run(45);
-            Assert.InRange(first.finishedAt, 0.5f, 0.55f);
+            FrameLoop.Run(3, 0.25f);
+            Assert.Equal(0.5f, first.finishedAt);
             Assert.Equal(-1f, second.finishedAt);
-            FrameLoop.Run(30);
-            Assert.InRange(second.finishedAt, 1f, 1.1f);
+            // The second starts in the frame the first ends.
+            FrameLoop.Run(1, 0.25f);
+            Assert.Equal(1f, second.finishedAt);
         }
 
         [Fact]

@@ -138,7 +138,7 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
-        public void ARewardedVideoOnTheReviveScreenOutlastsTheCountdownAndRespawnsTheDeadRunnerAlive()
+        public void ARewardedVideoOnTheReviveScreenOutlastsTheCountdownAndRespawnsTheDeadRunnerAliveWhoseNextDeathEndsInGameOver()
         {
             var stack = StartRun(typeof(CheckAdAvailabilityAction), typeof(StartReviveLayerOnLoseAction), typeof(RespawnOnCharacterSelectedAction));
             ReviveLayer();
@@ -159,6 +159,16 @@ namespace MazeRunner.Tests
             Assert.NotSame(dead, player.PlayerGameObject);
             Assert.True(player.CurrentCharacter.IsAlive);
             Assert.Equal(5f, locator.Get<Wallet>().GetCommodityQuantity(Commodities.HardCurrency).Quantity);
+
+            // The closed revive layer stopped its GameOverResolutionService, so the next countdown ends the run.
+            var heard = new List<object>();
+            stack.Peek().RootCommunicationChannel.SubscribeToAll(heard.Add);
+            Die();
+            Assert.Equal("ReviveLayer", stack.Peek().name);
+            FrameLoop.Run(5 * 60 + 5);
+            Assert.Equal("Base", stack.Peek().name);
+            Assert.Single(heard.OfType<ReviveTimeoutEvent>());
+            Assert.False(player.IsSpawned);
         }
 
         private static void Pay()

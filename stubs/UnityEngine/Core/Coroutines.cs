@@ -157,6 +157,11 @@ namespace UnityEngine
                 return;
             }
             running.Remove(coroutine);
+            // Those that wait for it go on in the same frame, as Unity resumes them.
+            foreach (var waiting in running.Where(c => c.waitingFor == coroutine && !c.done && c.owner != null).ToArray())
+            {
+                Step(waiting);
+            }
         }
     }
 }

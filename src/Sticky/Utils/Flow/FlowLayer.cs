@@ -286,6 +286,13 @@ namespace Sticky.Utils.Flow
                 remapper.Dispose();
             }
 
+            // The layer's services stop with it, as the manager's finalizer would stop them once
+            // the layer is collected.
+            if (serviceManager != null)
+            {
+                serviceManager.UpdateServices(new IRunnableService[0]);
+            }
+
             FlowLayerClosed(this);
         }
 
