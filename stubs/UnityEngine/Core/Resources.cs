@@ -53,12 +53,13 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             // An asset kept under its own type is found whatever type is asked, as long as it is one.
-            var cached = loaded.FirstOrDefault(e => e.Key.StartsWith(path + "|") && e.Value != null && systemTypeInstance.IsInstanceOfType(e.Value)).Value;
+            string prefix = path + "|";
+            var cached = loaded.FirstOrDefault(e => e.Key.StartsWith(prefix) && e.Value != null && systemTypeInstance.IsInstanceOfType(e.Value)).Value;
             if (cached != null)
             {
                 return cached;
             }
-            string key = path + "|" + systemTypeInstance.FullName;
+            string key = prefix + systemTypeInstance.FullName;
             string file = textExtensions.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
             Object asset = null;
             if (file != null && typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract && file.EndsWith(".json"))
