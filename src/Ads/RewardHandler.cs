@@ -46,7 +46,8 @@ namespace Ads
                     return;
                 }
 
-                if (currency != null && amount != 0)
+                bool rewardPushed = currency != null && amount != 0;
+                if (rewardPushed)
                 {
                     FireTransaction(currency, amount);
                 }
@@ -55,7 +56,7 @@ namespace Ads
                 FlowLayer layer = flowLayerStack.PushLayer(canvas.Value);
                 layer.FlowLayerClosed += obj =>
                     {
-                        rewardStack.Pop();
+                        if (rewardPushed) { rewardStack.Pop(); }
                         OnTransactionStarted();
                         if (callback != null) { callback(success, currency, amount); }
                     };
