@@ -63,6 +63,7 @@ public class AnimateCounter : MonoBehaviour
     {
         progress = 0;
         timeWaited = 0;
+        eventFired = false;
     }
 
     protected void Update()
