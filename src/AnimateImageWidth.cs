@@ -22,6 +22,7 @@ public class AnimateImageWidth : MonoBehaviour
     public float targetStartPercentage;
 
     private float fullWidth;
+    private bool fullWidthRecorded;
     private float startWidth;
     private float targetWidth;
 
@@ -30,9 +31,13 @@ public class AnimateImageWidth : MonoBehaviour
 
     protected void OnEnable()
     {
-        // The width present at enable time becomes the full-width reference that StartAnimation
+        // The width present at the first enable becomes the full-width reference that StartAnimation
         // multiplies.
-        fullWidth = image.rectTransform.rect.size.x;
+        if (!fullWidthRecorded)
+        {
+            fullWidth = image.rectTransform.rect.size.x;
+            fullWidthRecorded = true;
+        }
         StartAnimation();
     }
 
