@@ -16,7 +16,19 @@ public class AnimationEventsDistributor : MonoBehaviour
 	{
 		foreach (var desc in entries)
 		{
-			indexed.Add(desc.identifier, desc.forwardTo);
+			List<GameObject> existing;
+			if (indexed.TryGetValue(desc.identifier, out existing))
+			{
+				foreach (var g in desc.forwardTo)
+				{
+					if (!existing.Contains(g))
+						existing.Add(g);
+				}
+			}
+			else
+			{
+				indexed.Add(desc.identifier, desc.forwardTo);
+			}
 		}
 	}
 
@@ -59,7 +71,7 @@ public class AnimationEventsDistributor : MonoBehaviour
 		{
 			string[] funcStrings = funcName.Split(new string[] { ">>" }, StringSplitOptions.RemoveEmptyEntries);
 			funcName = funcStrings[0];
-			funcParam = funcStrings[1];
+			funcParam = funcStrings.Length > 1 ? funcStrings[1] : null;
 		}
 		
 		if (!indexed.ContainsKey(funcName))
