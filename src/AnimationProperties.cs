@@ -140,7 +140,7 @@ public class AnimationProperties : MonoBehaviour
 	{
 		if (_indexByName != null)
 		{
-			_indexByName.Clear();
+			_indexByName = null;
 		}
 		List<AnimationEntry> nae = new List<AnimationEntry>();
 		foreach (AnimationEntry ae in other.propertyList)
