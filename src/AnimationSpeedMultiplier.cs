@@ -46,6 +46,10 @@ public class AnimationSpeedMultiplier : MonoBehaviour
 		foreach (AnimationSpeedInfo a in anims)
 		{
 			a.speedMultiplier = Mathf.Clamp(a.speedMultiplier, MIN_MULTIPLIER, MAX_MULTIPLIER);
+			if (a.state == null)
+			{
+				continue;
+			}
 			a.state.speed = a.originalSpeed * a.speedMultiplier * globalSpeedMultiplier;
 		}
 	}
