@@ -58,6 +58,8 @@ namespace GalvaVik
         Camera currentCamera;
         GameObject parentObject;
         GameObject currentGraphics;
+        bool holdsLocation;
+        Material outfitMaterial;
 
         public CharacterDisplayRenderer(CommodityGraphicLibrary graphicLibrary)
         {
@@ -85,6 +87,7 @@ namespace GalvaVik
                 cameraPosition = defaultCameraPosition;
             }
 
+            Dispose();
             // Renders the character's identifier with its currently assigned outfit; the returned
             // scene root is stored so Dispose can destroy it.
             parentObject = CreateGraphics( character.CharacterIdentifier,
@@ -116,6 +119,7 @@ namespace GalvaVik
                 cameraPosition = defaultCameraPosition;
             }
 
+            Dispose();
             parentObject = CreateGraphics( characterCommodityType, 
                                            outfitCommodityType,
                                            texture, 
@@ -145,6 +149,7 @@ namespace GalvaVik
                 cameraPosition = defaultCameraPosition;
             }
 
+            Dispose();
             // Builds the outfit alone, in the given palette color, rather than on a character.
             parentObject = CreateOutfit( outfitCommodityType, 
                                          color, 
@@ -222,7 +227,16 @@ namespace GalvaVik
             }
             // Frees this instance's slot for other renderers; location keeps its value, so a later
             // Begin on this instance starts searching from there.
-            offsets.Remove(location);
+            if (holdsLocation)
+            {
+                offsets.Remove(location);
+                holdsLocation = false;
+            }
+            if (outfitMaterial != null)
+            {
+                GameObject.DestroyImmediate(outfitMaterial);
+                outfitMaterial = null;
+            }
         }
 
         void FindLocation( Transform parentObject )
@@ -234,6 +248,7 @@ namespace GalvaVik
                 location++;
             }
             offsets.Add(location);
+            holdsLocation = true;
             parentObject.position += location * locationOffset;
         }
 
@@ -326,6 +341,7 @@ namespace GalvaVik
             // this outfit.
             var blackShader = Shader.Find("MazeRunner/Unlit/Black - BackFace");
             var blackMaterial = new Material(blackShader);
+            outfitMaterial = blackMaterial;
 
             foreach (var childRenderer in graphics.GetComponentsInChildren<Renderer>())
             {
