@@ -49,8 +49,9 @@ namespace GalvaVik
 
 		protected void Update()
 		{
+			float previousBlend = blend;
 			blend = Mathf.MoveTowards(blend, targetBlend, blendSpeed * Time.deltaTime);
-			if (blend > float.Epsilon)
+			if (blend > float.Epsilon || previousBlend > float.Epsilon)
 			{
 				pulse = Mathf.Lerp(minPulse, maxPulse, Mathf.Abs(1 - (Time.time * pulseSpeed % 2)));
 				
