@@ -32,7 +32,8 @@ namespace GalvaVik
         {
             // The group is created here, so IsVisible can be used only after the object has been
             // enabled.
-            group = gameObject.AddComponent<CanvasGroup>();
+            if (group == null)
+                group = gameObject.AddComponent<CanvasGroup>();
             IServiceLocator serviceLocator = ServiceLocator.Instance;
             serviceLocator.Get<DimService>().RegisterDim(this);
         }
