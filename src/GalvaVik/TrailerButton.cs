@@ -135,6 +135,14 @@ namespace GalvaVik
 			}
 		}
 		
+		protected void OnDestroy()
+		{
+			if(pingServer != null)
+			{
+				pingServer.PingCompletedEvent -= OnPingCompleted;
+			}
+		}
+		
 		private void ShowTrailer()
 		{
 			var url = new LocalizedStringItem("marketing", "trailer_url_android", StringItem.Effect.NoEffect);
