@@ -53,6 +53,10 @@ namespace GalvaVik
         public void ResetProgress()
         {
             data.Clear();
+            foreach (TutorialState tutorialState in Enum.GetValues(typeof(TutorialState)))
+            {
+                stateLookup[tutorialState] = State.READY;
+            }
         }
 
         public bool IsAvailable(TutorialState state)
