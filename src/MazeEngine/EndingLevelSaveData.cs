@@ -56,6 +56,7 @@ namespace MazeEngine
 		public void Reset()
 		{
 			dataContainer.Clear();
+			segmentData.Clear();
 		}
 		
 
@@ -187,6 +188,6 @@ public class EndingLevelSegmentSaveData
 			return 0;
 		}
 		
-		return dataContainer.GetStringArray(type).Length;
+		return dataContainer.GetIntArray(type).Length;
 	}
 }
