@@ -438,7 +438,7 @@ public abstract class EndlessBase :
             childDepth = Mathf.Min(childDepth, CalculateTreeDepth(child.Value, currentDepth + 1));
             hasChilds = true;
         }
-        return currentDepth + (hasChilds ? childDepth : 0);
+        return hasChilds ? childDepth : currentDepth;
     }
 }
 }

@@ -108,11 +108,11 @@ namespace MazeRunner.Tests
             var level = Stage();
 
             var root = level.InitializeRuntimeSegmentTree(new MazeConfiguration());
-            Assert.Equal(new[] { "Start", "Corridor", "Corridor", "Corridor", "Corridor", "Checkpoint" }, Names(root));
+            Assert.Equal(new[] { "Start", "Corridor", "Corridor", "Corridor", "Corridor", "Checkpoint", "Corridor", "Corridor", "Corridor", "Corridor", "Checkpoint" }, Names(root));
 
             var third = root.First().Value.First().Value;
             level.MoveInTree(third);
-            Assert.Equal(new[] { "Corridor", "Corridor", "Corridor", "Checkpoint", "Corridor", "Corridor", "Corridor", "Corridor", "Checkpoint" }, Names(third));
+            Assert.Equal(new[] { "Corridor", "Corridor", "Corridor", "Checkpoint", "Corridor", "Corridor", "Corridor", "Corridor", "Checkpoint", "Corridor", "Corridor", "Corridor", "Corridor", "Checkpoint" }, Names(third));
         }
 
         private static List<string> Names(RuntimeSegmentData node)
