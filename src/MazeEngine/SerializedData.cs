@@ -64,11 +64,11 @@ namespace MazeEngine
             if (type == null)
                 throw new ArgumentException("[ObstacleBehaviourData] 'type' is not allowed to be null!");
 
-            if (type == typeof(SerializedDataType))
+            if (typeof(SerializedDataType).IsAssignableFrom(type))
             {
                 var typeStr = (string)GetData(typeof(string));
 
-                return new SerializedDataType(string.IsNullOrEmpty(typeStr) ? null : Type.GetType(typeStr));
+                return Activator.CreateInstance(type, new object[] { string.IsNullOrEmpty(typeStr) ? null : ResolveType(typeStr) });
             }
 
             if (typeof(Enum).IsAssignableFrom(type))
@@ -97,6 +97,22 @@ namespace MazeEngine
             }
 
             throw new ArgumentException("[ObstacleDataVariable] Cant serialize data of type: " + type.FullName);
+        }
+
+        private static Type ResolveType(string typeName)
+        {
+            var resolved = Type.GetType(typeName);
+            if (resolved != null)
+                return resolved;
+
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                resolved = assembly.GetType(typeName);
+                if (resolved != null)
+                    return resolved;
+            }
+
+            return null;
         }
     }
 
