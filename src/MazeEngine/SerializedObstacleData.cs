@@ -35,6 +35,7 @@ namespace MazeEngine
             _rotation = data._rotation;
             _scale = data._scale;
             _behaviourData = new ObstacleBehaviourData(data._behaviourData);
+            obstacleSpecificIdentifier = data.obstacleSpecificIdentifier;
         }
 
         public SerializedObstacleData(GameObject prefab, Vector3 position, Quaternion rotation, Vector3 scale)
