@@ -146,7 +146,7 @@ namespace MazeEngine
 				if (path == null)
 					continue;
 
-				toStart = Vector3.Distance(localPosition, path.curve.origin);
+				toStart = Mathf.Min(toStart, Vector3.Distance(localPosition, path.curve.origin));
 				toEnd = Mathf.Min(toEnd, Vector3.Distance(localPosition, path.curve.destination));
 			}
 		}
@@ -187,7 +187,7 @@ namespace MazeEngine
 				length +=  pathLength + connectionlength;
 			}
 
-			return length / connections.Length;
+			return connections.Length == 0 ? 0 : length / connections.Length;
 		}
 
 		public IEnumerable<SerializedSegmentData> EnumerateSegments()
