@@ -197,7 +197,6 @@ public class StageLevel :
                 else
                 {   
                     AddHazard(newRootSegment, checkpoint);
-                    currentSequenceLength += checkpoint.AverageLength;
                 }
             }
 
@@ -234,8 +233,15 @@ public class StageLevel :
         if (currentTheme != camp.entryTheme)
         {
             var transition = GetTransition(currentTheme, camp.entryTheme);
-            currentSequenceLength += transition.AverageLength;
-            AppendHazardToTree(rootSegment, transition.Hazard);
+            if (transition == null)
+            {
+                Debug.Log(string.Format("[StageLevel - '{0}'] There is no transition defined between: {1} and {2}.", Identifier, currentTheme, camp.entryTheme));
+            }
+            else
+            {
+                currentSequenceLength += transition.AverageLength;
+                AppendHazardToTree(rootSegment, transition.Hazard);
+            }
             currentTheme = camp.entryTheme;
         }
         currentSequenceLength += camp.AverageLength;
