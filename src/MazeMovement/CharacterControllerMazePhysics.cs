@@ -199,7 +199,9 @@ namespace MazeMovement
             else if (!isForwardHit && hit.collider.gameObject.tag != "Harmless")
             {
                 Debug.Log("DeathHit: UpDot: " + upDot + "\tForwardDot: " + forwardDot +
-                          "\t yDiff: " + yDiff + " obj: " + hit.collider.transform.parent.gameObject.name,
+                          "\t yDiff: " + yDiff + " obj: " + (hit.collider.transform.parent != null
+                              ? hit.collider.transform.parent.gameObject.name
+                              : hit.collider.gameObject.name),
                     hit.collider);
                 Collision.Invoke(CollisionFlags.CollidedSides, hit.collider);
             }

@@ -244,6 +244,18 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
+        public void ARockStandingAtTheSceneRootKillsTheRunnerToo()
+        {
+            var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+            rock.transform.position = new Vector3(0f, 1f, 12f);
+            rock.size = new Vector3(1.5f, 2f, 1f);
+            StartRun("thomas");
+            FrameLoop.Run(50);
+            Assert.False(player.CurrentCharacter.IsAlive);
+            Assert.Equal(DamageReason.Collision, raised.OfType<RunnerDiedEvent>().Single().reason);
+        }
+
+        [Fact]
         public void AfterALossTheNextLivingRunnerRespawns()
         {
             Rock(12f);
