@@ -21,6 +21,7 @@ namespace MazeMovement
         private readonly JumpValidator jumpValidator;
         private readonly HashSet<object> blockers = new HashSet<object>();
         private bool hasJumpInput = false;
+        private readonly VerticalInput input;
 
         public JumpPhysics(MazeView view, VerticalInput input, CharacterController ctrl, RunnerConfiguration config,
             CharacterControllerMazePhysics stateProvider)
@@ -29,6 +30,7 @@ namespace MazeMovement
             this.verticalVelocity = Vector3.zero;
             this.config = config;
             this.stateProvider = stateProvider;
+            this.input = input;
             input.onVerticalMovement += OnVerticalMove;
             jumpValidator = new JumpValidator(this);
             ServiceLocator.Instance.Get<Sticky.Utils.GlobalEvents>().Subscribe<RunnerSwitchLaneEvent>(OnSwitchLane);
@@ -93,6 +95,7 @@ namespace MazeMovement
         public void Dispose()
         {
             ServiceLocator.Instance.Get<Sticky.Utils.GlobalEvents>().Unsubscribe<RunnerSwitchLaneEvent>(OnSwitchLane);
+            input.onVerticalMovement -= OnVerticalMove;
         }
 
         public void UnlockDoubleJummp()
