@@ -153,7 +153,11 @@ namespace MazeRunner
 		{
 			if (data.AbilityType != null)
 			{
-				SetAbility(ServiceLocator.Instance.Get(data.AbilityType) as ChargableOutfitAbilityBoost);
+				var ability = ServiceLocator.Instance.Get(data.AbilityType) as ChargableOutfitAbilityBoost;
+				if (ability != null)
+				{
+					SetAbility(ability);
+				}
 			}
 		}
 
@@ -207,7 +211,7 @@ namespace MazeRunner
 		{
 			for (int i = 0; i < gameObjectGroups.Length; i++)
 			{
-				if (gameObjectGroups[i].AbilityType == currentAbilityType && active || force)
+				if (gameObjectGroups[i].AbilityType == currentAbilityType || force)
 				{
 					for (int j = 0; j < gameObjectGroups[i].ObjectsToEnable.Length; j++)
 					{
