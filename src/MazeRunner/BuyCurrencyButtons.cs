@@ -44,6 +44,12 @@ namespace MazeRunner
 				ldcService.SetDesiredCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 1));
 				flowLayerStack.PushLayer(buyCurrencyStoreCanvas);
             });
+
+            HardCurrencyButtonExtended.onClick.AddListener(() =>
+            {
+				ldcService.SetDesiredCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 1));
+				flowLayerStack.PushLayer(buyCurrencyStoreCanvas);
+            });
         }
     }
 }
