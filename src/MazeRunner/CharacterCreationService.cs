@@ -37,6 +37,7 @@ namespace MazeRunner
             // Buy said outfit.
             wallet.AttemptBuyNewInstance(outfitTransaction, (inv, tr, err) => {
                 if (err.HasErrors) {
+                    UnityEngine.Debug.LogError("Could not buy default outfit for character: " + err);
                     return;
                 }
                 character.AssignOutfit((CommodityInstance) inv);
