@@ -56,6 +56,10 @@ namespace MazeRunner
         /// </summary>
         public virtual void Clear()
         {
+            if( CurrentCharacter != null )
+            {
+                CurrentCharacter.OnOutfitAssigned -= OnOutfitAssigned;
+            }
             CurrentCharacter = null;
             if( graphicContainer != null )
             {
