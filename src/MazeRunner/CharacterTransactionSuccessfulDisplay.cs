@@ -89,6 +89,10 @@ namespace MazeRunner
 
                 // Uses the overload that takes a character type and an outfit type, so the
                 // character always appears in the default outfit here.
+                if( characterRenderer == null )
+                {
+                    characterRenderer = new CharacterDisplayRenderer( ServiceLocator.Instance.Get<CommodityGraphicLibrary>() );
+                }
                 characterRenderer.Begin( 
                     commodityType, 
                     Store.Commodities.OutfitDefault, 
@@ -120,6 +124,7 @@ namespace MazeRunner
             if( characterRenderer != null )
             {
                 characterRenderer.Dispose();
+                characterRenderer = null;
             }
         }
     }
