@@ -39,6 +39,7 @@ namespace MazeRunner
 			if (!boostActive)
 			{
 				globalEvents.Subscribe<RunnerDiedEvent>(OnRunnerDied, false);
+				globalEvents.Subscribe<CommodityPickupEvent>(OnPickup, false);
 				boostActive = true;
 			}
 		}
@@ -114,6 +115,7 @@ namespace MazeRunner
 			if (boostActive)
 			{
 				globalEvents.Unsubscribe<RunnerDiedEvent>(OnRunnerDied);
+				globalEvents.Unsubscribe<CommodityPickupEvent>(OnPickup);
 				boostActive = false;
 				activeTimer = new Timer(0);
 			}

@@ -485,6 +485,19 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
+        public void ACoinRunThroughWhileTheMagnetIsOffChargesItByOneOfTheCoinsItNeeds()
+        {
+            Coin(0f, 8f);
+            StartRun(Dressed("outfit_magnet"));
+            var magnet = locator.Get<CoinMagnetAbility>();
+
+            FrameLoop.Run(45);
+            Assert.Equal(1, Count<CommodityPickupEvent>());
+            // 1 of the 50 coins that coinmagnet_rechargecoins asks, beside the little that the time recharges.
+            Assert.InRange(magnet.ChargeAmount, 0.02f, 0.03f);
+        }
+
+        [Fact]
         public void ThePickupSelectorSpawnsFromTheValidControllerAndTheDoublerDoublesCoins()
         {
             StartRun("thomas");
