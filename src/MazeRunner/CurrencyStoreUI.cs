@@ -188,7 +188,7 @@ namespace MazeRunner
             for (int i = activeUIs.Count - 1; i >= 0; i--)
             {
                 CurrencyStoreTransactionUI ui = activeUIs[i];
-                ui.BuyEvent -= OnBuyEvent;
+                ui.BuyEvent -= HandleBuyEvent;
                 ui.OnTransactionResult -= HandleOnTransactionResult;
                 DestroyImmediate(ui.gameObject);
             }
