@@ -23,6 +23,7 @@ namespace MazeRunner
 		private Wallet wallet;
 
 		private List<ILevel[]> chapters;
+		private List<int> chapterIndices = new List<int>();
 
 		public DebugMenuStageTestingGUIAction()
 		{
@@ -44,6 +45,7 @@ namespace MazeRunner
 				if (chapterDatabase.HasChapter(chapter.ChapterIndex))
 				{
 					chapters.Add(chapterDatabase.GetLevels(chapter.ChapterIndex).ToArray());
+					chapterIndices.Add(chapter.ChapterIndex);
 				}
 			}
 		}
@@ -55,7 +57,7 @@ namespace MazeRunner
 		{
 			for (int cai = 0; cai < chapters.Count; ++cai)
 			{
-				ChapterService.Chapter chapter = chapterService.GetChapter(cai);
+				ChapterService.Chapter chapter = chapterService.GetChapter(chapterIndices[cai]);
 				ILevel[] levels = chapters[cai];
 
 				// Chapter header.
