@@ -58,7 +58,7 @@ namespace MazeRunner
 				}
 				else
 				{
-					childPosition.x = width / (childCount - 1) * i;
+					childPosition.x = width / Mathf.Max(1, childCount - 1) * i;
 				}
 				
 				child.anchoredPosition = childPosition;
