@@ -7,6 +7,7 @@
 using UnityEngine;
 using Sticky.Utils.Services;
 using System.Collections;
+using System.Collections.Generic;
 using System;
 using Sticky.Utils;
 
@@ -55,7 +56,7 @@ namespace MazeRunner{
       }
 
       public void Destroy() {
-        GameObject.DestroyImmediate(text.gameObject);
+        GameObject.Destroy(text.gameObject);
       }
     }
 
@@ -68,6 +69,7 @@ namespace MazeRunner{
     private HintLibrary library;
 
     private HintElement currentElement;
+    private readonly List<HintElement> fadingElements = new List<HintElement>();
     private Timer displayTimer;
 
     protected void OnEnable() {
@@ -75,6 +77,13 @@ namespace MazeRunner{
       this.builder = locator.Get<UIElementBuilderService>();
       this.library = locator.Get<HintLibrary>();
       this.DisplayNextElement();
+    }
+
+    protected void OnDisable() {
+      foreach(HintElement element in this.fadingElements) {
+        element.Destroy();
+      }
+      this.fadingElements.Clear();
     }
 
     protected void Update() {
@@ -87,7 +96,12 @@ namespace MazeRunner{
       if(this.currentElement != null) {
         // Destroy is passed as the fade-out callback, so the old text is removed only once it has
         // faded, overlapping the new one until then.
-        this.StartCoroutine(this.currentElement.Fade(false, this.currentElement.Destroy));
+        HintElement previous = this.currentElement;
+        this.fadingElements.Add(previous);
+        this.StartCoroutine(previous.Fade(false, () => {
+          this.fadingElements.Remove(previous);
+          previous.Destroy();
+        }));
       }
 
       this.currentElement = this.CreateNewHint();
