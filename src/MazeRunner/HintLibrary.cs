@@ -1,6 +1,6 @@
 /*
- * ScriptableObject service that hands out a random enabled hint, always a different one from the
- * hint it returned last.
+ * ScriptableObject service that hands out a random enabled hint, a different one from the
+ * hint it returned last whenever another enabled hint exists.
  */
 using System;
 using UnityEngine;
@@ -19,7 +19,8 @@ public class HintLibrary : ScriptableObject, IService
 
     public Hint GetHint()
     {
-        currentHint = hints.Where(h => h.Enabled && h != currentHint).Random();
+        if (Array.Exists(hints, h => h.Enabled && h != currentHint))
+            currentHint = hints.Where(h => h.Enabled && h != currentHint).Random();
 
         return currentHint;
     }
