@@ -79,6 +79,12 @@ namespace MazeRunner
             // when the body panel differs.
             titleText.UpdateText(localizedItems[(int)supplyCrateService.LastKeyState]);
 
+            descriptionLabelNotOk.gameObject.SetActive(false);
+            secretKeyOk.gameObject.SetActive(false);
+            lostKeyOk.gameObject.SetActive(false);
+            toSquadButton.gameObject.SetActive(false);
+            portrait.SetActive(false);
+
             if (!supplyCrateService.IsEnteredKeyValid())
             {
                 // An invalid key shows only this description, which uses the same state string as
