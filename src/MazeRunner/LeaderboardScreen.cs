@@ -159,7 +159,9 @@ namespace MazeRunner
 
         private void OnLeaderboardLoadingError(LeaderboardDisplay leaderboard)
         {
-            string responsCodeString = leaderboard.LeaderboardData.ResponseCode.ToString();
+            string responsCodeString = leaderboard.LeaderboardData != null
+                ? leaderboard.LeaderboardData.ResponseCode.ToString()
+                : null;
             if (responsCodeString != INTERNAL_ERROR)
             {
                 FlowLayer errorLayer = layerStack.PushLayer(errorCanvas);
