@@ -16,8 +16,12 @@ namespace MazeRunner
 			}
 			if (num >= this.Frames.Length)
 			{
-				this.Frame = (float)this.Frames.Length;
-				return;
+				this.Frame = (float)Mathf.Max(this.Frames.Length - 1, 0);
+				if (this.Frames.Length == 0)
+				{
+					return;
+				}
+				num = this.Frames.Length - 1;
 			}
 			if (this.image == null)
 			{
