@@ -102,7 +102,7 @@ namespace MazeRunner
             var notification1 = notificationService.GetOrCreateLocalNotification("Test Title 1", "Test message 1"
 				, System.DateTime.Now.AddSeconds(10d), StickyCalendarUnit.None
 				, string.Empty, 0, false, string.Empty, string.Empty, null, true, true);
-            notificationService.Cancel("Test Title 1", "Test message 2");
+            notificationService.Cancel("Test Title 1", "Test message 1");
             notificationService.Schedule(notification1);
 
             var notification2 = notificationService.GetOrCreateLocalNotification("Test Title 2", "Test message 2"
