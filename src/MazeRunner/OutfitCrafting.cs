@@ -558,6 +558,8 @@ namespace MazeRunner
         protected void OnDestroy()
         {
             previewDisplayRenderer.Dispose();
+            previewRenderTex.Release();
+            Destroy(previewRenderTex);
         }
     }
 }
