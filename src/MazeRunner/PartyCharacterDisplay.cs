@@ -67,6 +67,7 @@ public class PartyCharacterDisplay : MonoBehaviour {
         {
             partyCharacterDisplayService.ReturnCharacterModel (entry.Key, this);
         }
+        spawnedCharacterGraphics.Clear();
     }
 
     /// <summary>
