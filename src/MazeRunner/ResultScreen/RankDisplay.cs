@@ -285,8 +285,10 @@ namespace MazeRunner.ResultScreen {
 		}
 
 		private void OnScorePosted(bool success) {
-			// Once DONE, a late submit result can't downgrade the state.
-			if (spinner == null || submitScoreState == SubmitScoreState.DONE) {
+			// Once DONE, a late submit result can't downgrade the state, and a failed submit
+			// leaves NO_INTERNET in place.
+			if (spinner == null || submitScoreState == SubmitScoreState.DONE
+			    || (!success && submitScoreState == SubmitScoreState.NO_INTERNET)) {
 				return;
 			}
 
