@@ -46,6 +46,14 @@ namespace MazeRunner
             StartCoroutine(WaitForPlayerGraphics());
         }
 
+        protected void OnDestroy()
+        {
+            if (globalEvents != null)
+            {
+                globalEvents.Unsubscribe<RunnerDiedEvent>(OnRunnerDiedEvent);
+            }
+        }
+
         private IEnumerator WaitForPlayerGraphics()
         {
             var playerService = ServiceLocator.Instance.Get<PlayerService>();
