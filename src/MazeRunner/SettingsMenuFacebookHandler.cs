@@ -45,6 +45,14 @@ namespace MazeRunner
             Init();
         }
 
+        protected void OnDestroy()
+        {
+            if (pingService != null)
+            {
+                pingService.PingCompletedEvent -= OnConnectionDecision;
+            }
+        }
+
         private void Init()
         {
             if (isLoading)
