@@ -68,6 +68,8 @@ namespace MazeRunner {
 
 		private int lateUpdateCounter;
 
+		private Texture2D capturedTexture;
+
 		protected void Awake()
 		{
 			SCREENSHOT_WIDTH = Screen.width;
@@ -78,6 +80,13 @@ namespace MazeRunner {
 			CreateSquad();
 
 			usedCamera.enabled = false;
+		}
+
+		protected void OnDestroy()
+		{
+			if (capturedTexture != null) {
+				GameObject.Destroy(capturedTexture);
+			}
 		}
 
 		protected void LateUpdate()
@@ -130,7 +139,11 @@ namespace MazeRunner {
 
 		public Texture2D CaptureScreenshot()
 		{
-			texturetoSet.texture = GetRenderTextureFromCamera(usedCamera);
+			if (capturedTexture != null) {
+				GameObject.Destroy(capturedTexture);
+			}
+			capturedTexture = GetRenderTextureFromCamera(usedCamera);
+			texturetoSet.texture = capturedTexture;
 
 			return GetRenderTextureFromCamera(uiCamera);
 		}
