@@ -59,6 +59,7 @@ namespace MazeRunner
             base.OnDeactivate();
             
             eventDispatcher.Unsubscribe<Lose>( OnLose );
+            ServiceLocator.Instance.Get<GlobalEvents>().Unsubscribe<TutorialFinishLineEvent>(OnTutorialFinished);
             coroutineService.StopContext( this );
             active = false;
         }
