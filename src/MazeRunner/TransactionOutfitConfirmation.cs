@@ -53,6 +53,10 @@ namespace MazeRunner
         private void SetupGraphics()
         {
             bool canBuy = true;
+            foreach (Transform child in commodityDisplayArea)
+            {
+                Destroy(child.gameObject);
+            }
             foreach (ICost cost in transactionPair.Transaction.GetCurrentBuyableTier(wallet).GetCosts())
             {
                 CommodityQuantity requiredCommodity = ((CommodityCost)cost).Quantity;
