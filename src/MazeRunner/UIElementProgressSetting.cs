@@ -95,7 +95,10 @@ namespace MazeRunner
 		public void SetData(Data data)
 		{
 			if (data.HasDirectionOverride)
+			{
 				direction = data.OverrideDirection;
+				currentProgress = -1;
+			}
 			
 			SetProgress(data.Progress);
 		}
