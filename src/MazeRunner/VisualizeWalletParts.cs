@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Sticky.Utils.Services;
 using Store;
 using UIElements;
@@ -24,6 +25,7 @@ namespace MazeRunner
 		private UIElementBuilderService builderService;
 		private PartRarityService partRarity;
 		private Wallet wallet;
+		private readonly Dictionary<CommodityType, CommodityQuantityField> displays = new Dictionary<CommodityType, CommodityQuantityField>();
 		#endregion
 
 		#region Unity Methods
@@ -40,6 +42,12 @@ namespace MazeRunner
 			foreach (var type in types)
 			{
 				CommodityQuantity q = wallet.GetCommodityQuantity(type);
+				CommodityQuantityField existing;
+				if (displays.TryGetValue(type, out existing))
+				{
+					existing.SetData(q);
+					continue;
+				}
 				Transform parent = null;
 
 				switch (partRarity.GetRarity(q.Type))
@@ -57,6 +65,7 @@ namespace MazeRunner
 				var uiPart = builderService.Build(commodityDisplayPrefab, parent);
 				CommodityQuantityField comDisplay = uiPart.Get<CommodityQuantityField>();
 				comDisplay.SetData(q);
+				displays[type] = comDisplay;
 			}
 		}
 		#endregion
