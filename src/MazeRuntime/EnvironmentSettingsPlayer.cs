@@ -91,7 +91,8 @@ namespace MazeRuntime
 
             if (timelinePlayers.Count == 1)
             {
-                return timelinePlayers[0];
+                int maxOccurrences = timelinePlayers[0].TimelineSettings.MaxOccurrences;
+                return (maxOccurrences < 0 || maxOccurrences > timelinePlayers[0].TimesPlayed) ? timelinePlayers[0] : null;
             }
 
             int totalProb = ComputeTotalProbability();
