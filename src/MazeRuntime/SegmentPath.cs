@@ -142,11 +142,16 @@ namespace MazeRuntime {
 
         public void DrawGizmos(Color? color = null) {
             var oldGizmosMatrix = Gizmos.matrix;
+            var oldPathColor = Gizmos.color;
+            if (color.HasValue) {
+                Gizmos.color = color.Value;
+            }
             Gizmos.matrix = transform.localToWorldMatrix * oldGizmosMatrix;
             if (curve != null) {
                 curve.DrawGizmos();
             }
             Gizmos.matrix = oldGizmosMatrix;
+            Gizmos.color = oldPathColor;
 
             if (!deadEnd) {
                 var oldColor = Gizmos.color;
