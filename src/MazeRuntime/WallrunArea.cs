@@ -112,7 +112,7 @@ namespace MazeRuntime
             var lineDirection = (destination.position - origin.position).normalized;
             var dotProductWithView = Vector3.Dot(view.Data.forward, lineDirection);
 
-            return dotProductWithView < 0.5f;
+            return dotProductWithView < 0f;
         }
     }
 }
