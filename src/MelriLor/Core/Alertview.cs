@@ -35,6 +35,8 @@ namespace MelriLor.Core
             var alertName = "AlertViewListener_" + s_alertViewCount;
 
             m_gameObject = new GameObject(alertName);
+            if (parentObject != null)
+                m_gameObject.transform.SetParent(parentObject.transform, false);
             m_component = m_gameObject.AddComponent<AlertViewEventsComponent>();
             m_component.AlertView = this;
 
