@@ -128,7 +128,7 @@ namespace MelriLor.Core.Collections
         {
             int index = m_keys.IndexOf( item.Key );
             if ( index != -1 )
-                return item.Value.Equals( m_values[index] );
+                return EqualityComparer<V>.Default.Equals( item.Value, m_values[index] );
             return false;
         }
         public void CopyTo (KeyValuePair<K,V>[] array, int arrayIndex)
