@@ -46,8 +46,10 @@ public class NotificationScreen : MonoBehaviour
 
     private void Initialize()
     {
-        leftButton.onClick.AddListener(delegate { PressLeftButton(); });
-        rightButton.onClick.AddListener(delegate { PressRightButton(); });
+        leftButton.onClick.RemoveListener(PressLeftButton);
+        leftButton.onClick.AddListener(PressLeftButton);
+        rightButton.onClick.RemoveListener(PressRightButton);
+        rightButton.onClick.AddListener(PressRightButton);
     }
 
     protected virtual void PressLeftButton()
