@@ -37,6 +37,7 @@ namespace Objectives
         private GlobalEvents globalEvents;
         private CommodityQuantityField rewardQuantityField;
         private UIElementProgressSetting progressSetting;
+        private Coroutine progressRoutine;
 
 
         private ObjectiveDescriptionLibrary descriptionLibrary;
@@ -107,9 +108,15 @@ namespace Objectives
 
             RewardQuantityField.SetData(objective.Reward);
 
+            if (progressRoutine != null)
+            {
+                StopCoroutine(progressRoutine);
+                progressRoutine = null;
+            }
+
             if (autoUpdate)
             {
-                StartCoroutine(SetProgress(objective));
+                progressRoutine = StartCoroutine(SetProgress(objective));
             }
         }
 
@@ -194,7 +201,7 @@ namespace Objectives
 
         private IEnumerator DoAnimateProgress(ObjectiveState startState, ObjectiveState endState)
         {
-            SetObjective(startState);
+            SetObjective(startState, false);
 
             const float minDuration = 0.5f;
             const float maxDuration = 1.5f;
