@@ -25,6 +25,9 @@ namespace Objectives
 		{
 			var difficulty = ServiceLocator.Instance.Get<DifficultyService>();
 			difficulty.DifficultyIncrementedEvent -= OnDifficultyIncremented;
+
+			var party = ServiceLocator.Instance.Get<PartyService>();
+			party.SelectedChangedEvent -= OnCharacterChanged;
 		}
 
 		private void OnCharacterChanged()

@@ -187,6 +187,7 @@ namespace MazeRunner.Tests
             difficulty.IncrementDifficulty();
             party.CurrentSelection = party.GetCharacterAtSlot(PartyService.Slots.Slot2);
             Assert.Equal(0f, other.Progress);
+            Assert.Equal(1f, withoutSwitching.Progress);
             difficulty.IncrementDifficulty();
             Assert.Equal(1f, other.Progress);
         }
