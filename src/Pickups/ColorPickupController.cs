@@ -60,7 +60,7 @@ namespace Pickups
                 return false;
             }
 
-            return UnityEngine.Random.Range(0, 3) == 5;
+            return UnityEngine.Random.Range(0, 3) == 0;
         }
 
         public void Initialize(IServiceLocator serviceLocator)
