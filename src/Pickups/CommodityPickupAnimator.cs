@@ -120,6 +120,10 @@ namespace Pickups
         {
             // This element's position as seen by the UI camera, in viewport coordinates where 0 to
             // 1 covers the screen.
+            if(uiCamera == null)
+            {
+                return;
+            }
             Vector2 viewportusedCamerasPos = uiCamera.WorldToViewportPoint(trans.position);
 
             Camera mainCamera = Camera.main;
