@@ -89,7 +89,7 @@ namespace Pickups
                 var dist = Vector3.Distance(trans.position, this.playerTransform.position);
                 if (dist > 0 && dist < 10000)
                 {
-                    var factor = 1.0f - dist / this.range;
+                    var factor = Mathf.Max(1.0f - dist / this.range, MIN_DIST_FOR_PICKUP / this.range);
                     trans.position = Vector3.MoveTowards(trans.position, this.playerTransform.position, this.speed * factor * Time.deltaTime);
                 }
 
