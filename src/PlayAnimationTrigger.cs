@@ -13,6 +13,10 @@ public class PlayAnimationTrigger : PlayerTrigger, IObstacleResettable
 
   public void Reset()
   {
+    if( anim == null )
+    {
+      return;
+    }
     foreach( AnimationState state in anim )
     {
       state.normalizedTime = 0f;
@@ -24,7 +28,7 @@ public class PlayAnimationTrigger : PlayerTrigger, IObstacleResettable
 
   protected void Awake()
   {
-    animationProperties = anim.GetComponentInChildren<AnimationProperties>();
+    animationProperties = ( anim != null ) ? anim.GetComponentInChildren<AnimationProperties>() : null;
   }
 
   protected override void OnRunnerEnter( Collider runner )
