@@ -31,7 +31,9 @@ public class PlayEffectOnActivate : MonoBehaviour {
         playbackBehaviour.onActivate += OnActivate;
         playbackBehaviour.onDone += OnDone;
 
-        during.gameObject.SetActive(false);
+        if(during != null) {
+            during.gameObject.SetActive(false);
+        }
     }
 
     void OnDisable() {
