@@ -62,8 +62,10 @@ public class QuitScreen : MonoBehaviour, ICommunicant
 
     private void Initialize()
     {
-        leftButton.onClick.AddListener(delegate { PressLeftButton(); });
-        rightButton.onClick.AddListener(delegate { PressRightButton(); });
+        leftButton.onClick.RemoveListener(PressLeftButton);
+        leftButton.onClick.AddListener(PressLeftButton);
+        rightButton.onClick.RemoveListener(PressRightButton);
+        rightButton.onClick.AddListener(PressRightButton);
     }
 
     /// <summary>
