@@ -158,6 +158,7 @@ namespace MazeRunner.Tests
             services.Get<GalvaVik.TutorialAnalyticsService>();
             var run = services.Get<RunAnalyticsService>();
             run.Start();
+            FrameLoop.Run(120);
             services.Get<GlobalEvents>().Invoke(new RunnerEndEvent(RunnerEndEvent.Result.WIN));
             run.Stop();
             new AwardDailyGiftOnCloseAction().Deactivate();
@@ -165,7 +166,7 @@ namespace MazeRunner.Tests
             services.Get<Store.Wallet>().AttemptPerform(pack, delegate { });
             ToGameFrom("GuidedTutorial", new Type[0]);
 
-            Assert.Contains(log, l => l.StartsWith("[Mobile Analytics mazerunner2] Event RunEnded endType=win, "));
+            Assert.Contains(log, l => l.StartsWith("[Mobile Analytics mazerunner2] Event RunEnded endType=win, ") && l.Contains("timeInRun=2"));
             Assert.Contains(log, l => l.StartsWith("[Mobile Analytics mazerunner2] Event CommoditiesThisRun "));
             Assert.Contains("[Mobile Analytics mazerunner2] Event TransactionSuccess identifier=softcurrency_pack_1, runs=0", log);
             Assert.Contains("[Mobile Analytics mazerunner2] Event funnel.nuf progression=" + (int)GalvaVik.NUFState.RUN_STARTED, log);

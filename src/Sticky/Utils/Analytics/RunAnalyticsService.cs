@@ -210,6 +210,7 @@ namespace Sticky.Utils.Analytics
 			while (this.IsRunning)
 			{
 				yield return null;
+				timeOnThisRun += Time.deltaTime;
 			}
 		}
 
