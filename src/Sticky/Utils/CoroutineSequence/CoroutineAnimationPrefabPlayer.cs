@@ -18,8 +18,8 @@ namespace Sticky.Utils.CoroutineSequence
 			loadedObject.transform.Reset();
 			loadedObject.transform.position = Vector3.up*1000;
 			
-			// Searches this object and all its children, not only the spawned copy.
-			var player = GetComponentInChildren<Animation>();
+			// Searches the spawned copy and all its children.
+			var player = loadedObject.GetComponentInChildren<Animation>();
 			if(player != null)
 			{
 				player.Play();
