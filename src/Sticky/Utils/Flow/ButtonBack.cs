@@ -31,7 +31,7 @@ namespace Sticky.Utils.Flow
 
             if (flowLayer == null)
             {
-                Debug.LogWarning("Warning: No FlowLayer for button: " + button.name);
+                Debug.LogWarning("Warning: No FlowLayer for button: " + (button != null ? button.name : name));
                 return;
             }
             flowLayer.Back();
