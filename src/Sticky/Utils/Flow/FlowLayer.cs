@@ -116,7 +116,8 @@ namespace Sticky.Utils.Flow
 
         public void RegisterForCloseEvent<T>(Action<T> handler) where T : IEvent
         {
-            remapper.RegisterForCloseEvent(handler);
+            if (remapper != null)
+                remapper.RegisterForCloseEvent(handler);
         }
 
         private void InitLayerActions()
@@ -329,6 +330,7 @@ namespace Sticky.Utils.Flow
             if (n is IRunnableServiceRequester)
             {
                 var requester = n as IRunnableServiceRequester;
+                if (requester.RunnableServices != null)
                 foreach (var service in requester.RunnableServices)
                 {
                     if (service is ICommunicant)
