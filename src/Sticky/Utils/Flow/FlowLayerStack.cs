@@ -50,7 +50,7 @@ namespace Sticky.Utils.Flow
 
             transitionHandle.AllowedToSwitch += () =>
             {
-                instances.RemoveAt(instances.Count - 1);
+                instances.Remove(layer);
                 if (instances.Count == 0)
                 {
                     Application.Quit();
