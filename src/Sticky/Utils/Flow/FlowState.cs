@@ -38,6 +38,7 @@ namespace Sticky.Utils.Flow
         private string[] runnableServices;
 
         private Dictionary<string, GameObject> visualInstances = new Dictionary<string, GameObject>();
+        private List<GameObject> duplicateVisualInstances = new List<GameObject>();
         /// <summary>
         /// Maps each transitionable to the prefab key it came from, or to the action type name for
         /// actions. The intro and outro routines compare this value with the neighbouring state's
@@ -130,6 +131,7 @@ namespace Sticky.Utils.Flow
             // Each collection is cleared first, so activating again starts from scratch instead of
             // adding to the results of the previous activation.
             visualInstances.Clear();
+            duplicateVisualInstances.Clear();
             transitionables.Clear();
             actionInstances.Clear();
             interactiveElements.Clear();
@@ -145,6 +147,7 @@ namespace Sticky.Utils.Flow
                 if (visualInstances.ContainsKey(prefabKey))
                 {
                     Debug.LogError("Duplicate key: " + prefabKey);
+                    duplicateVisualInstances.Add(visualInstance);
                 }
                 else
                 {
@@ -270,6 +273,11 @@ namespace Sticky.Utils.Flow
             foreach (var visualPair in visualInstances)
             {
                 Destroy(visualPair.Value);
+            }
+
+            foreach (var duplicateVisual in duplicateVisualInstances)
+            {
+                Destroy(duplicateVisual);
             }
 
             // Every action is deactivated and then destroyed before the set is cleared.
