@@ -576,7 +576,7 @@ namespace MazeRunner.Tests
             go.SetActive(true);
             Click(supportButton);
             Assert.StartsWith("http://support.studio.example/landing_page.html?os=LinuxPlayer&", Application.OpenedURL);
-            Assert.EndsWith("&device=" + WWW.EscapeURL(System.Environment.MachineName + " - " + System.Runtime.InteropServices.RuntimeInformation.OSDescription), Application.OpenedURL);
+            Assert.EndsWith("&locale=&device=", Application.OpenedURL);
 
             go = new GameObject("Rate");
             var rate = go.AddComponent<RateThisApp>();

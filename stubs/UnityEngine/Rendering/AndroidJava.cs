@@ -1,13 +1,10 @@
 // Stand-in for Unity's Java bridge. No Java runs here: a Java object is its class name and what the game's calls leave
 // on it. android.net.Uri.parse keeps its string; an android.content.Intent keeps its action, type and extras, and
-// createChooser wraps one as Android does; java.util.Locale.getDefault() and android.os.Build's DEVICE and MODEL answer
-// from this machine; UnityPlayer's currentActivity records (and logs) the intent that startActivity is given, so that
-// what the game asks of the device can be seen. A member the game does not call throws, as a missing Java member does.
+// createChooser wraps one as Android does; UnityPlayer's currentActivity records (and logs) the intent that
+// startActivity is given, so that what the game asks of the device can be seen. A member the game does not call throws, as a missing Java member does.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
-using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -60,8 +57,6 @@ namespace UnityEngine
                     StartedActivity = (AndroidJavaObject)args[0];
                     Debug.Log("[AndroidJavaObject] startActivity: " + StartedActivity);
                     return default;
-                case "java.util.Locale.toString":
-                    return (T)(object)text;
             }
             throw Missing(methodName);
         }
@@ -77,8 +72,6 @@ namespace UnityEngine
                     chooser.Extras["android.intent.extra.INTENT"] = args[0];
                     chooser.Extras["android.intent.extra.TITLE"] = args[1];
                     return (T)(object)chooser;
-                case "java.util.Locale.getDefault":
-                    return (T)(object)new AndroidJavaObject(className) { text = CultureInfo.CurrentCulture.Name.Replace('-', '_') };
             }
             throw Missing(methodName);
         }
@@ -91,10 +84,6 @@ namespace UnityEngine
                     return (T)(object)"android.intent.action.SEND";
                 case Intent + ".EXTRA_TEXT":
                     return (T)(object)"android.intent.extra.TEXT";
-                case "android.os.Build.DEVICE":
-                    return (T)(object)Environment.MachineName;
-                case "android.os.Build.MODEL":
-                    return (T)(object)RuntimeInformation.OSDescription;
                 case "com.unity3d.player.UnityPlayer.currentActivity":
                     return (T)(object)new AndroidJavaObject(Activity);
             }

@@ -50,6 +50,7 @@ namespace Sticky.Utils.Flow
 			string upTime = "&uptime=" + WWW.EscapeURL((System.Environment.TickCount / 1000L).ToString());
 			
 			string locale_language  = string.Empty;
+#if UNITY_ANDROID && !UNITY_EDITOR
 			using( AndroidJavaClass cls_Locale = new AndroidJavaClass( "java.util.Locale" ) ) 
 			{
 				using( AndroidJavaObject objLocale = cls_Locale.CallStatic<AndroidJavaObject>( "getDefault" ) )
@@ -57,14 +58,17 @@ namespace Sticky.Utils.Flow
 					locale_language = objLocale.Call<string>( "toString" );
 				}
 			}
+#endif
 			string locale = "&locale=" + WWW.EscapeURL(locale_language );
 
 			
 			string device_model = string.Empty;
+#if UNITY_ANDROID && !UNITY_EDITOR
 			using(AndroidJavaObject jo = new AndroidJavaObject("android.os.Build")) 
 			{
 				device_model = jo.GetStatic<string>("DEVICE") + " - " + jo.GetStatic<string>("MODEL");
 			}		
+#endif
 			string device = "&device=" + WWW.EscapeURL(device_model);
 			
 			url = url + os + osversion + udid + servApp + bundleversion + datetime + memUsed +
