@@ -187,8 +187,8 @@ namespace Sticky.Utils.Nodes{
 		
 		public override void Activate ()
 		{
-			// Reached from Node.Activate for a nested canvas; needs at least one output slot.
-			this.outputSlots[0].Activate();
+			// Reached from Node.Activate for a nested canvas; needs at least one input slot.
+			this.inputSlots[0].Activate();
 		}
 		
 		public void Deactivate() {
