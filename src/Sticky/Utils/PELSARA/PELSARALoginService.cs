@@ -156,7 +156,7 @@ namespace Sticky.Utils.PELSARA
         }
 
         /// <summary>
-        /// Called on both success and failure paths; clears the callback after invoking it so a
+        /// Called on both success and failure paths; clears the callback before invoking it so a
         /// later response cannot call it again.
         /// </summary>
         void CheckCallback(bool success, string error, IAuthenticationData data)
@@ -164,9 +164,9 @@ namespace Sticky.Utils.PELSARA
             if (checkCallback != null)
             {
                 LoginCallback callback = checkCallback;
-                callback(success, error, data);
-
                 checkCallback = null;
+
+                callback(success, error, data);
             }
         }
 
@@ -270,11 +270,20 @@ namespace Sticky.Utils.PELSARA
                         return;
                     }
                     // Logs out through the base Logout with an empty callback and returns without
-                    // AbortLogin. Pending callbacks and LoginFailedEvent are not fired on this
-                    // path.
+                    // AbortLogin. The pending callbacks are answered; LoginFailedEvent is not fired
+                    // on this path.
                     if (code == Web.ResponseCode.INTERNAL_ERROR)
                     {
+                        LoginCallback callback = loginCallback;
+                        loginCallback = null;
                         Logout(EmptyCallBack);
+
+                        if (callback != null)
+                        {
+                            callback(false, Web.lastParsedText, null);
+                        }
+
+                        CheckCallback(false, Web.lastParsedText, null);
                         return;
                     }
                 }
