@@ -85,7 +85,7 @@ namespace Sticky.Utils.UnityUI
                     rectTransform.offsetMin = -tallOffset;
                     rectTransform.offsetMax = tallOffset;
                 }
-                Destroy(this);
+                if (Application.isPlaying) Destroy(this);
             }
         }
     }
