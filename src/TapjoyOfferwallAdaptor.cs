@@ -6,6 +6,7 @@ public class TapjoyOfferwallAdaptor : IAdAdapter, IOfferWallInterface, Sticky.Ut
 {   
     private RewardCallback callback;
     private Action<string, int> internalCallback;
+    private Action<bool> pendingReward;
 
     public TapjoyOfferwallAdaptor(GameObject tapjoy)
     {
@@ -89,11 +90,23 @@ public class TapjoyOfferwallAdaptor : IAdAdapter, IOfferWallInterface, Sticky.Ut
     public void HandleSpendTapPointsSucceeded(string currency, int points)
     {
         UnityEngine.Debug.Log("C#: HandleSpendTapPointsSucceeded: " + currency + " " + points);
+        GrantPendingReward(true);
     }
 
     private void HandleSpendTapPointsFailed(string error)
     {
         UnityEngine.Debug.Log("C#: HandleSpendTapPointsFailed " + error);
+        GrantPendingReward(false);
+    }
+
+    private void GrantPendingReward(bool spent)
+    {
+        Action<bool> reward = pendingReward;
+        pendingReward = null;
+        if (reward != null)
+        {
+            reward(spent);
+        }
     }
 
     private void HandleAwardTapPointsSucceeded(string currency, int points)
@@ -153,8 +166,9 @@ public class TapjoyOfferwallAdaptor : IAdAdapter, IOfferWallInterface, Sticky.Ut
                 {
                     if (amount > 0)
                     {
+                        RewardCallback cb = this.callback;
+                        pendingReward = ok => cb(ok, "hardcurrency", ok ? amount : 0);
                         Tapjoy.SpendCurrency(amount);
-                        this.callback(true, "hardcurrency", amount);
                     }
                     else
                     {
@@ -179,8 +193,8 @@ public class TapjoyOfferwallAdaptor : IAdAdapter, IOfferWallInterface, Sticky.Ut
             {
                 if (amount > 0)
                 {
+                    pendingReward = ok => callback(ok, "hardcurrency", ok ? amount : 0);
                     Tapjoy.SpendCurrency(amount);
-                    callback(true, "hardcurrency", amount);
                 }
                 else
                 {
@@ -206,8 +220,8 @@ public class TapjoyOfferwallAdaptor : IAdAdapter, IOfferWallInterface, Sticky.Ut
                 {
                     if (amount > 0)
                     {
+                        pendingReward = ok => callback(ok, "hardcurrency", ok ? amount : 0);
                         Tapjoy.SpendCurrency(amount);
-                        callback(true, "hardcurrency", amount);
                     }
                     else
                     {
