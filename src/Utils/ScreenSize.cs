@@ -7,15 +7,17 @@ namespace Utils
 		private static int currentWidth;
 		private static int currentHeight;
 		private static float currentDpi;
+		private static int originalWidth;
+		private static int originalHeight;
 
 
 
 		public static int OriginalWidth {
-			get { return Screen.width; }
+			get { return originalWidth > 0 ? originalWidth : Screen.width; }
 		}
 
 		public static int OriginalHeight {
-			get { return Screen.height; }
+			get { return originalHeight > 0 ? originalHeight : Screen.height; }
 		}
 
 		public static float OriginalDpi {
@@ -38,6 +40,11 @@ namespace Utils
 
 		public static void SetResolution(int width, int height)
 		{
+			if (originalWidth == 0)
+			{
+				originalWidth = Screen.width;
+				originalHeight = Screen.height;
+			}
 			Screen.SetResolution(width, height, Screen.fullScreen);
 			currentWidth = width;
 			currentHeight = height;

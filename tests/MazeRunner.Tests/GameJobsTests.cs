@@ -48,6 +48,9 @@ namespace MazeRunner.Tests
                 // 1080x1920 over the 480x800 target is 2.25, which the helper caps at 1.7.
                 Assert.Equal(635, ScreenSize.CurrentWidth);
                 Assert.Equal(1129, ScreenSize.CurrentHeight);
+                new ApplyQualitySettings().Activate();
+                Assert.Equal(635, ScreenSize.CurrentWidth);
+                Assert.Equal(1129, ScreenSize.CurrentHeight);
                 Assert.True(crate == null);
                 Assert.True(wall != null);
             }
