@@ -1,5 +1,5 @@
 /*
- * A sub-label of a maze theme that hazards and theme items carry; the first commit names no value.
+ * A sub-label of a maze theme that hazards and theme items carry; no value is named yet.
  */
 namespace MazeEngine
 {
