@@ -59,7 +59,7 @@ namespace GalvaVik
         GameObject parentObject;
         GameObject currentGraphics;
         bool holdsLocation;
-        Material outfitMaterial;
+        Material backFaceMaterial;
 
         public CharacterDisplayRenderer(CommodityGraphicLibrary graphicLibrary)
         {
@@ -232,10 +232,10 @@ namespace GalvaVik
                 offsets.Remove(location);
                 holdsLocation = false;
             }
-            if (outfitMaterial != null)
+            if (backFaceMaterial != null)
             {
-                GameObject.DestroyImmediate(outfitMaterial);
-                outfitMaterial = null;
+                GameObject.DestroyImmediate(backFaceMaterial);
+                backFaceMaterial = null;
             }
         }
 
@@ -341,7 +341,7 @@ namespace GalvaVik
             // this outfit.
             var blackShader = Shader.Find("MazeRunner/Unlit/Black - BackFace");
             var blackMaterial = new Material(blackShader);
-            outfitMaterial = blackMaterial;
+            backFaceMaterial = blackMaterial;
 
             foreach (var childRenderer in graphics.GetComponentsInChildren<Renderer>())
             {
