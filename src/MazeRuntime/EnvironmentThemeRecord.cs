@@ -43,8 +43,7 @@ namespace MazeRuntime
 			{
 				fadeInTime = player.FirstThemeOverrideTime;
 			}
-			var mixer = ServiceLocator.Instance.Get<EnvironmentSettingsService>().Mixer;
-			mixer.AddBlendable(settings.Theme.GetData(), layer, 1f, AnimationCurve.EaseInOut(0f, 0f, fadeInTime, 1f), -1f);
+			ServiceLocator.Instance.Get<EnvironmentSettingsService>().Mixer.AddBlendable(settings.Theme.GetData(), layer, 1f, AnimationCurve.EaseInOut(0f, 0f, fadeInTime, 1f), -1f);
 			IsQueuedOnce = true;
 		}
 	}
