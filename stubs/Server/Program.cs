@@ -205,7 +205,7 @@ namespace MazeRunner.Server
                 .SelectMany(a => a["events"].AsArray().Select(e => (attempt: a, e)))
                 .Where(x => x.e["type"].ToString() is "5" or "Death" && (string)x.e["hazard_id"] == hazardId)
                 .GroupBy(x => ((string)x.attempt["area_id"], x.e["segment_id"]?.ToString(), (double)x.e["pos_x"], (double)x.e["pos_z"], (string)x.attempt["platform"]));
-            return new JsonArray(groups.Select((g, i) => (JsonNode)new JsonObject
+            return new JsonArray(groups.Select((g, i) => new JsonObject
             {
                 ["id"] = i + 1,
                 ["area_id"] = g.Key.Item1,
