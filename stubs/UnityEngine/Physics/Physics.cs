@@ -38,9 +38,9 @@ namespace UnityEngine
         {
             hitInfo = default;
             var dir = direction.normalized;
-            var length = point2 - point1;
-            var lowest = new Vector3(Mathf.Min(length.x, 0f), Mathf.Min(length.y, 0f), Mathf.Min(length.z, 0f)) - Vector3.one * radius;
-            var highest = new Vector3(Mathf.Max(length.x, 0f), Mathf.Max(length.y, 0f), Mathf.Max(length.z, 0f)) + Vector3.one * radius;
+            var axis = point2 - point1;
+            var lowest = new Vector3(Mathf.Min(axis.x, 0f), Mathf.Min(axis.y, 0f), Mathf.Min(axis.z, 0f)) - Vector3.one * radius;
+            var highest = new Vector3(Mathf.Max(axis.x, 0f), Mathf.Max(axis.y, 0f), Mathf.Max(axis.z, 0f)) + Vector3.one * radius;
             float nearest = maxDistance;
             bool found = false;
             foreach (var box in BoxCollider.Solid(layerMask))
