@@ -1,4 +1,4 @@
-// The screen flow through the first commit's FlowLayerStack, FlowLayer, FlowState, EventTriggeredCondition and
+// The screen flow through the game's FlowLayerStack, FlowLayer, FlowState, EventTriggeredCondition and
 // FlowEventRemapper, on canvases built the way the node editor saves them.
 using System.Collections.Generic;
 using System.Linq;

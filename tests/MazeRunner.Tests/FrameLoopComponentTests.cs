@@ -1,4 +1,4 @@
-// First-commit components that compute in Update or in coroutines, driven through the stand-in's frame loop.
+// Game components that compute in Update or in coroutines, driven through the stand-in's frame loop.
 using System.Collections;
 using MazeRunner;
 using Sticky.Utils.CoroutineSequence;

@@ -1,4 +1,4 @@
-// The game's side jobs through the first commit's own classes: the device quality helpers, the back button, quit
+// The game's side jobs through the game's own classes: the device quality helpers, the back button, quit
 // and error popups, the tutorial and its conditions, and sharing the squad screenshot. Screens are flow canvases
 // built here the way the node editor saves them, and their prefabs are shipped to Resources as the editor would.
 using System;

@@ -1,5 +1,5 @@
 // Come-back notifications, analytics, cross-promotion and timed events as the game joins them: the
-// first commit's scheduler, analytics services, flow actions and factories, on the notification,
+// game's scheduler, analytics services, flow actions and factories, on the notification,
 // Flurry and AWS stand-ins and the backend stand-in (started here on a free port).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The party screens and buying runners, and outfit crafting and colours, through the first commit's screens: the
+// The party screens and buying runners, and outfit crafting and colours, through the game's screens: the
 // party's slots, the runner overview with its runner, outfit and buy tiles, the main menu's runner buttons and the
 // crafting table with its part costs and colour swatches, and the popups a shortfall there opens. The UI element
 // library and the screens' fields are made here as the editor's prefabs would hold them.

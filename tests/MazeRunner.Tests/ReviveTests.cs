@@ -1,4 +1,4 @@
-// Death, revive and game over through the first commit's own classes as the game joins them: the game state runs the
+// Death, revive and game over through the game's own classes as the game joins them: the game state runs the
 // GameService and the lose actions, the revive screen holds the CountDownRadialTimer, the IncentivisedReviveButtonHandler
 // and the PaidReviveButtonHandler's pay button, and the rewarded video plays on the SDK stand-in. Canvases, the screen and
 // a one-segment maze with a rock ahead, which the runner dies on, are made here as the editor would make them.

@@ -1,4 +1,4 @@
-// The run: the first commit's GameService starts a maze of straight segments with a floor box, shipped as Resources
+// The run: the game's GameService starts a maze of straight segments with a floor box, shipped as Resources
 // prefabs on which a test places coins, crates, rocks, checkpoints and camp as the level editor would, the PlayerService
 // spawns a runner made like its prefab, and the tests steer it through HorizontalInput, VerticalInput and the
 // SwipeManager and let it run into what lies ahead, and drive score, pause, boosts and pickups.

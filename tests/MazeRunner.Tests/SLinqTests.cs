@@ -1,4 +1,4 @@
-// SLinq's own operators: through the first-commit components that use them, and the rules the
+// SLinq's own operators: through the game's components that use them, and the rules the
 // level generator, pickups and objective feedback rest on.
 using System.Collections.Generic;
 using GalvaVik;

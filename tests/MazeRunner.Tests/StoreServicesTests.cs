@@ -1,4 +1,4 @@
-// The store's services as the first commit's screens use them: an in-app purchase the billing stand-in leaves
+// The store's services as the game's screens use them: an in-app purchase the billing stand-in leaves
 // unpaid, the supply crate's keypad codes (the lost-code check against the backend stand-in), the daily gift and the
 // revive's rising price.
 using System;

@@ -39,7 +39,7 @@ namespace MazeRunner.Tests
 
         protected TestScene()
         {
-            // The first commit stops services and drops subscriptions in finalizers: the last test's run here, on this
+            // The game stops services and drops subscriptions in finalizers: the last test's run here, on this
             // thread and against a locator of their own, not on the finalizer thread in the middle of this test.
             ServiceLocator.Instance = new ServiceLocator();
             GC.Collect();

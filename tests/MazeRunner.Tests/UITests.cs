@@ -1,4 +1,4 @@
-// UI and audio building blocks, through the first-commit components that use them: buttons and
+// UI and audio building blocks, through the game's components that use them: buttons and
 // their flow events, world anchors, dimmers, the UI and effect sounds, the chapter list and the loading hints.
 using System.Collections.Generic;
 using System.Linq;
