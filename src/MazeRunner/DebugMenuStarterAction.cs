@@ -17,7 +17,7 @@ namespace MazeRunner
 		private readonly KeyCode KEY_FOR_TRIGGER = KeyCode.D;
 
 		private Timer activateTimer = new Timer(0.0f);
-		private readonly CoroutineService coroutineSerice;
+		private readonly CoroutineService coroutineService;
 		private readonly UnityCallbackService callbackService;
 		private readonly ResourceHandle<FlowCanvas> debugMenuLayerResource;
 		private FlowLayerStack flowStack;
@@ -26,7 +26,7 @@ namespace MazeRunner
 
 		public DebugMenuStarterAction()
 		{
-			coroutineSerice = ServiceLocator.Instance.Get<CoroutineService>();
+			coroutineService = ServiceLocator.Instance.Get<CoroutineService>();
 			callbackService = ServiceLocator.Instance.Get<UnityCallbackService>();
 
 			debugMenuLayerResource = ResourceHandle.Load<FlowCanvas>(DEBUGMENU_LAYER_PATH);
@@ -70,13 +70,13 @@ namespace MazeRunner
 		protected override void OnActivate()
 		{
 			base.OnActivate();
-			coroutineSerice.StartCoroutine(CheckInputRoutine(), this);
+			coroutineService.StartCoroutine(CheckInputRoutine(), this);
 		}
 
 		protected override void OnDeactivate()
 		{
 			base.OnDeactivate();
-			coroutineSerice.StopContext(this);
+			coroutineService.StopContext(this);
 		}
 
 		private System.Collections.IEnumerator CheckInputRoutine()
