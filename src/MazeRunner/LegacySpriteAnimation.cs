@@ -16,7 +16,7 @@ namespace MazeRunner
 			}
 			if (num >= this.Frames.Length)
 			{
-				this.Frame = (float)Mathf.Max(this.Frames.Length - 1, 0);
+				this.Frame = Mathf.Max(this.Frames.Length - 1, 0);
 				if (this.Frames.Length == 0)
 				{
 					return;
