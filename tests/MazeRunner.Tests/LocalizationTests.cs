@@ -85,10 +85,10 @@ namespace MazeRunner.Tests
         public void AWebReloadReplacesTheSheetsTheServerHasAndKeepsTheOthers()
         {
             string serverUrl = Configuration.ServerUrl;
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            Configuration.ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-            port.Stop();
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Configuration.ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
             var server = new HttpListener();
             server.Prefixes.Add(Configuration.ServerUrl);
             server.Start();

@@ -77,11 +77,11 @@ namespace MazeRunner.Tests
             cost.AddComponent<CommodityQuantityField>();
             var pay = new GameObject("PayButton");
             pay.transform.SetParent(library.transform);
-            var transaction = pay.AddComponent<WalletTransactionButton>();
-            Set(transaction, "button", pay.AddComponent<StickyButton>());
+            var payButton = pay.AddComponent<WalletTransactionButton>();
+            Set(payButton, "button", pay.AddComponent<StickyButton>());
             var price = Child<UIElement>(pay, "Cost");
             Set(price, "id", "Cost");
-            Set(transaction, "commodityQuantityField", price);
+            Set(payButton, "commodityQuantityField", price);
             locator.TrySet(new UIElementBuilderService(new[] { button, cost, pay }.Select(p => p.AddComponent<UIElementPrefab>()).ToArray()));
 
             var screen = Prefab("ReviveScreen");

@@ -26,7 +26,7 @@ namespace MazeRunner.Tests
 {
     public class StartTests : TestScene, IDisposable
     {
-        private readonly string server = Configuration.ServerUrl;
+        private readonly string serverUrl = Configuration.ServerUrl;
 
         // No backend unless a test starts one: the sync fails at once and the shipped config stays.
         public StartTests()
@@ -36,7 +36,7 @@ namespace MazeRunner.Tests
 
         public new void Dispose()
         {
-            Configuration.ServerUrl = server;
+            Configuration.ServerUrl = serverUrl;
             base.Dispose();
         }
 
@@ -85,8 +85,6 @@ namespace MazeRunner.Tests
             Application.LogCallback record = (text, trace, type) => log.Add(text);
             Application.logMessageReceived += record;
             FlowLayerStack stack;
-            string server = Configuration.ServerUrl;
-            Configuration.ServerUrl = "http://127.0.0.1:9/";
             try
             {
                 ServiceLocator.Instance = new ServiceLocator();
@@ -102,7 +100,6 @@ namespace MazeRunner.Tests
             finally
             {
                 Application.logMessageReceived -= record;
-                Configuration.ServerUrl = server;
             }
             int synced = log.FindIndex(l => l.EndsWith("Config sync complete."));
             int complete = log.FindIndex(l => l.EndsWith("Initialization complete!"));

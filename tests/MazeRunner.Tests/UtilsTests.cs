@@ -54,7 +54,7 @@ namespace MazeRunner.Tests
             animate.targetWidthPercentage = 1f;
             go.SetActive(true);
 
-            FrameLoop.Run(30, 1f / 60f);
+            FrameLoop.Run(30);
 
             Assert.Equal(150f, image.rectTransform.rect.width, 1);
         }

@@ -318,11 +318,11 @@ namespace MazeRunner.Tests
             events.Subscribe<FirstCue>(e => seen.Add("first at " + Mathf.RoundToInt(Time.time * 10)));
             events.Subscribe<SecondCue>(e => seen.Add("second at " + Mathf.RoundToInt(Time.time * 10)));
             events.Subscribe<CutsceneEvent>(e => seen.Add((e.IsStarted ? "started " : "ended ") + (e.Cutscene == cutscene)));
-            var runner = locator.Get<CutsceneRunnerService>();
+            var cutscenes = locator.Get<CutsceneRunnerService>();
             var done = false;
-            locator.Get<CoroutineService>().StartCoroutine(Await(runner.RunCutscene(cutscene, holder), () => done = true));
+            locator.Get<CoroutineService>().StartCoroutine(Await(cutscenes.RunCutscene(cutscene, holder), () => done = true));
 
-            Assert.True(runner.IsCutsceneRunning("Cutscene_Test"));
+            Assert.True(cutscenes.IsCutsceneRunning("Cutscene_Test"));
             var instance = Object.FindObjectsOfType<CutsceneSequence>().Where(c => c != cutscene).First();
             AssertNear(holder.position, instance.transform.position);
             FrameLoop.Run(20);
@@ -330,7 +330,7 @@ namespace MazeRunner.Tests
             FrameLoop.Run(20);
             Assert.Equal(new[] { "started True", "first at 2", "second at 5", "ended True" }, seen);
             Assert.True(done);
-            Assert.False(runner.IsAnyCutsceneRunning());
+            Assert.False(cutscenes.IsAnyCutsceneRunning());
             Assert.True(instance != null);
             FrameLoop.Run(20);
             Assert.True(instance == null);
