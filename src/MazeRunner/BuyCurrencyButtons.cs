@@ -39,17 +39,14 @@ namespace MazeRunner
         {
 			ldcService = ServiceLocator.Instance.Get<LatestDesiredCommodityService>();
 			
-            HardCurrencyButton.onClick.AddListener(() =>
-            {
-				ldcService.SetDesiredCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 1));
-				flowLayerStack.PushLayer(buyCurrencyStoreCanvas);
-            });
+            HardCurrencyButton.onClick.AddListener(OpenHardCurrencyStore);
+            HardCurrencyButtonExtended.onClick.AddListener(OpenHardCurrencyStore);
+        }
 
-            HardCurrencyButtonExtended.onClick.AddListener(() =>
-            {
-				ldcService.SetDesiredCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 1));
-				flowLayerStack.PushLayer(buyCurrencyStoreCanvas);
-            });
+        private void OpenHardCurrencyStore()
+        {
+			ldcService.SetDesiredCommodityQuantity(new CommodityQuantity(Commodities.HardCurrency, 1));
+			flowLayerStack.PushLayer(buyCurrencyStoreCanvas);
         }
     }
 }
