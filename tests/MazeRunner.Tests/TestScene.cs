@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using GameCamera;
 using MazeEngine;
 using MazeMovement;
+using MazeRunner.Host;
 using MazeRunner.Server;
 using MazeRuntime;
 using Player;
@@ -60,16 +61,7 @@ namespace MazeRunner.Tests
 
         protected static void Set(object target, string field, object value)
         {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new ArgumentException(field);
+            MainScene.Set(target, field, value);
         }
 
         protected static T Field<T>(object target, string field)
@@ -160,21 +152,12 @@ namespace MazeRunner.Tests
 
         protected static Slot NewSlot(SlotProvider owner, Slot.Type type)
         {
-            var slot = ScriptableObject.CreateInstance<Slot>();
-            Set(slot, "_owner", owner);
-            Set(slot, "_type", type);
-            owner.AddSlot(slot);
-            return slot;
+            return MainScene.NewSlot(owner, type);
         }
 
         protected static Link Connect(Slot from, SlotProvider to, params LinkCondition[] conditions)
         {
-            var link = ScriptableObject.CreateInstance<Link>();
-            Set(link, "fromSlot", from);
-            Set(link, "toSlot", NewSlot(to, Slot.Type.IN));
-            Set(link, "conditions", new List<LinkCondition>(conditions));
-            Set(from, "links", new List<Link> { link });
-            return link;
+            return MainScene.Connect(from, to, conditions);
         }
 
         protected static SerializedType TypeOf<T>()
