@@ -84,6 +84,11 @@ namespace MazeMovement
                 if (verticalVelocity.y < 0)
                 {
                     //We're falling, we're not jumping
+                    if (IsJumping)
+                    {
+                        JumpEndEvent();
+                    }
+
                     IsJumping = false;
                 }
             }
