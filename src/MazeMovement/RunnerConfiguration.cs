@@ -173,7 +173,6 @@ namespace MazeMovement
 			globalEvents = instance.Get<GlobalEvents>();
 			difficultyService = instance.Get<DifficultyService>();
 			sprintAbility = instance.Get<SprintAbility>();
-			introTimer = new Timer(settings.GetFloat("difficultySpeedEaseInTime", 10f));
 		}
 
 		private void UpdateSpeed(DifficultyLevel difficultyLevel)
@@ -185,6 +184,7 @@ namespace MazeMovement
 		public void Configure(Segment segment, GameObject model, Hashtable settings, Character character)
 		{
 			this.settings = settings;
+			introTimer = new Timer(settings.GetFloat("difficultySpeedEaseInTime", 10f));
 			PositionPlayer(segment);
 			graphics.SetGraphics(model);
 			difficultyService.DifficultyIncrementedEvent += UpdateSpeed;
