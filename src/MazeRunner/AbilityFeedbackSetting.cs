@@ -168,6 +168,10 @@ namespace MazeRunner
 			{
 				associatedCharacter = character;
 			}
+			else
+			{
+				associatedCharacter = partyService.CurrentSelection;
+			}
 			var charAbility = ability as ChargableOutfitAbilityBoost;
 			if (charAbility == null)
 				return;
