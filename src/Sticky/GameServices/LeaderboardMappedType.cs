@@ -6,7 +6,7 @@ namespace Sticky.GameServices
 	[Serializable]
 	public class LeaderboardMappedType
 	{
-		public System.Type ScorePosterType { get { return poster.GetType(); } }
+		public System.Type ScorePosterType { get { return poster; } }
 		public string Id { get { return id; } }
 		
 		[SerializeField] private ILeaderboardScorePosterType poster;
