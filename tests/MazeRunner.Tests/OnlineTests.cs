@@ -213,6 +213,13 @@ namespace MazeRunner.Tests
             Web.Invoke<PELSARAApiResponse<PELSARAUser>>("players/me", null, (code, response) => onServer = response.Data.Name);
             RunUntil(() => onServer != null);
             Assert.Equal("**** Runner", onServer);
+
+            server.Stop();
+            bool? renamedOffline = null;
+            user.RenameCurrentUser("Runner", success => renamedOffline = success);
+            RunUntil(() => renamedOffline != null);
+            Assert.False(renamedOffline);
+            Assert.Equal("**** Runner", user.GetCachedCurrentUser().FirstName);
         }
 
         // Another player signed in on the backend, with the score posted on the board; the player's id.

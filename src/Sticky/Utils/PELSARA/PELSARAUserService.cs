@@ -74,7 +74,8 @@ namespace Sticky.Utils.PELSARA
             Debug.LogFormat("<color=yellow>[PELSARAUserService] Rename {0}</color>", code);
             if (renameCallback != null)
             {
-                renameCallback(code == Web.ResponseCode.OK, response.Data.ToUser(true));
+                bool success = code == Web.ResponseCode.OK && response != null && response.Data != null;
+                renameCallback(success, success ? response.Data.ToUser(true) : null);
                 renameCallback = null;
             }
         }
