@@ -22,6 +22,15 @@ namespace MazeEngine
 		public EndingLevelSaveData(IDataContainer dataContainer)
 		{
 			this.dataContainer = dataContainer;
+			foreach (string key in dataContainer.GetKeys())
+			{
+				int id;
+				IDataContainer container;
+				if (int.TryParse(key, out id) && (container = dataContainer.GetDataContainer(key, null)) != null)
+				{
+					segmentData.Add(id, new EndingLevelSegmentSaveData(container));
+				}
+			}
 		}
 
 		public int numberOfTries
