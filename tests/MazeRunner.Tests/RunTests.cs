@@ -2,8 +2,10 @@
 // prefabs on which a test places coins, crates, rocks, checkpoints and camp as the level editor would, the PlayerService
 // spawns a runner made like its prefab, and the tests steer it through HorizontalInput, VerticalInput and the
 // SwipeManager and let it run into what lies ahead, and drive score, pause, boosts and pickups.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Boosts;
 using MazeMovement;
 using MazeRuntime;
@@ -15,6 +17,7 @@ using Sticky.Utils.Data;
 using Sticky.Utils.Services;
 using Store;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace MazeRunner.Tests
@@ -137,6 +140,23 @@ namespace MazeRunner.Tests
         }
 
         [Fact]
+        public void TwoCheckpointsRaiseTheSpeedToTheirDifficultysOverTheEaseInTimeOfGameSettings()
+        {
+            stage = StraightSegment("Track", 200f);
+            Box(stage, "Floor", new Vector3(0f, -0.5f, 100f), new Vector3(10f, 1f, 200f));
+            foreach (float z in new[] { 4f, 8f })
+            {
+                Box(stage, "Checkpoint", new Vector3(0f, 1.5f, z), new Vector3(6f, 3f, 1f), true).gameObject.AddComponent<CheckpointTrigger>();
+            }
+            StartRun("thomas");
+
+            // difficulty_2 runs at 18, reached in the 5 seconds of difficultySpeedEaseInTime.
+            FrameLoop.Run(300);
+            Assert.Equal(2, locator.Get<DifficultyService>().CurrentDifficulty.Level);
+            Assert.Equal(18f, player.PlayerConfiguration.RunningSpeed, 2);
+        }
+
+        [Fact]
         public void SwipesAndKeysMoveOneLaneWithinTheLaneRange()
         {
             StartRun("thomas");
@@ -167,6 +187,8 @@ namespace MazeRunner.Tests
         {
             StartRun("thomas");
             var runner = player.PlayerGameObject.transform;
+            int jumpsEnded = 0;
+            player.PlayerController.JumpPhysics.JumpEndEvent += () => jumpsEnded++;
 
             Press(KeyCode.UpArrow);
             Assert.Equal(1, Count<RunnerJumpEvent>());
@@ -178,6 +200,7 @@ namespace MazeRunner.Tests
             FrameLoop.Run(40);
             Assert.Equal(0f, runner.position.y);
             Assert.Equal(CharacterState.Running, player.PlayerController.State);
+            Assert.Equal(1, jumpsEnded);
 
             locator.Get<BoostControllerService>().ActivateBoost<DoubleJumpBoost>();
             Press(KeyCode.W);
@@ -482,6 +505,36 @@ namespace MazeRunner.Tests
             var pickup = raised.OfType<CommodityPickupEvent>().Single();
             Assert.True(pickup.pickup.Pickedup);
             Assert.Equal(Commodities.SoftCurrency, pickup.type);
+        }
+
+        [Fact]
+        public void TheAbilityHudShowsTheRunnersChargeAndItsButtonStartsTheAbility()
+        {
+            StartRun(Dressed("outfit_magnet"));
+            var magnet = locator.Get<CoinMagnetAbility>();
+            magnet.SetChargeForCharacter(player.CurrentCharacter, 0.5f);
+            var hud = Prefab("AbilityHud").AddComponent<AbilityFeedbackSetting>();
+            foreach (var image in new[] { "maskImage", "progressImage", "abilityImage" })
+            {
+                Set(hud, image, Child<Image>(hud, image));
+            }
+            Set(hud, "activationButton", Child<Button>(hud));
+            Set(hud, "activeInactiveAnimation", Child<Animation>(hud));
+            Set(hud, "enableObjectsOnAvailable", new GameObject[0]);
+            Set(hud, "gameObjectGroups", Array.CreateInstance(typeof(AbilityFeedbackSetting).GetNestedType("AbilityObjectGroup", BindingFlags.NonPublic), 0));
+            locator.TrySet(new UIElementBuilderService(new[] { hud.gameObject.AddComponent<UIElementPrefab>() }));
+            var shown = Element("AbilityHud");
+            var visualisation = new GameObject("Hud");
+            visualisation.SetActive(false);
+            Set(visualisation.AddComponent<AbilityFeedbackVisualisation>(), "visualisationElement", shown);
+            visualisation.SetActive(true);
+
+            FrameLoop.Step();
+            var setting = shown.Get<AbilityFeedbackSetting>();
+            Assert.Equal(0.5f, Field<Image>(setting, "maskImage").fillAmount, 2);
+            magnet.SetChargeForCharacter(player.CurrentCharacter, 1f);
+            Click(Field<Button>(setting, "activationButton"));
+            Assert.True(magnet.AbilityActive);
         }
 
         [Fact]
